@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class OldIphoneBalance : MonoBehaviour {
+
+    public Vector3 newPosition;
+    public GameObject iPhoneBalanceObject;
+    public float balancePosY;
+        
+}
