@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// One builder a scene name: what the scene file holds, made from the real classes. References that a builder
+/// leaves null are filled as a scene file would (SceneFill), after the builder and before Awake.
+/// </summary>
+public static class Scenes
+{
+	public static void Register()
+	{
+		Engine.RegisterScene("Start", Start);
+		Engine.RegisterScene("Title", Title);
+		Engine.RegisterScene("Cage", Cage);
+	}
+
+	/// <summary>The first scene: StartManager, the scene loader, and SceneManager with its fade, shared by all scenes.</summary>
+	static void Start()
+	{
+		Add<StartManager>("StartManager");
+		Add<SceneManager2>("SceneManager2");
+		SceneManager scene = Add<SceneManager>("SceneManager");
+		Object.DontDestroyOnLoad(scene);
+		List<SceneManager.SceneObject> objects = new List<SceneManager.SceneObject>();
+		foreach (SceneManager.Scene s in new[] { SceneManager.Scene.Title, SceneManager.Scene.Main, SceneManager.Scene.Game, SceneManager.Scene.Ranking })
+		{
+			GameObject g = new GameObject(s + "Object");
+			g.transform.parent = scene.transform;
+			objects.Add(new SceneManager.SceneObject(g, s));
+		}
+		scene.sceneObject = objects.ToArray();
+		scene.load = Add<LoadManager>("LoadManager", scene.transform);
+		scene.load.scene = scene;
+		scene.load.background = Add<UISprite>("Background", scene.load.transform);
+		scene.load.background.spriteName = "black";
+		scene.load.gameObject.SetActive(false);
+	}
+
+	static void Title()
+	{
+		TitleManager title = Add<TitleManager>("Title");
+		Add<UISprite>("Logo", title.transform).spriteName = "title_logo";
+	}
+
+	static void Cage()
+	{
+		GearSetting gear = Add<GearSetting>("GearSetting");
+		UISprite gearSprite = Add<UISprite>("Gear", gear.transform);
+		gearSprite.spriteName = "gear";
+		gearSprite.transform.localEulerAngles = new Vector3(0, 0, -180);
+		Set(gear, "gearSprite", gearSprite);
+		Set(gear, "gearTime", 0.3f);
+		GameObject fillter = new GameObject("Fillter");
+		fillter.transform.parent = gear.transform;
+		fillter.SetActive(false);
+		Set(gear, "fillter", fillter);
+		GearSetting.GearComponent panel = new GearSetting.GearComponent();
+		panel.target = new GameObject("Panel");
+		panel.target.transform.parent = gear.transform;
+		panel.target.transform.localPosition = new Vector3(0, -120, 0);
+		panel.sprite = Add<UISprite>("Frame", panel.target.transform);
+		panel.sprite.spriteName = "gear_panel";
+		panel.posCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		panel.sclXCurve = AnimationCurve.Linear(0, 0, 1, 0);
+		panel.sclYCurve = AnimationCurve.Linear(0, 0, 1, 0);
+		Set(gear, "gearComponentList", new List<GearSetting.GearComponent> { panel });
+	}
+
+	public static T Add<T>(string name, Transform parent = null) where T : Component
+	{
+		GameObject g = new GameObject(name);
+		g.transform.parent = parent;
+		return g.AddComponent<T>();
+	}
+
+	/// <summary>A serialized field that the scene file sets, private ones too.</summary>
+	public static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+	}
+}
