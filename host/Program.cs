@@ -6,6 +6,9 @@ public static class Program
 {
 	public static void Main()
 	{
+		// ゲームサーバーの代わり: GAME_SERVER_URL の示すループバックのポートで待つ
+		GameServer.Server server = new GameServer.Server();
+		server.Start(new Uri(Settings.Get("GAME_SERVER_URL", "http://127.0.0.1:18080")).Port);
 		Scenes.Register();
 		Engine.LoadNow("Start");
 		string line;
@@ -15,5 +18,6 @@ public static class Program
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 		}
 		Engine.SendToAll("OnApplicationQuit", null);
+		server.Stop();
 	}
 }

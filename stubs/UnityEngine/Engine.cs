@@ -25,7 +25,11 @@ namespace UnityEngine
 		/// <summary>Everything back to a new start: objects, time, input, random, prefs.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject g in objects.ToList()) g.destroyed = true;
+			foreach (GameObject g in objects.ToList())
+			{
+				g.destroyed = true;
+				foreach (Component c in g.components) c.destroyed = true;
+			}
 			objects.Clear(); toDestroy.Clear();
 			pendingLevel = null; quitRequested = false; Application.loadedLevelName = "";
 			Time.Reset(); Input.Reset(); Random.Reset(); PlayerPrefs.Reload();
@@ -190,7 +194,7 @@ namespace UnityEngine
 				foreach (object e in l) n.Add(CopyValue(e, map));
 				return n;
 			}
-			if (v.GetType().IsSerializable && !v.GetType().IsValueType && v.GetType().Namespace != "System")
+			if ((v.GetType().Attributes & TypeAttributes.Serializable) != 0 && !v.GetType().IsValueType && v.GetType().Namespace != "System")
 			{
 				object n = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(v.GetType());
 				foreach (FieldInfo f in v.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))

@@ -25,7 +25,7 @@ namespace Cross.WebService
 
         public void Finish( Service.StageResultType resultType, int? score, int? achievement, int? usableMove, int? usedMove, bool retry, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            Finish( resultType, null, null, score, achievement, usableMove, usedMove, retry ? 1 : 0, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, success, failure, finally_ );
+            Finish( resultType, null, null, score, achievement, usableMove, usedMove, retry ? 1 : 0, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, null, success, failure, finally_ );
         }
 
         public override void Finish( Service.StageResultType resultType, string string02, string string03,

@@ -1,0 +1,45 @@
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A new start of the game, as the host makes it, on its own data folder.</summary>
+public static class TestGame
+{
+	/// <summary>The game server stand-in of this start, on a free loopback port.</summary>
+	public static GameServer.Server server;
+
+	public static void Start()
+	{
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
+		server?.Stop();
+		server = new GameServer.Server();
+		server.Start(0);
+		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
+		Engine.Reset();
+		Scenes.Register();
+		Engine.LoadNow("Start");
+	}
+
+	/// <summary>Runs frames until the condition holds (web answers come in real time), at most about five seconds.</summary>
+	public static void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 500 && !done(); i++)
+		{
+			Engine.Frame();
+			System.Threading.Thread.Sleep(10);
+		}
+		Assert.True(done(), "timed out");
+	}
+
+	/// <summary>Host commands, one a line; what they print.</summary>
+	public static string Run(params string[] lines)
+	{
+		StringBuilder sb = new StringBuilder();
+		foreach (string line in lines) sb.Append(Shell.Execute(line));
+		return sb.ToString();
+	}
+}
