@@ -13,6 +13,7 @@ public static class Scenes
 		Engine.RegisterScene("Start", Start);
 		Engine.RegisterScene("Title", Title);
 		Engine.RegisterScene("Cage", Cage);
+		Engine.RegisterScene("StageSelect000", StageSelect);
 	}
 
 	/// <summary>The first scene: StartManager, the scene loader, and SceneManager with its fade, shared by all scenes.</summary>
@@ -20,6 +21,10 @@ public static class Scenes
 	{
 		Add<StartManager>("StartManager");
 		Add<SceneManager2>("SceneManager2");
+		Add<SaveData>("SaveData");
+		MatInit mat = Add<MatInit>("MatInit");
+		Set(mat, "advertiserId", "advertiser");
+		Set(mat, "conversionKey", "conversion");
 		SceneManager scene = Add<SceneManager>("SceneManager");
 		Object.DontDestroyOnLoad(scene);
 		List<SceneManager.SceneObject> objects = new List<SceneManager.SceneObject>();
@@ -41,6 +46,7 @@ public static class Scenes
 	{
 		TitleManager title = Add<TitleManager>("Title");
 		Add<UISprite>("Logo", title.transform).spriteName = "title_logo";
+		Add<TitleAdOpner>("TitleAdOpner").adController = Add<Cross.Android.Ad.AdController>("TitleAd");
 	}
 
 	static void Cage()
@@ -65,6 +71,23 @@ public static class Scenes
 		panel.sclXCurve = AnimationCurve.Linear(0, 0, 1, 0);
 		panel.sclYCurve = AnimationCurve.Linear(0, 0, 1, 0);
 		Set(gear, "gearComponentList", new List<GearSetting.GearComponent> { panel });
+		PossessionItem hearts = Add<PossessionItem>("PossessionItem");
+		hearts.itemType = BuyDiamondButton.ItemType.Heart;
+		hearts.itemSprite = Add<UISprite>("Icon", hearts.transform);
+		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
+	}
+
+	static void StageSelect()
+	{
+		CreateStageButton create = Add<CreateStageButton>("CreateStageButton");
+		create.sprite = Add<UISprite>("Button", create.transform);
+		create.sprite.spriteName = "create_stage";
+		create.colider = create.gameObject.AddComponent<BoxCollider>();
+		create.lockObj = Add<UISprite>("Lock", create.transform).gameObject;
+		create.lockObj.GetComponent<UISprite>().spriteName = "lock";
+		create.finger = Add<UISprite>("Finger", create.transform).gameObject;
+		create.finger.GetComponent<UISprite>().spriteName = "finger";
+		create.finger.SetActive(false);
 	}
 
 	public static T Add<T>(string name, Transform parent = null) where T : Component

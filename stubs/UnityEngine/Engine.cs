@@ -40,9 +40,13 @@ namespace UnityEngine
 		public static List<GameObject> Roots() { return objects.Where(g => !g.destroyed && g.transform.parent == null).ToList(); }
 		internal static Object[] AllObjects(Type type, bool includeInactive)
 		{
-			return objects.Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy))
+			Object[] found = objects.Where(g => !g.destroyed && (includeInactive || g.activeInHierarchy))
 				.SelectMany(g => type.IsAssignableFrom(typeof(GameObject)) ? new Object[] { g } : g.components.Where(c => type.IsInstanceOfType(c) && (includeInactive || !(c is Behaviour b) || b.enabled)).Cast<Object>())
 				.ToArray();
+			// Unity answers an array of the type asked for
+			Array typed = Array.CreateInstance(type, found.Length);
+			Array.Copy(found, typed, found.Length);
+			return (Object[])typed;
 		}
 
 		// ---- messages ----

@@ -75,7 +75,8 @@ namespace UnityEngine
 
 		static Component Singleton(Type t)
 		{
-			if (t.GetField("instance", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic) == null) return null;
+			BindingFlags flags = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+			if (t.GetField("instance", flags) == null && t.GetProperty("instance", flags) == null) return null;
 			return Engine.AllObjects(t, true).OfType<Component>().FirstOrDefault();
 		}
 

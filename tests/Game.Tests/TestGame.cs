@@ -24,6 +24,26 @@ public static class TestGame
 		Engine.LoadNow("Start");
 	}
 
+	/// <summary>The player quits and starts again on the same phone (same data folder and server).</summary>
+	public static void Restart()
+	{
+		Engine.SendToAll("OnApplicationQuit", null);
+		Engine.Reset();
+		Scenes.Register();
+		Engine.LoadNow("Start");
+	}
+
+	/// <summary>What Debug.Log writes while the commands run.</summary>
+	public static string Log(Action run)
+	{
+		TextWriter was = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { run(); }
+		finally { Console.SetOut(was); }
+		return log.ToString();
+	}
+
 	/// <summary>Runs frames until the condition holds (web answers come in real time), at most about five seconds.</summary>
 	public static void Until(Func<bool> done)
 	{
