@@ -85,6 +85,38 @@ public class BuyDiamondButton : MonoBehaviour
 	public static List<ItemInfo> itemList = JsonMapper.ToObject<List<ItemInfo>>(Resources.Load<TextAsset>("ItemList").text);
 
 	public ItemType itemType;
+	public BuyDiamondWindow buyWindow;	// 購入確認ウィンドウ
+
+	/// <summary>このボタンのアイテムで購入確認ウィンドウを開く</summary>
+	public void OpenBuyWindow()
+	{
+		ItemInfo info = itemList[(int)itemType];
+		buyWindow.titleJp = buyWindow.textJp = info.titleJP;
+		buyWindow.titleEn = buyWindow.textEn = info.titleEN;
+		buyWindow.itemPrise = info.itemPrice;
+		buyWindow.currency = info.currency;
+		buyWindow.buySccessMethodList.RemoveAll(m => m.methodName == "BuySuccess");
+		buyWindow.buySccessMethodList.Insert(0, new CallMethod(gameObject, "BuySuccess"));
+		buyWindow.Open();
+	}
+
+	/// <summary>購入成功：アイテムを渡す</summary>
+	private void BuySuccess()
+	{
+		ItemInfo info = itemList[(int)itemType];
+		BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)info.category;
+		if (category == BuyDiamondWindow.Category.CatCapacity) {
+			SaveData.instance.data.catCapacityCurrent += info.addNum;
+			SaveData.instance.Save();
+		} else if (category == BuyDiamondWindow.Category.BabyCatCapacity) {
+			SaveData.instance.data.babyCatCapacityCurrent += info.addNum;
+			SaveData.instance.Save();
+		} else if (category >= BuyDiamondWindow.Category.Cat && category <= BuyDiamondWindow.Category.Swing) {
+			BuyDiamondWindow.GetItem(category, info.addNum, 1);
+		} else {
+			BuyDiamondWindow.GetItem(category, 0, info.addNum);
+		}
+	}
 
 	public static string GetPrice(ItemType type)
 	{

@@ -199,6 +199,8 @@ public class CatManager : MonoBehaviour
         , Scratch
         , Max
         , RandomType
+        , Sit = None            // 座り（立ち姿の絵）
+        , NutSitdown_A = Eat    // 木の実を持って座る（食べるの絵）
     };
 
     /// <summary>

@@ -2627,7 +2627,7 @@ public class MainManager : MonoBehaviour {
 		}
 	}
 
-	public bool GetLanguageIsJapanese(bool buttonCheckFlag)
+	public bool GetLanguageIsJapanese(bool buttonCheckFlag = false)
 	{
 		if (buttonCheckFlag == true) {
 			return PlayerPrefs.GetInt(settingButtonLanguageKey) == languageJapanese ? true : false;
@@ -2665,7 +2665,7 @@ public class MainManager : MonoBehaviour {
 	}
 	#endregion
 
-	public static bool Japanese(bool buttonCheckFlag) {
+	public static bool Japanese(bool buttonCheckFlag = false) {
 		if (buttonCheckFlag == true) return PlayerPrefs.GetInt(settingButtonLanguageKey) == languageJapanese ? true : false;
 		return PlayerPrefs.GetInt(settingLanguageKey) == languageJapanese ? true : false;
 	}

@@ -31,7 +31,7 @@ namespace Cross
 		/// <summary>
 		/// 초대 및 선물 요청 가능 친구 리스트.
 		/// </summary>
-		public static JsonOperation LoadCanInvite(string deviceId, string userFacebookId, int? type, string receiveFacebookId, int? timeLimit, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> @finally)
+		public static JsonOperation LoadCanInvite(string deviceId, string userFacebookId, int? type, string receiveFacebookId, int? timeLimit, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> @finally = null)
 		{
 			JsonOperation operation =
 			JsonManager.Create(
@@ -53,7 +53,7 @@ namespace Cross
 		/// </summary>
 		/// <param name="receiveFacebookId">초대 요청 대상자. "페이스북 아이디".</param>
 		/// <param name="timeLimit">(초대)요청제한시간. 요청 제한 시간 이내에서는 초대 요청 리스트가 확인(검색)되지 않음.</param>
-		public static JsonOperation Invite(string deviceId, int? type, string receiveFacebookId, int? timeLimit, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> @finally)
+		public static JsonOperation Invite(string deviceId, int? type, string receiveFacebookId, int? timeLimit, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> @finally = null)
 		{
 			return FacebookService.Invite(deviceId, FB.UserId, type, receiveFacebookId, timeLimit, success, failure, @finally);
 		}
