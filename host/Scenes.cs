@@ -44,6 +44,7 @@ public static class Scenes
 
 	static void Title()
 	{
+		Add<MainManager>("MainManager");
 		TitleManager title = Add<TitleManager>("Title");
 		Add<UISprite>("Logo", title.transform).spriteName = "title_logo";
 		Add<TitleAdOpner>("TitleAdOpner").adController = Add<Cross.Android.Ad.AdController>("TitleAd");
@@ -51,6 +52,8 @@ public static class Scenes
 
 	static void Cage()
 	{
+		Add<MainManager>("MainManager");
+		Add<CageManager>("CageManager");
 		GearSetting gear = Add<GearSetting>("GearSetting");
 		UISprite gearSprite = Add<UISprite>("Gear", gear.transform);
 		gearSprite.spriteName = "gear";

@@ -312,10 +312,13 @@ namespace UnityEngine
 			Application.loadedLevelName = name;
 			int first = objects.Count;
 			loading = true;
-			try { builders[name](); }
+			try
+			{
+				builders[name]();
+				SceneFill.Fill(objects.Skip(first).ToList());
+			}
 			finally { loading = false; }
 			List<GameObject> built = objects.Skip(first).ToList();
-			SceneFill.Fill(built);
 			foreach (GameObject g in built.ToList())
 				if (!g.destroyed && g.activeInHierarchy)
 					foreach (MonoBehaviour mb in g.components.OfType<MonoBehaviour>().ToList()) if (!mb.awoken) Wake(mb);

@@ -56,7 +56,7 @@ namespace UnityEngine
 					{
 						found = ft == typeof(Transform) ? Child(c, f.Name).transform : Child(c, f.Name).AddComponent(ft);
 						f.SetValue(c, found);
-						Fill(found, chain, done);
+						if (found.GetType().Assembly != typeof(SceneFill).Assembly) Fill(found, chain, done);
 						continue;
 					}
 					f.SetValue(c, found);
