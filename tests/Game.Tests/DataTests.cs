@@ -70,16 +70,12 @@ public class DataTests
 	public void TitleAdPlaysOnceWhenTheSettingsSaySo()
 	{
 		TestGame.Start();
-		int was = DiamondShop.AdDispStage;
-		DiamondShop.AdDispStage = 1;
-		try
-		{
-			string log = TestGame.Log(() => TestGame.Run("frames 10"));
-			Assert.Equal(1, log.Split("AdController.Play").Length - 1);
-		}
-		finally { DiamondShop.AdDispStage = was; }
-		TestGame.Start();
 		Assert.DoesNotContain("AdController.Play", TestGame.Log(() => TestGame.Run("frames 10")));
+		// AdDispStage is 5 in the settings: four cleared stages show the title ad
+		TestGame.Start();
+		SaveData.instance.data.stageStars.AddRange(new[] { 3, 3, 2, 1 });
+		string log = TestGame.Log(() => TestGame.Run("frames 10"));
+		Assert.Equal(1, log.Split("AdController.Play").Length - 1);
 	}
 
 	[Fact]
