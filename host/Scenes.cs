@@ -48,6 +48,7 @@ public static class Scenes
 		TitleManager title = Add<TitleManager>("Title");
 		Add<UISprite>("Logo", title.transform).spriteName = "title_logo";
 		Add<TitleAdOpner>("TitleAdOpner").adController = Add<Cross.Android.Ad.AdController>("TitleAd");
+		VisitScene.SendHome();
 	}
 
 	static void Cage()
@@ -78,6 +79,7 @@ public static class Scenes
 		hearts.itemType = BuyDiamondButton.ItemType.Heart;
 		hearts.itemSprite = Add<UISprite>("Icon", hearts.transform);
 		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
+		VisitScene.Build();
 	}
 
 	static void StageSelect()
@@ -91,6 +93,7 @@ public static class Scenes
 		create.finger = Add<UISprite>("Finger", create.transform).gameObject;
 		create.finger.GetComponent<UISprite>().spriteName = "finger";
 		create.finger.SetActive(false);
+		EventScene.Build();
 	}
 
 	public static T Add<T>(string name, Transform parent = null) where T : Component

@@ -1,0 +1,31 @@
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The visits in "Cage": VisitManager with its house-select window and the user button that the list is copied from
+/// (its pet is an icon of the scene's cage); and, in each scene with MainManager, the player's own home is sent
+/// (updateUserOuchiInfo is set in the scene).
+/// </summary>
+public static class VisitScene
+{
+	public static void Build()
+	{
+		SendHome();
+		CageManager cage = Object.FindObjectOfType<CageManager>();
+		VisitManager visit = Scenes.Add<VisitManager>("VisitManager");
+		cage.visitManager = visit;
+		visit.visitWindow = EventScene.Window("VisitWindow", visit.transform);
+		VisitUserButton button = Scenes.Add<VisitUserButton>("VisitUserButton", visit.visitWindow.window.transform);
+		button.visitManager = visit;
+		button.cat = Scenes.Add<CatManager>("Cat", button.transform);
+		button.cat.cageManager = cage;
+		button.cat.iconFlag = true;
+		Scenes.Set(visit, "visitUserButton", button);
+	}
+
+	/// <summary>The MainManager of the scene being built sends the player's home.</summary>
+	public static void SendHome()
+	{
+		Object.FindObjectsOfType<MainManager>().Last().updateUserOuchiInfo = true;
+	}
+}
