@@ -44,7 +44,7 @@ public static class Scenes
 
 	static void Title()
 	{
-		Add<MainManager>("MainManager");
+		Main();
 		TitleManager title = Add<TitleManager>("Title");
 		Add<UISprite>("Logo", title.transform).spriteName = "title_logo";
 		Add<TitleAdOpner>("TitleAdOpner").adController = Add<Cross.Android.Ad.AdController>("TitleAd");
@@ -52,8 +52,12 @@ public static class Scenes
 
 	static void Cage()
 	{
-		Add<MainManager>("MainManager");
-		Add<CageManager>("CageManager");
+		Main();
+		CageManager cage = Add<CageManager>("CageManager");
+		// the name inputs start hidden: the tutorial and the status window open them
+		cage.nameInputWindow = Hidden<NameInputWindow>("NameInputWindow", cage.transform);
+		cage.catStatusWindow = Add<CatStatusWindow>("CatStatusWindow", cage.transform);
+		cage.catStatusWindow.catNameInputWindow = Hidden<NameInputWindow>("CatNameInputWindow", cage.catStatusWindow.transform);
 		GearSetting gear = Add<GearSetting>("GearSetting");
 		UISprite gearSprite = Add<UISprite>("Gear", gear.transform);
 		gearSprite.spriteName = "gear";
@@ -80,6 +84,54 @@ public static class Scenes
 		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
 	}
 
+	/// <summary>MainManager, in every scene that the game runs in (it keeps the first one), with its music and sounds.</summary>
+	static MainManager Main()
+	{
+		MainManager main = Add<MainManager>("MainManager");
+		foreach (MainManager.BgmType bgm in System.Enum.GetValues(typeof(MainManager.BgmType)))
+			main.bgmList.Add(Add<AudioSource>(bgm.ToString(), main.transform));
+		for (MainManager.SoundType se = 0; se < MainManager.SoundType.Max; se++)
+			main.soundList.Add(Add<AudioSource>(se.ToString(), main.transform));
+		// お知らせダイアログ: OK (or the version check's OK), No, and for news a close button and "hide for days"
+		MessageWindow dialog = Window("InformationDialog", main.transform);
+		Transform window = dialog.window.transform;
+		main.informationDialog = dialog;
+		main.informationDialogTitle = Add<UILabel>("Title", window);
+		main.positiveMessage = Button("OK", window, main.gameObject, "InformationDialogPositive", dialog.gameObject, "Close");
+		main.positiveMessageVerCheck = main.positiveMessage.gameObject.AddComponent<TouchMessage>();
+		main.positiveMessageVerCheck.sendObjects = main.positiveMessage.sendObjects;
+		main.informationDialogPositiveObject = main.positiveMessage.gameObject;
+		main.informationDialogPositiveLabel = Add<UILabel>("Label", main.informationDialogPositiveObject.transform);
+		main.informationDialogNegativeObject = Button("No", window, main.gameObject, "InformationDialogNegative", dialog.gameObject, "Close").gameObject;
+		main.informationDialogNegativeLabel = Add<UILabel>("Label", main.informationDialogNegativeObject.transform);
+		main.informationDialogCloseObject = Button("Close", window, main.gameObject, "InformationDialogNegative", dialog.gameObject, "Close").gameObject;
+		GameObject check = Button("HideCheck", window, main.gameObject, "CheckNewsLater").gameObject;
+		Set(main, "informationCheckObject", check);
+		Set(main, "informationCheckSprite", Add<UISprite>("Check", check.transform));
+		Set(main, "informationCheckLabel", Add<UILabel>("Label", check.transform));
+		return main;
+	}
+
+	/// <summary>A MessageWindow whose body (window) holds its text.</summary>
+	public static MessageWindow Window(string name, Transform parent)
+	{
+		MessageWindow w = Add<MessageWindow>(name, parent);
+		w.window = new GameObject("Window");
+		w.window.transform.parent = w.transform;
+		w.textMesh = Add<UILabel>("Text", w.window.transform);
+		return w;
+	}
+
+	/// <summary>A button (collider with TouchMessage): a tap sends each (object, method) pair its message.</summary>
+	public static TouchMessage Button(string name, Transform parent, params object[] targets)
+	{
+		TouchMessage button = Add<TouchMessage>(name, parent);
+		button.sendObjects = new List<CountDown.SendObject>();
+		for (int i = 0; i + 1 < targets.Length; i += 2)
+			button.sendObjects.Add(new CountDown.SendObject { sendObject = (GameObject)targets[i], methodName = (string)targets[i + 1] });
+		return button;
+	}
+
 	static void StageSelect()
 	{
 		CreateStageButton create = Add<CreateStageButton>("CreateStageButton");
@@ -98,6 +150,14 @@ public static class Scenes
 		GameObject g = new GameObject(name);
 		g.transform.parent = parent;
 		return g.AddComponent<T>();
+	}
+
+	/// <summary>An object that the scene holds inactive.</summary>
+	public static T Hidden<T>(string name, Transform parent) where T : Component
+	{
+		T c = Add<T>(name, parent);
+		c.gameObject.SetActive(false);
+		return c;
 	}
 
 	/// <summary>A serialized field that the scene file sets, private ones too.</summary>

@@ -16,11 +16,18 @@ public static class Shell
 		switch (w[0])
 		{
 		case "frames":
-			for (int i = int.Parse(w[1]); i > 0 && !Engine.quitRequested; i--) Engine.Frame();
+			for (int i = int.Parse(w[1]); i > 0 && !Engine.quitRequested; i--)
+			{
+				// a frame takes 1/30 s on the phone: while the server has not answered, wait that long
+				System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+				Engine.Frame();
+				while (WWW.InFlight > 0 && clock.ElapsedMilliseconds < 1000 * Engine.FrameTime) System.Threading.Thread.Sleep(1);
+			}
 			return "";
 		case "screen":
 			StringBuilder sb = new StringBuilder();
-			foreach (GameObject g in Engine.Roots()) if (g.activeSelf) Print(g.transform, 0, sb);
+			if (w.Length > 1) Print(Find(w[1]).transform, 0, sb);
+			else foreach (GameObject g in Engine.Roots()) if (g.activeSelf) Print(g.transform, 0, sb);
 			return sb.ToString();
 		case "tap":
 			Find(w[1]).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
@@ -86,6 +93,8 @@ public static class Shell
 
 	static void Print(Transform t, int depth, StringBuilder sb)
 	{
+		// an atlas is art, not drawn by itself
+		if (t.childCount == 0 && t.gameObject.GetComponents<Component>().All(c => c is Transform || c is UIAtlas)) return;
 		sb.Append(new string(' ', depth * 2)).Append(t.gameObject.name);
 		foreach (Component c in t.gameObject.GetComponents<Component>())
 		{

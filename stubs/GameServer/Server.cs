@@ -50,6 +50,19 @@ namespace GameServer
 				{ Custom + "history/updateUserDailyHistory", UpdateUserDailyHistory },
 			};
 			for (int i = 1; i <= 10; i++) routes[Custom + "user/updateInt" + i.ToString("00")] = UpdateCrossUser;
+			// the home screen's start-up and saves (MainManager)
+			routes[Jewel + "user/loadIncentiveFlgResource"] = LoadIncentiveFlgResource;
+			routes[Jewel + "user/loadAdStatus"] = f => new Row { { "adList", Table("adStatus").ToArray() } };
+			routes[Jewel + "history/insertUserLogin"] = f => Insert("userLogin", f);
+			foreach (string state in new[] { "updateCatStatus3", "updateHouseStatus", "updateBowlStatus", "updateTrimStatus", "updateFroolStatus",
+				"updateFoodStatus", "updateWallStatus", "updateWindowStatus", "updateMatStatus", "updateDangleStatus", "updateUserDecoration",
+				"updateSliderStatus", "updateWheelStatus", "updateSwingStatus", "updateUserCollection" })
+				routes[Jewel + "user/" + state] = f => Upsert(state, "device_id", f);
+			// お知らせ: the notices the server holds (notices.json beside the program)
+			string notices = Path.Combine(AppContext.BaseDirectory, "GameServer", "notices.json");
+			if (File.Exists(notices))
+				foreach (JsonData n in JsonMapper.ToObject(File.ReadAllText(notices)))
+					Table("notices").Add(n.Keys.ToDictionary(k => k, k => n[k].IsInt ? (object)(int)n[k] : (string)n[k]));
 		}
 
 		/// <summary>Listens on 127.0.0.1:port; port 0 takes a free one.</summary>
@@ -139,6 +152,12 @@ namespace GameServer
 			if (row == null) Table(table).Add(f);
 			else Copy(f, row);
 			return new Row { { "status", true } };
+		}
+
+		/// <summary>The active notices of the display type asked for.</summary>
+		object LoadIncentiveFlgResource(Row f)
+		{
+			return new Row { { "incentive_list", Table("notices").Where(n => n["dispType"].ToString() == S(f, "disp_type")).ToArray() } };
 		}
 
 		// ---- user status (src/Service.cs) ----

@@ -1,7 +1,7 @@
 // Stand-in for what a saved scene file gives its components (scenes are not written):
 // Unity's serializer defaults (arrays and lists empty, strings "", [Serializable] class fields new), every null
-// serialized reference to a GameObject or Component filled (a singleton's scene instance, else a new child object
-// carrying that component, named after the field), then OnValidate once, as the editor ran it before the scene was saved.
+// serialized reference to a GameObject or Component filled (a singleton's scene instance, or the nearest one above,
+// else a new child object carrying that component, named after the field), then OnValidate once, as the editor ran it before the scene was saved.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -27,7 +27,7 @@ namespace UnityEngine
 		{
 			List<Component> all = built.SelectMany(g => g.components).Where(c => !(c is Transform)).ToList();
 			HashSet<Component> done = new HashSet<Component>();
-			foreach (Component c in all) if (c.GetType().Assembly != typeof(SceneFill).Assembly) Fill(c, new List<Component>(), done);
+			foreach (Component c in all) if (c.GetType().Assembly != typeof(SceneFill).Assembly) Fill(c, done);
 			foreach (Component c in built.Concat(done.Select(d => d.gameObject)).Distinct().SelectMany(g => g.components).OfType<MonoBehaviour>().ToList())
 			{
 				bool r = false;
@@ -35,10 +35,9 @@ namespace UnityEngine
 			}
 		}
 
-		static void Fill(Component c, List<Component> chain, HashSet<Component> done)
+		static void Fill(Component c, HashSet<Component> done)
 		{
 			if (!done.Add(c)) return;
-			chain.Add(c);
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
 				if (f.IsDefined(typeof(HideInInspector))) continue;
@@ -51,19 +50,29 @@ namespace UnityEngine
 				else if (typeof(Component).IsAssignableFrom(ft))
 				{
 					if (v as Object != null || ft.IsAbstract) continue;
-					Component found = Singleton(ft) ?? chain.LastOrDefault(ft.IsInstanceOfType);
+					Component found = Singleton(ft) ?? Ancestor(c.transform, ft);
 					if (found == null)
 					{
 						found = ft == typeof(Transform) ? Child(c, f.Name).transform : Child(c, f.Name).AddComponent(ft);
 						f.SetValue(c, found);
-						if (found.GetType().Assembly != typeof(SceneFill).Assembly) Fill(found, chain, done);
+						Fill(found, done);
 						continue;
 					}
 					f.SetValue(c, found);
 				}
 				else if (v == null) f.SetValue(c, Default(ft, 0));
 			}
-			chain.RemoveAt(chain.Count - 1);
+		}
+
+		/// <summary>The nearest object above that carries the type (a reference back up the tree, not a new cycle).</summary>
+		static Component Ancestor(Transform t, Type type)
+		{
+			for (; t != null; t = t.parent)
+			{
+				Component found = t.gameObject.components.FirstOrDefault(type.IsInstanceOfType);
+				if (found != null) return found;
+			}
+			return null;
 		}
 
 		static GameObject Child(Component owner, string name)

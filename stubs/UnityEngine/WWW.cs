@@ -10,6 +10,9 @@ namespace UnityEngine
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
+		static int inFlight;
+		/// <summary>Requests not answered yet (the host paces its frames to real time while there are any).</summary>
+		public static int InFlight { get { return inFlight; } }
 
 		readonly Task task;
 		byte[] _bytes;
@@ -20,7 +23,8 @@ namespace UnityEngine
 		public WWW(string url, WWWForm form)
 		{
 			string to = ServerUrl(url);
-			task = Task.Run(() => Send(to, form));
+			System.Threading.Interlocked.Increment(ref inFlight);
+			task = Task.Run(() => Send(to, form)).ContinueWith(t => System.Threading.Interlocked.Decrement(ref inFlight));
 		}
 
 		/// <summary>GAME_SERVER_URL (default http://127.0.0.1:18080) in place of the scheme, host and port written in the code.</summary>

@@ -82,8 +82,6 @@ public class DataTests
 	public void MatInitReportsTheSessionToTheTrackingStandIn()
 	{
 		TestGame.Start();
-		// a new process: MatInit has not run yet
-		typeof(MatInit).GetField("init", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, false);
 		string log = TestGame.Log(() => TestGame.Run("frames 1"));
 		Assert.Contains("MATBinding.MeasureSession", log);
 	}

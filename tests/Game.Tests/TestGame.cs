@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -20,8 +21,28 @@ public static class TestGame
 		server.Start(0);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		Engine.Reset();
+		NewProcess();
 		Scenes.Register();
 		Engine.LoadNow("Start");
+	}
+
+	static System.Collections.Generic.Dictionary<FieldInfo, object> initialStatics;
+
+	/// <summary>The game's static fields as a new process has them (their values after the static initializers ran).</summary>
+	static void NewProcess()
+	{
+		if (initialStatics == null)
+		{
+			initialStatics = new System.Collections.Generic.Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(MainManager).Assembly.GetTypes())
+			{
+				if (t.IsGenericTypeDefinition) continue;
+				System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = f.GetValue(null);
+			}
+		}
+		foreach (var f in initialStatics) f.Key.SetValue(null, f.Value);
 	}
 
 	/// <summary>The player quits and starts again on the same phone (same data folder and server).</summary>
@@ -29,6 +50,7 @@ public static class TestGame
 	{
 		Engine.SendToAll("OnApplicationQuit", null);
 		Engine.Reset();
+		NewProcess();
 		Scenes.Register();
 		Engine.LoadNow("Start");
 	}
