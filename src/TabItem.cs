@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// ショップのカテゴリータブ
+/// ショップのカテゴリータブ。タップでそのカテゴリーの商品を並べる
 /// </summary>
 public class TabItem : MonoBehaviour
 {
@@ -11,5 +11,11 @@ public class TabItem : MonoBehaviour
 	private void Start()
 	{
 		BuyDiamondWindow.SetTabSprite(tabSprite, category);
+		gameObject.name = category.ToString();
+	}
+
+	private void OnClick()
+	{
+		GetComponentInParent<ShopWindow>().SetTabOpen(category, true);
 	}
 }

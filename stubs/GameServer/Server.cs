@@ -39,6 +39,10 @@ namespace GameServer
 				{ Jewel + "user/loadUserStatusJewel12d", LoadUserStatusJewel12 },
 				{ Jewel + "device/loadChangeCode", LoadChangeCode },
 				{ Jewel + "device/executeDeviceChange", ExecuteDeviceChange },
+				{ Jewel + "history/insertUserItems", f => Insert("userItems", f) },
+				{ Jewel + "history/insertUserAction", f => Insert("userAction", f) },
+				{ Jewel + "user/requestPresentItem", f => Once("present", "present_id", f) },
+				{ "/RewardApi/rest/user/submit_reward", f => Once("reward", "package_name", f) },
 				{ Jewel + "facebook/insertFacebook", f => Upsert("facebook", "facebook_id", f) },
 				{ Jewel + "facebook/updateFacebookUser", f => Upsert("facebook", "facebook_id", f) },
 				{ Custom + "user/register", Register },
@@ -131,6 +135,13 @@ namespace GameServer
 		{
 			Table(table).Add(f);
 			return new Row { { "status", true }, { "id", Table(table).Count } };
+		}
+
+		/// <summary>Once per device and key (a present, an app's reward): a second request is refused.</summary>
+		object Once(string table, string key, Row f)
+		{
+			if (Table(table).Any(r => S(r, "device_id") == S(f, "device_id") && S(r, key) == S(f, key))) return null;
+			return Insert(table, f);
 		}
 
 		object Upsert(string table, string key, Row f)
