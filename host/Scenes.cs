@@ -82,6 +82,7 @@ public static class Scenes
 		hearts.itemType = BuyDiamondButton.ItemType.Heart;
 		hearts.itemSprite = Add<UISprite>("Icon", hearts.transform);
 		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
+		ShopScene.Build();
 	}
 
 	/// <summary>MainManager, in every scene that the game runs in (it keeps the first one), with its music and sounds.</summary>
