@@ -58,6 +58,12 @@ public static class Scenes
 		cage.nameInputWindow = Hidden<NameInputWindow>("NameInputWindow", cage.transform);
 		cage.catStatusWindow = Add<CatStatusWindow>("CatStatusWindow", cage.transform);
 		cage.catStatusWindow.catNameInputWindow = Hidden<NameInputWindow>("CatNameInputWindow", cage.catStatusWindow.transform);
+		// the pet that CreateCat copies: its picture and the box it is touched and collides by
+		cage.catBase = Add<CatManager>("CatBase", cage.transform);
+		cage.catBase.catSprite = Add<UISprite>("Sprite", cage.catBase.transform);
+		cage.catBase.catSprite.SetDimensions(120, 120);
+		cage.catBase.boxCollider = cage.catBase.gameObject.AddComponent<BoxCollider>();
+		cage.catBase.boxCollider.size = new Vector3(120, 120, 1);
 		GearSetting gear = Add<GearSetting>("GearSetting");
 		UISprite gearSprite = Add<UISprite>("Gear", gear.transform);
 		gearSprite.spriteName = "gear";

@@ -116,6 +116,10 @@ public static class ShopScene
 		cage.normalCage.bed = Furniture<BedManager>("Bed", room, Type.Bed);
 		cage.normalCage.bowl = Furniture<BowlManager>("Bowl", room, Type.Bowl);
 		cage.normalCage.bowl.cageManager = cage;
+		cage.normalCage.bowl.transform.localPosition = new Vector3(-150, -250, 0);
+		cage.normalCage.bowl.boxCollider = cage.normalCage.bowl.gameObject.AddComponent<BoxCollider>();
+		cage.normalCage.bowl.boxCollider.size = new Vector3(100, 80, 1);
+		cage.normalCage.bowl.always = true;
 		cage.normalCage.pool = Furniture<FurnitureManager>("Pool", room, Type.Pool);
 		cage.normalCage.slide = Furniture<FurnitureManager>("Slide", room, Type.Slide);
 		cage.hurdle = Furniture<FurnitureManager>("Hurdle", room, Type.Hurdle);

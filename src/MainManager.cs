@@ -177,6 +177,8 @@ public class MainManager : MonoBehaviour {
 		UpdateUnityAdsManager();
 
 		UpdateFirstUser();
+		// 戻るボタン: ホーム画面ではアプリを終了
+		if (Input.GetKeyDown(KeyCode.Escape) && Application.loadedLevelName == "Cage") ApplicationQuit();
 	}
 	
 	void LateUpdate()

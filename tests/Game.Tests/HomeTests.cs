@@ -9,11 +9,9 @@ public class HomeTests
 	static CatManager StartWithPet()
 	{
 		TestGame.Start();
-		TestGame.Until(() => SaveData.instance.CheckHaveCat(1));
-		TestGame.Run("tap Title", "frames 2", "call CageManager ChangeCatAtlas 1 0 1", "frames 1");
-		// the news dialog of the Cage is closed first
-		TestGame.Until(() => MainManager.instance.informationDialog.openFlag);
-		TestGame.Run("tap MainManager/InformationDialog/Window/Close", "frames 1");
+		// the title's news is closed, then a tap goes to the Cage
+		TestGame.Until(() => SaveData.instance.CheckHaveCat(1) && MainManager.instance.informationDialog.openFlag);
+		TestGame.Run("tap MainManager/InformationDialog/Window/Close", "tap Title", "frames 2", "call CageManager ChangeCatAtlas 1 0 1", "frames 1");
 		return Shell.Find("CageManager/Cat1").GetComponent<CatManager>();
 	}
 
@@ -38,8 +36,38 @@ public class HomeTests
 		Vector3 start = cat.transform.localPosition;
 		TestGame.Run("frames 90");
 		Assert.NotEqual(start, cat.transform.localPosition);
+		Assert.InRange(cat.transform.localPosition.x, -240f, 240f);
+		Assert.InRange(cat.transform.localPosition.y, -400f, 400f);
 		TestGame.Run("call CageManager/Cat1 TouchEventDown", "call CageManager/Cat1 TouchEventUp", "frames 1");
 		Assert.Equal(1, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0).state01);
 		Assert.Equal(1, cat.thisStrokeNum);
+		Assert.Equal(1, SaveData.instance.data.coinNum);
+		Assert.Equal(1, SaveData.instance.data.trainingExp);
+		// a held press catches the pet
+		for (int i = 0; i < 60 && !cat.catchFlag; i++) TestGame.Run("frames 1", "call CageManager/Cat1 TouchEventStationary");
+		Assert.True(cat.catchFlag);
+	}
+
+	[Fact]
+	public void AFilledBowlFeedsAHungryPetAndTheDustAndDustTimerRun()
+	{
+		CatManager cat = StartWithPet();
+		Assert.InRange(SaveData.instance.data.dustNum, 5, 7);
+		float dust = SaveData.instance.data.dustTimer = 10f;
+		TestGame.Run("call CageManager/NormalCage/Bowl ClickBowl");
+		Assert.True(Object.FindObjectOfType<CageManager>().bowl.CanEat());
+		for (int i = 0; i < 100 && SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0).state02 == 0; i++)
+			TestGame.Run("frames 30");
+		Assert.Equal(1, SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0).state02);
+		Assert.True(SaveData.instance.data.dustTimer < dust);
+	}
+
+	[Fact]
+	public void TheBackKeyQuitsFromHomeSavingTheLogin()
+	{
+		StartWithPet();
+		TestGame.Run("key Escape", "frames 1");
+		Assert.True(Engine.quitRequested);
+		TestGame.Until(() => TestGame.server.Table("userLogin").Count == 1);
 	}
 }
