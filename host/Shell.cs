@@ -23,7 +23,12 @@ public static class Shell
 			foreach (GameObject g in Engine.Roots()) if (g.activeSelf) Print(g.transform, 0, sb);
 			return sb.ToString();
 		case "tap":
-			Find(w[1]).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			// the rest of the line is the path (names made by the code may hold spaces)
+			Find(string.Join(" ", w.Skip(1))).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			break;
+		case "type":
+			// the phone's keyboard: the rest of the line is the input's text
+			Find(w[1]).GetComponent<UIInput>().value = string.Join(" ", w.Skip(2));
 			break;
 		case "call":
 			Call(Find(w[1]), w[2], w.Skip(3).ToArray());

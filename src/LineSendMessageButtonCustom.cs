@@ -51,7 +51,7 @@ public class LineSendMessageButtonCustom : LineSendMessageButton {
 		LineService.SendMessage(Global.deviceId, type,  this.LineSuccess, null, null);			
 	}
 
-	void LineSuccess(Cross.JsonOperation jo)
+	void LineSuccess(JsonOperation jo)
 	{
 
 		if (jo == null) {

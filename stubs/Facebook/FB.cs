@@ -40,6 +40,7 @@ public static class FB
 	}
 
 	static Account account;
+	static string accountFile;
 	static Answers answers;
 	static int sent;
 
@@ -47,10 +48,12 @@ public static class FB
 	{
 		get
 		{
-			if (account == null)
+			// read again when the setting names another file
+			string file = Settings.Get("GAME_FACEBOOK_FILE", Path.Combine(AppContext.BaseDirectory, "Facebook", "facebook.json"));
+			if (account == null || file != accountFile)
 			{
-				string file = Settings.Get("GAME_FACEBOOK_FILE", Path.Combine(AppContext.BaseDirectory, "Facebook", "facebook.json"));
 				account = JsonMapper.ToObject<Account>(File.ReadAllText(file));
+				accountFile = file;
 			}
 			return account;
 		}

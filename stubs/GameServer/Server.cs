@@ -16,7 +16,7 @@ using Row = System.Collections.Generic.Dictionary<string, object>;
 
 namespace GameServer
 {
-	public class Server
+	public partial class Server
 	{
 		const string Jewel = "/ForestLife_2Web/rest/", Custom = "/ForestLifeCustom2Web/rest/";
 
@@ -49,6 +49,7 @@ namespace GameServer
 				{ Custom + "history/updateStageHistoryContinue", f => Insert("stageHistoryContinue", f) },
 				{ Custom + "history/updateUserDailyHistory", UpdateUserDailyHistory },
 			};
+			AddFriendRoutes();
 			for (int i = 1; i <= 10; i++) routes[Custom + "user/updateInt" + i.ToString("00")] = UpdateCrossUser;
 		}
 

@@ -127,8 +127,11 @@ namespace UnityEngine
 		/// <summary>Nothing is drawn: the screenshot is a blank 1x1 PNG.</summary>
 		public static void CaptureScreenshot(string file)
 		{
-			Directory.CreateDirectory(persistentDataPath);
-			File.WriteAllBytes(Path.Combine(persistentDataPath, file), Texture2D.BlankPng);
+			// as on the phone, a relative name is under the app's folder <external storage>/Android/data/<package>/files,
+			// where the external storage is the data folder (Cross.Android.UserData.ExternalStorageDirectory)
+			string to = Path.GetFullPath(Path.Combine(persistentDataPath, "Android/data/app/files", file));
+			Directory.CreateDirectory(Path.GetDirectoryName(to));
+			File.WriteAllBytes(to, Texture2D.BlankPng);
 			Debug.Log("CaptureScreenshot " + file);
 		}
 	}
@@ -204,15 +207,16 @@ namespace UnityEngine
 	public class Collider : Component { public bool enabled = true; }
 	public class BoxCollider : Collider { public Vector3 size = Vector3.one; public Vector3 center; }
 
-	/// <summary>The phone's Java bridge: does nothing and returns defaults.</summary>
+	/// <summary>The phone's Java bridge: does nothing and returns defaults (a Java object is one that does nothing).</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
-		public T Call<T>(string method, params object[] args) { return default(T); }
+		public T Call<T>(string method, params object[] args) { return Answer<T>(); }
 		public void Call(string method, params object[] args) { }
-		public T CallStatic<T>(string method, params object[] args) { return default(T); }
+		public T CallStatic<T>(string method, params object[] args) { return Answer<T>(); }
 		public void CallStatic(string method, params object[] args) { }
-		public T GetStatic<T>(string field) { return default(T); }
+		public T GetStatic<T>(string field) { return Answer<T>(); }
+		static T Answer<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("java.lang.Object") : default(T); }
 		public void Dispose() { }
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
