@@ -89,6 +89,7 @@ public static class Scenes
 		hearts.itemSprite = Add<UISprite>("Icon", hearts.transform);
 		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
 		ShopScene.Build();
+		FriendsScene.Build();
 	}
 
 	/// <summary>MainManager, in every scene that the game runs in (it keeps the first one), with its music and sounds.</summary>
