@@ -14,7 +14,7 @@ public static class VisitScene
 		CageManager cage = Object.FindObjectOfType<CageManager>();
 		VisitManager visit = Scenes.Add<VisitManager>("VisitManager");
 		cage.visitManager = visit;
-		visit.visitWindow = EventScene.Window("VisitWindow", visit.transform);
+		visit.visitWindow = Scenes.Window("VisitWindow", visit.transform);
 		VisitUserButton button = Scenes.Add<VisitUserButton>("VisitUserButton", visit.visitWindow.window.transform);
 		button.visitManager = visit;
 		button.cat = Scenes.Add<CatManager>("Cat", button.transform);

@@ -39,6 +39,10 @@ namespace GameServer
 				{ Jewel + "user/loadUserStatusJewel12d", LoadUserStatusJewel12 },
 				{ Jewel + "device/loadChangeCode", LoadChangeCode },
 				{ Jewel + "device/executeDeviceChange", ExecuteDeviceChange },
+				{ Jewel + "history/insertUserItems", f => Insert("userItems", f) },
+				{ Jewel + "history/insertUserAction", f => Insert("userAction", f) },
+				{ Jewel + "user/requestPresentItem", f => Once("present", "present_id", f) },
+				{ "/RewardApi/rest/user/submit_reward", f => Once("reward", "package_name", f) },
 				{ Jewel + "facebook/insertFacebook", f => Upsert("facebook", "facebook_id", f) },
 				{ Jewel + "facebook/updateFacebookUser", f => Upsert("facebook", "facebook_id", f) },
 				{ Custom + "user/register", Register },
@@ -49,8 +53,22 @@ namespace GameServer
 				{ Custom + "history/updateStageHistoryContinue", f => Insert("stageHistoryContinue", f) },
 				{ Custom + "history/updateUserDailyHistory", UpdateUserDailyHistory },
 			};
+			AddFriendRoutes();
 			AddEventAndVisitRoutes();
 			for (int i = 1; i <= 10; i++) routes[Custom + "user/updateInt" + i.ToString("00")] = UpdateCrossUser;
+			// the home screen's start-up and saves (MainManager)
+			routes[Jewel + "user/loadIncentiveFlgResource"] = LoadIncentiveFlgResource;
+			routes[Jewel + "user/loadAdStatus"] = f => new Row { { "adList", Table("adStatus").ToArray() } };
+			routes[Jewel + "history/insertUserLogin"] = f => Insert("userLogin", f);
+			foreach (string state in new[] { "updateCatStatus3", "updateHouseStatus", "updateBowlStatus", "updateTrimStatus", "updateFroolStatus",
+				"updateFoodStatus", "updateWallStatus", "updateWindowStatus", "updateMatStatus", "updateDangleStatus", "updateUserDecoration",
+				"updateSliderStatus", "updateWheelStatus", "updateSwingStatus", "updateUserCollection" })
+				routes[Jewel + "user/" + state] = f => Upsert(state, "device_id", f);
+			// お知らせ: the notices the server holds (notices.json beside the program)
+			string notices = Path.Combine(AppContext.BaseDirectory, "GameServer", "notices.json");
+			if (File.Exists(notices))
+				foreach (JsonData n in JsonMapper.ToObject(File.ReadAllText(notices)))
+					Table("notices").Add(n.Keys.ToDictionary(k => k, k => n[k].IsInt ? (object)(int)n[k] : (string)n[k]));
 		}
 
 		/// <summary>Listens on 127.0.0.1:port; port 0 takes a free one.</summary>
@@ -134,12 +152,25 @@ namespace GameServer
 			return new Row { { "status", true }, { "id", Table(table).Count } };
 		}
 
+		/// <summary>Once per device and key (a present, an app's reward): a second request is refused.</summary>
+		object Once(string table, string key, Row f)
+		{
+			if (Table(table).Any(r => S(r, "device_id") == S(f, "device_id") && S(r, key) == S(f, key))) return null;
+			return Insert(table, f);
+		}
+
 		object Upsert(string table, string key, Row f)
 		{
 			Row row = Table(table).LastOrDefault(r => S(r, key) == S(f, key));
 			if (row == null) Table(table).Add(f);
 			else Copy(f, row);
 			return new Row { { "status", true } };
+		}
+
+		/// <summary>The active notices of the display type asked for.</summary>
+		object LoadIncentiveFlgResource(Row f)
+		{
+			return new Row { { "incentive_list", Table("notices").Where(n => n["dispType"].ToString() == S(f, "disp_type")).ToArray() } };
 		}
 
 		// ---- user status (src/Service.cs) ----
