@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using ObveZa.MonoBehaviour.WWW.Json;
 using UnityEngine;
@@ -7,12 +6,14 @@ using Xunit;
 /// <summary>Visits: the player's home sent to the server, the list of other homes, a visit in "Cage" with its friend strokes, and home again.</summary>
 public class VisitTests
 {
-	/// <summary>What another player's phone posts to the server stand-in.</summary>
-	public static void Post(string path, params string[] form)
+	/// <summary>What another player's phone posts to the server stand-in; its answer.</summary>
+	public static JsonOperation Post(string path, params string[] form)
 	{
 		bool done = false;
-		JsonManager.Create(TestGame.server.Url + "/ForestLife_2Web/rest/" + path, null, null, j => done = true, form).Start();
+		JsonOperation jo = JsonManager.Create(TestGame.server.Url + "/ForestLife_2Web/rest/" + path, null, null, j => done = true, form);
+		jo.Start();
 		TestGame.Until(() => done);
+		return jo;
 	}
 
 	/// <summary>A new start with the first pet put in the cage; another player, Nana, has sent her home with two pets and a bed.</summary>
@@ -25,12 +26,19 @@ public class VisitTests
 		TestGame.Run("tap Title", "frames 2", "call CageManager ChangeCatAtlas 1 0 1", "frames 1");
 	}
 
-	/// <summary>The house select lists Nana; her button loads the Cage with her home.</summary>
+	/// <summary>The house select lists the other players' homes.</summary>
+	static void OpenHouseSelect()
+	{
+		TestGame.Run("call CageManager/VisitManager OpenVisitWindow");
+		TestGame.Until(() => Shell.Find("CageManager/VisitManager/VisitWindow/Window").transform.Find("VisitUserButton 0") != null);
+		TestGame.Run("frames 1");
+	}
+
+	/// <summary>Nana's button loads the Cage with her home.</summary>
 	static void VisitNana()
 	{
-		TestGame.Run("call VisitManager OpenVisitWindow");
-		TestGame.Until(() => Shell.Find("VisitManager/VisitWindow/Window").transform.childCount > 1);
-		TestGame.Run("tap VisitManager/VisitWindow/Window/VisitUserButton 0");
+		OpenHouseSelect();
+		TestGame.Run("tap CageManager/VisitManager/VisitWindow/Window/VisitUserButton 0");
 		TestGame.Until(() => VisitManager.VisitMode && Pet(5) != null);
 		CloseWindows();
 	}
@@ -62,22 +70,19 @@ public class VisitTests
 	public void AVisitShowsTheirPetsCountsAStrokeAndGoingHomeShowsOurs()
 	{
 		StartWithNanasHome();
-		TestGame.Run("call VisitManager OpenVisitWindow");
-		TestGame.Until(() => Shell.Find("VisitManager/VisitWindow/Window").transform.childCount > 1);
-		string list = TestGame.Run("frames 1", "screen");
+		OpenHouseSelect();
+		string list = TestGame.Run("screen CageManager/VisitManager/VisitWindow/Window");
 		Assert.Contains("VisitUserButton 0", list);
 		Assert.Contains("userName [\"Nana\"]", list);
 		Assert.Contains("bed <bed_3>", list);
-		TestGame.Run("tap VisitManager/VisitWindow/Window/VisitUserButton 0");
-		TestGame.Until(() => VisitManager.VisitMode && Pet(5) != null);
-		CloseWindows();
+		VisitNana();
 		Assert.Equal(1.2f, Pet(5).scale, 3);
 		Assert.NotNull(Pet(7));
 		Assert.Null(Pet(1));
 		Assert.Contains("friendName [\"Nana\"]", TestGame.Run("frames 1", "screen"));
 		Stroke(5, 1);
 		Assert.Equal(100f, VisitManager.FriendStrokeValue);
-		TestGame.Run("call VisitManager SetVisitReturnCage", "frames 2");
+		TestGame.Run("call CageManager/VisitManager SetVisitReturnCage", "frames 2");
 		Assert.False(VisitManager.VisitMode);
 		Assert.NotNull(Pet(1));
 		Assert.Null(Pet(5));
@@ -96,24 +101,26 @@ public class VisitTests
 		Stroke(5, 1);
 		Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
 		Assert.Equal(3, SaveData.instance.data.friendStrokeGetNum);
+		TestGame.Until(() => TestGame.server.Table("userAction").Count(a => (string)a["action_category"] == "104") == 1);
 		Stroke(5, 1);
 		Assert.Equal(0f, VisitManager.FriendStrokeValue);
-		TestGame.Run("call VisitManager SetVisitReturnCage", "frames 2");
+		TestGame.Run("call CageManager/VisitManager SetVisitReturnCage", "frames 2");
 		VisitNana();
 		Stroke(5, 1);
 		Assert.Equal(0f, VisitManager.FriendStrokeValue);
 		Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
-		TestGame.Run("call VisitManager SetVisitReturnCage", "frames 2");
 	}
 
 	[Fact]
 	public void ThePlayersHomeIsSentWithTheirPetForOthersToVisit()
 	{
 		StartWithNanasHome();
-		// 次の起動で、最初のどうぶつのいるお家を送る
+		// the next start sends the home with the pet that was put in the cage
 		TestGame.Restart();
 		TestGame.Until(() => TestGame.server.Table("ouchi").Any(h => (string)h["device_id"] == Global.deviceId && ((string)h["cats"]).StartsWith("1_")));
-		Dictionary<string, object> home = TestGame.server.Table("ouchi").Last(h => (string)h["device_id"] == Global.deviceId);
-		Assert.Equal(30, ((string)home["cats"]).Split('_').Length);
+		Assert.Equal(30, ((string)TestGame.server.Table("ouchi").Last(h => (string)h["device_id"] == Global.deviceId)["cats"]).Split('_').Length);
+		VisitManager.VisitUser seen = Post("friend/loadOuchiUserList", "device_id", "dev-b").GetJson<VisitManager.VisitUser>();
+		Assert.Equal(1, seen.userList.Single().catId);
+		Assert.Equal(SaveData.instance.data.user_id, seen.userList.Single().userId);
 	}
 }

@@ -4,6 +4,7 @@
 // given are kept from what the players post.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using LitJson;
@@ -48,7 +49,7 @@ namespace GameServer
 
 		static DateTime At(Row r, string key)
 		{
-			return DateTime.Parse(S(r, key));
+			return DateTime.Parse(S(r, key), CultureInfo.InvariantCulture);
 		}
 
 		static int[] Ints(string s)
