@@ -78,6 +78,7 @@ public static class Scenes
 		hearts.itemType = BuyDiamondButton.ItemType.Heart;
 		hearts.itemSprite = Add<UISprite>("Icon", hearts.transform);
 		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
+		CollectionScene.Build();
 	}
 
 	static void StageSelect()

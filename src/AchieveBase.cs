@@ -13,5 +13,19 @@ public class AchieveBase : MonoBehaviour
 	public UILabel clearLabel;				// 受け取り済み
 	public bool clearFlag;					// 条件を満たしたか
 	public bool getFlag;					// 受け取ったか
-	public bool getItem;
+	public bool getItem;					// このボタンで受け取った
+
+	/// <summary> 受け取るボタン: 報酬を渡して次の実績へ進める (1つの実績で1回だけ) </summary>
+	public void GetItem()
+	{
+		if (getItem || !clearFlag || getFlag) return;
+		getItem = true;
+		AchieveManager manager = GetComponentInParent<AchieveManager>();
+		AchieveManager.SetAchieveSaveId(achieve.achieveType, achieve.id + 1);
+		BuyDiamondWindow.SetSpriteName(manager.getItemSprite, achieve.itemCategory, achieve.itemId);
+		manager.getItemWindow.openFlag = true;
+		manager.InsertAchieveFrameList(this);
+		// どうぶつの報酬はシーンを読み直すので最後に渡す
+		BuyDiamondWindow.GetItem(achieve.itemCategory, achieve.itemId, achieve.itemNum);
+	}
 }

@@ -247,6 +247,8 @@ public class BuyDiamondWindow : MonoBehaviour
         WheelGameSlow = 80,
         DressCapacity = 81,
         DiseaseMedicine = 82,
+        // コレクションルーレットでの呼び名（シーンを読み直す報酬はどうぶつ～家具、ポイントは別通貨）
+        CAT_RANDOM_EQUIP_START = Cat, CAT_RANDOM_EQUIP_END = Swing, COLLECTION = Collection, BEASTMAN = Cat, POINT = 83,
     }
 	/// <summary>
 	/// Normal confirm button. Open hides it when a free-play offer is shown and centres it
@@ -1115,7 +1117,7 @@ public class BuyDiamondWindow : MonoBehaviour
     /// an empty name. For cat and furniture icons it also moves the sprite 10 units back along z on
     /// every call, so repeated calls on one sprite add up.
     /// </summary>
-    public static string SetSpriteName(UISprite sprite, Category category, int itemId, bool hide = false)
+    public static string SetSpriteName(UISprite sprite, Category category, int itemId = 0, bool hide = false)
     {
         string name = string.Empty;
 

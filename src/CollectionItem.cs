@@ -13,8 +13,8 @@ public class CollectionItem : MonoBehaviour
 
     public void OpenItemMessageWindow()
     {
-        // The description is shown only for items not yet collected.
-        if (getNum > 0) return;
+        // Only collected items show their description; a silhouette shows none.
+        if (getNum <= 0) return;
         itemMessageWindow.openFlag = true;
         itemMessageWindow.titleLabel.text = !MainManager.Japanese(false) ?
             SaveData.instance.mst_collectionList[type].description_en :

@@ -48,6 +48,7 @@ namespace GameServer
 				{ Custom + "history/addStageHistoryPlay", f => Insert("stageHistoryPlay", f) },
 				{ Custom + "history/updateStageHistoryContinue", f => Insert("stageHistoryContinue", f) },
 				{ Custom + "history/updateUserDailyHistory", UpdateUserDailyHistory },
+				{ Jewel + "user/loadGaccaList", LoadGaccaList },
 			};
 			for (int i = 1; i <= 10; i++) routes[Custom + "user/updateInt" + i.ToString("00")] = UpdateCrossUser;
 		}
@@ -222,6 +223,36 @@ namespace GameServer
 			if (!crossUsers.TryGetValue(S(f, "deviceId") ?? "", out u)) return null;
 			Copy(f, u);
 			return u;
+		}
+
+		// ---- collection roulette (src/CollectionRoulette.cs, src/GachaTest.cs) ----
+
+		/// <summary>The roulette table the server holds (rows of gacca_id, piece_id, weight, piece_weight, name, e_cat, e_id, e_vol):
+		/// gacca 1 is bought with coins, its piece 0 row giving the price; gacca 2 is the free one after a share;
+		/// a negative piece is the miss that stands in for a piece whose collection items are all owned (in either roulette).</summary>
+		static readonly object[][] Gacca = {
+			new object[] { 1, 0, 300, -1, "price", 1, -1, -1 },
+			new object[] { 1, 1, 15, 60, "collection", 73, 1, 1 }, new object[] { 1, 1, 15, 40, "collection", 73, 2, 1 },
+			new object[] { 1, 2, 40, -1, "coin", 1, -1, 150 },
+			new object[] { 1, 3, 10, 50, "collection", 73, 3, 1 }, new object[] { 1, 3, 10, 50, "collection", 73, 4, 1 },
+			new object[] { 1, 4, 20, -1, "heart", 5, -1, 3 },
+			new object[] { 1, 5, 5, 50, "collection", 73, 5, 1 }, new object[] { 1, 5, 5, 50, "collection", 73, 6, 1 },
+			new object[] { 1, 6, 10, -1, "nut", 21, -1, 1 },
+			new object[] { 1, -1, 15, -1, "nut", 21, -1, 1 }, new object[] { 1, -3, 10, -1, "nut", 21, -1, 1 }, new object[] { 1, -5, 5, -1, "nut", 21, -1, 2 },
+			new object[] { 2, 1, 50, -1, "coin", 1, -1, 100 },
+			new object[] { 2, 3, 30, 50, "collection", 73, 7, 1 }, new object[] { 2, 3, 30, 50, "collection", 73, 8, 1 },
+			new object[] { 2, 5, 20, -1, "heart", 5, -1, 1 },
+		};
+
+		object LoadGaccaList(Row f)
+		{
+			if (string.IsNullOrEmpty(S(f, "device_id"))) return null;
+			List<Row> rows = Table("gacca");
+			if (rows.Count == 0)
+				foreach (object[] g in Gacca)
+					rows.Add(new Row { { "id", rows.Count }, { "gacca_id", g[0] }, { "piece_id", g[1] }, { "weight", g[2] }, { "piece_weight", g[3] },
+						{ "name", g[4] }, { "e_cat", g[5] }, { "e_id", g[6] }, { "e_vol", g[7] } });
+			return new Row { { "status", true }, { "gacca_list", rows } };
 		}
 
 		object UpdateUserDailyHistory(Row f)

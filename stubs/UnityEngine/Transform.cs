@@ -12,7 +12,10 @@ namespace UnityEngine
 		Transform _parent;
 		public Vector3 localPosition;
 		public Vector3 localScale = Vector3.one;
-		public Vector3 localEulerAngles;
+		Vector3 euler;
+		// Read back as Unity does: each angle in [0, 360), so -20 reads as 340.
+		public Vector3 localEulerAngles { get { return new Vector3(Wrap(euler.x), Wrap(euler.y), Wrap(euler.z)); } set { euler = value; } }
+		static float Wrap(float a) { a %= 360f; return a < 0f ? a + 360f : a; }
 
 		public Transform parent
 		{

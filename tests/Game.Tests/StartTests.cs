@@ -41,7 +41,7 @@ public class StartTests
 		Assert.False(panel.activeSelf);
 		TestGame.Run("call GearSetting Open", "frames 15");
 		Assert.True(panel.activeSelf);
-		Assert.Equal(-180f, Shell.Find("GearSetting/Gear").transform.localEulerAngles.z, 3);
+		Assert.Equal(180f, Shell.Find("GearSetting/Gear").transform.localEulerAngles.z, 3);
 		Assert.Equal(-120f, panel.transform.localPosition.y, 3);
 		TestGame.Run("call GearSetting Open", "frames 15");
 		Assert.False(panel.activeSelf);
