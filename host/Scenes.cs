@@ -90,6 +90,7 @@ public static class Scenes
 		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
 		ShopScene.Build();
 		FriendsScene.Build();
+		CollectionScene.Build();
 	}
 
 	/// <summary>MainManager, in every scene that the game runs in (it keeps the first one), with its music and sounds.</summary>
