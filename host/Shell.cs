@@ -28,6 +28,9 @@ public static class Shell
 		case "call":
 			Call(Find(w[1]), w[2], w.Skip(3).ToArray());
 			break;
+		case "type":
+			Find(w[1]).GetComponent<UIInput>().value = string.Join(" ", w.Skip(2));
+			break;
 		case "key":
 			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
 			break;

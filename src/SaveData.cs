@@ -266,6 +266,7 @@ public class SaveData : MonoBehaviour {
 		// サーバーに登録された端末ID、なければ端末のID
 		string deviceId = oRMAccessDeviceId.GetDeviceId();
 		Global.deviceId = string.IsNullOrEmpty(deviceId) ? Cross.Android.UserData.DeviceId : deviceId;
+		Global.country = Cross.Utility.CountryCodeSim;
 
 		// ステージの星
 		foreach (Tbl_Stage stage in oRMAccess.GetStageList()) {

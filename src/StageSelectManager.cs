@@ -12,4 +12,15 @@ public class StageSelectManager : MonoBehaviour
 
 	/// <summary>準備ウィンドウ</summary>
 	public MessageWindow readyWindow;
+
+	/// <summary>ステージの準備ウィンドウを開く。ユーザーステージならそのデータを試すステージにする</summary>
+	public void OpenReadyWindow(GameObject stageButton, UserStage userStage)
+	{
+		StageModeManager.TryFlag = userStage != null;
+		if (userStage != null)
+		{
+			StageData.SetTryStageData(userStage.data);
+		}
+		readyWindow.Open();
+	}
 }

@@ -29,6 +29,16 @@ namespace GameServer
 		int lastUserId;
 		HttpListener listener;
 
+		/// <summary>The stages that players posted (GameServer/posting_stages.json beside the program), for the stage lists.</summary>
+		public readonly List<PostedStage> postedStages;
+
+		public class PostedStage
+		{
+			public int id, user_id, play_count, star1, star2, star3, good;
+			public int days;	// days since it was posted
+			public string user_name, stage_data;
+		}
+
 		/// <summary>Where it listens, e.g. http://127.0.0.1:18080 (the value for GAME_SERVER_URL).</summary>
 		public string Url { get; private set; }
 
@@ -41,6 +51,8 @@ namespace GameServer
 				{ Jewel + "device/executeDeviceChange", ExecuteDeviceChange },
 				{ Jewel + "facebook/insertFacebook", f => Upsert("facebook", "facebook_id", f) },
 				{ Jewel + "facebook/updateFacebookUser", f => Upsert("facebook", "facebook_id", f) },
+				{ Jewel + "user/losdPostingStageList", LoadPostingStageList },
+				{ Jewel + "history/insertUserAction_2", f => Insert("userAction", f) },
 				{ Custom + "user/register", Register },
 				{ Custom + "user/login", UpdateCrossUser },
 				{ Custom + "user/updateUserName", UpdateCrossUser },
@@ -50,6 +62,7 @@ namespace GameServer
 				{ Custom + "history/updateUserDailyHistory", UpdateUserDailyHistory },
 			};
 			for (int i = 1; i <= 10; i++) routes[Custom + "user/updateInt" + i.ToString("00")] = UpdateCrossUser;
+			postedStages = JsonMapper.ToObject<List<PostedStage>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "posting_stages.json")));
 		}
 
 		/// <summary>Listens on 127.0.0.1:port; port 0 takes a free one.</summary>
@@ -230,6 +243,23 @@ namespace GameServer
 			f["date"] = DateTime.Now.ToString("yyyy-MM-dd");
 			if (!Table("userDailyHistory").Any(r => S(r, "deviceId") == S(f, "deviceId") && S(r, "date") == S(f, "date"))) Table("userDailyHistory").Add(f);
 			return new Row { { "status", true }, { "days", Table("userDailyHistory").Count(r => S(r, "deviceId") == S(f, "deviceId")) } };
+		}
+
+		// ---- players' stages (src/UserStageManager.cs) ----
+
+		const int StagePage = 10;
+
+		/// <summary>A page of posted stages: list 0 at random, 1 the most liked, 2 the hardest (fewest stars a play); is_weekly keeps this week's.</summary>
+		object LoadPostingStageList(Row f)
+		{
+			IEnumerable<PostedStage> stages = postedStages.Where(s => S(f, "is_weekly") != "1" || s.days < 7);
+			switch (S(f, "list_id"))
+			{
+			case "1": stages = stages.OrderByDescending(s => s.good); break;
+			case "2": stages = stages.OrderBy(s => (s.star1 + s.star2 + s.star3) / (float)Math.Max(1, s.play_count)); break;
+			default: stages = stages.OrderBy(s => random.Next()); break;
+			}
+			return new Row { { "status", true }, { "stageList", stages.Take(StagePage).ToList() } };
 		}
 	}
 }

@@ -85,7 +85,7 @@ namespace UnityEngine
 		{
 			if (depth > 6) return null;
 			if (t == typeof(string)) return "";
-			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+			if (t.IsArray) return t.GetArrayRank() > 1 ? null : Array.CreateInstance(t.GetElementType(), 0); // multi-dimensional arrays are not serialized
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && !typeof(Delegate).IsAssignableFrom(t) && t.Namespace != "System")
 			{
