@@ -48,6 +48,7 @@ public static class Scenes
 
 	static void Title()
 	{
+		Main();
 		TitleManager title = Add<TitleManager>("Title");
 		Add<UISprite>("Logo", title.transform).spriteName = "title_logo";
 		Add<TitleAdOpner>("TitleAdOpner").adController = Add<Cross.Android.Ad.AdController>("TitleAd");
@@ -55,6 +56,12 @@ public static class Scenes
 
 	static void Cage()
 	{
+		Main();
+		CageManager cage = Add<CageManager>("CageManager");
+		// the name inputs start hidden: the tutorial and the status window open them
+		cage.nameInputWindow = Hidden<NameInputWindow>("NameInputWindow", cage.transform);
+		cage.catStatusWindow = Add<CatStatusWindow>("CatStatusWindow", cage.transform);
+		cage.catStatusWindow.catNameInputWindow = Hidden<NameInputWindow>("CatNameInputWindow", cage.catStatusWindow.transform);
 		GearSetting gear = Add<GearSetting>("GearSetting");
 		UISprite gearSprite = Add<UISprite>("Gear", gear.transform);
 		gearSprite.spriteName = "gear";
@@ -79,6 +86,55 @@ public static class Scenes
 		hearts.itemType = BuyDiamondButton.ItemType.Heart;
 		hearts.itemSprite = Add<UISprite>("Icon", hearts.transform);
 		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
+		ShopScene.Build();
+	}
+
+	/// <summary>MainManager, in every scene that the game runs in (it keeps the first one), with its music and sounds.</summary>
+	static MainManager Main()
+	{
+		MainManager main = Add<MainManager>("MainManager");
+		foreach (MainManager.BgmType bgm in System.Enum.GetValues(typeof(MainManager.BgmType)))
+			main.bgmList.Add(Add<AudioSource>(bgm.ToString(), main.transform));
+		for (MainManager.SoundType se = 0; se < MainManager.SoundType.Max; se++)
+			main.soundList.Add(Add<AudioSource>(se.ToString(), main.transform));
+		// お知らせダイアログ: OK (or the version check's OK), No, and for news a close button and "hide for days"
+		MessageWindow dialog = Window("InformationDialog", main.transform);
+		Transform window = dialog.window.transform;
+		main.informationDialog = dialog;
+		main.informationDialogTitle = Add<UILabel>("Title", window);
+		main.positiveMessage = Button("OK", window, main.gameObject, "InformationDialogPositive", dialog.gameObject, "Close");
+		main.positiveMessageVerCheck = main.positiveMessage.gameObject.AddComponent<TouchMessage>();
+		main.positiveMessageVerCheck.sendObjects = main.positiveMessage.sendObjects;
+		main.informationDialogPositiveObject = main.positiveMessage.gameObject;
+		main.informationDialogPositiveLabel = Add<UILabel>("Label", main.informationDialogPositiveObject.transform);
+		main.informationDialogNegativeObject = Button("No", window, main.gameObject, "InformationDialogNegative", dialog.gameObject, "Close").gameObject;
+		main.informationDialogNegativeLabel = Add<UILabel>("Label", main.informationDialogNegativeObject.transform);
+		main.informationDialogCloseObject = Button("Close", window, main.gameObject, "InformationDialogNegative", dialog.gameObject, "Close").gameObject;
+		GameObject check = Button("HideCheck", window, main.gameObject, "CheckNewsLater").gameObject;
+		Set(main, "informationCheckObject", check);
+		Set(main, "informationCheckSprite", Add<UISprite>("Check", check.transform));
+		Set(main, "informationCheckLabel", Add<UILabel>("Label", check.transform));
+		return main;
+	}
+
+	/// <summary>A MessageWindow whose body (window) holds its text.</summary>
+	public static MessageWindow Window(string name, Transform parent)
+	{
+		MessageWindow w = Add<MessageWindow>(name, parent);
+		w.window = new GameObject("Window");
+		w.window.transform.parent = w.transform;
+		w.textMesh = Add<UILabel>("Text", w.window.transform);
+		return w;
+	}
+
+	/// <summary>A button (collider with TouchMessage): a tap sends each (object, method) pair its message.</summary>
+	public static TouchMessage Button(string name, Transform parent, params object[] targets)
+	{
+		TouchMessage button = Add<TouchMessage>(name, parent);
+		button.sendObjects = new List<CountDown.SendObject>();
+		for (int i = 0; i + 1 < targets.Length; i += 2)
+			button.sendObjects.Add(new CountDown.SendObject { sendObject = (GameObject)targets[i], methodName = (string)targets[i + 1] });
+		return button;
 	}
 
 	/// <summary>
@@ -87,16 +143,17 @@ public static class Scenes
 	/// </summary>
 	static void StageSelect()
 	{
+		Main();
 		StageSelectManager select = Add<StageSelectManager>("StageSelectManager");
 		select.readyWindow = Window("ReadyWindow", select.transform);
-		Button(Add<UISprite>("Play", select.readyWindow.window.transform), Wire(SceneManager2.instance, "Load", "Stage"));
+		UIButtonOn(Add<UISprite>("Play", select.readyWindow.window.transform), Wire(SceneManager2.instance, "Load", "Stage"));
 		StageMapManager map = Add<StageMapManager>("StageMap");
 		for (int i = 1; i <= 3; i++)
 		{
 			UISprite icon = Add<UISprite>(i.ToString("000"), map.transform);
 			icon.spriteName = "stage_icon";
 			icon.transform.localPosition = new Vector3(0.4f * i, 0.2f * i, 0);
-			Button(icon, Wire(select, "OpenReadyWindow", icon.gameObject, null));
+			UIButtonOn(icon, Wire(select, "OpenReadyWindow", icon.gameObject, null));
 		}
 		Add<Dog>("Dog");
 		UserStageManager users = Add<UserStageManager>("UserStageManager");
@@ -113,13 +170,13 @@ public static class Scenes
 		create.finger = Add<UISprite>("Finger", create.transform).gameObject;
 		create.finger.GetComponent<UISprite>().spriteName = "finger";
 		create.finger.SetActive(false);
-		create.gameObject.AddComponent<UIButton>().onClick.AddRange(new[] { Wire(create, "Click"), Wire(SceneManager2.instance, "Load", "CreateStage") });
+		UIButtonOn(create, Wire(create, "Click"), Wire(SceneManager2.instance, "Load", "CreateStage"));
 	}
 
 	/// <summary>The stage editor: the grid of CreateBlock cells, the palette of block kinds (one a mode), the goal counters and the windows.</summary>
 	static void CreateStage()
 	{
-		Add<MainManager>("MainManager");
+		Main();
 		CreateStageModeManager mode = Add<CreateStageModeManager>("CreateStageModeManager");
 		mode.blockManager = Add<CreateBlockManager>("CreateBlockManager");
 		mode.blockManager.blockBase = Add<CreateBlock>("BlockBase", mode.blockManager.transform);
@@ -133,7 +190,7 @@ public static class Scenes
 		mode.errorWindow = Window("ErrorWindow", mode.transform);
 		mode.errorLabel = mode.errorWindow.textMesh;
 		mode.tryMessageWindow = Window("TryMessageWindow", mode.transform);
-		Button(Add<UISprite>("Try", mode.tryMessageWindow.window.transform), Wire(SceneManager2.instance, "Load", "Stage"));
+		UIButtonOn(Add<UISprite>("Try", mode.tryMessageWindow.window.transform), Wire(SceneManager2.instance, "Load", "Stage"));
 		foreach (string input in new[] { "inputRestTouch", "inputColor" })
 		{
 			MessageWindow window = Window(input + "Window", mode.transform);
@@ -157,7 +214,7 @@ public static class Scenes
 	/// </summary>
 	static void Stage()
 	{
-		Add<MainManager>("MainManager");
+		Main();
 		GameManager game = Add<GameManager>("GameManager");
 		StageModeManager mode = Add<StageModeManager>("StageModeManager");
 		BlockManager blocks = game.blockManager = Add<BlockManager>("BlockManager");
@@ -196,6 +253,7 @@ public static class Scenes
 	/// <summary>The race: the player and three rivals (RootHumSter) on their lanes, each lane with a hurdle and food; the player's tap point.</summary>
 	static void Race()
 	{
+		Main();
 		RaceModeManager race = Add<RaceModeManager>("RaceModeManager");
 		TapPoint tap = Add<TapPoint>("TapPoint");
 		for (int i = 0; i < 4; i++)
@@ -237,22 +295,11 @@ public static class Scenes
 		tap.player = race.racers[0];
 	}
 
-	/// <summary>A MessageWindow whose window holds its text and title.</summary>
-	static MessageWindow Window(string name, Transform parent)
-	{
-		MessageWindow window = Add<MessageWindow>(name, parent);
-		window.window = new GameObject("Window");
-		window.window.transform.parent = window.transform;
-		window.textMesh = Add<UILabel>("Text", window.window.transform);
-		window.titleLabel = Add<UILabel>("Title", window.window.transform);
-		return window;
-	}
-
 	/// <summary>An NGUI button on the widget's object: a collider and what its click calls.</summary>
-	static void Button(Component widget, EventDelegate onClick)
+	static void UIButtonOn(Component widget, params EventDelegate[] onClick)
 	{
-		widget.gameObject.AddComponent<BoxCollider>();
-		widget.gameObject.AddComponent<UIButton>().onClick.Add(onClick);
+		if (widget.GetComponent<Collider>() == null) widget.gameObject.AddComponent<BoxCollider>();
+		widget.gameObject.AddComponent<UIButton>().onClick.AddRange(onClick);
 	}
 
 	/// <summary>A method wired to a button in the scene, with its arguments.</summary>
@@ -268,6 +315,14 @@ public static class Scenes
 		GameObject g = new GameObject(name);
 		g.transform.parent = parent;
 		return g.AddComponent<T>();
+	}
+
+	/// <summary>An object that the scene holds inactive.</summary>
+	public static T Hidden<T>(string name, Transform parent) where T : Component
+	{
+		T c = Add<T>(name, parent);
+		c.gameObject.SetActive(false);
+		return c;
 	}
 
 	/// <summary>A serialized field that the scene file sets, private ones too.</summary>
