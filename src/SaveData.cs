@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using LitJson;
 using ObveZa.MonoBehaviour.WWW.Json;
@@ -278,6 +279,9 @@ public class SaveData : MonoBehaviour {
 		}
 
 		LoadUserCat();
+		// 撫で総数・食事総数
+		CatManager.StrokeNum = tbl_user_catList.Sum(cat => cat.state01);
+		CatManager.EatNum = tbl_user_catList.Sum(cat => cat.state02);
 		LoadCouplingCat();
 		LoadSkillCoolTimeCat();
 		LoadFeelingTimeCat();
