@@ -14,6 +14,7 @@ public static class Scenes
 		Engine.RegisterScene("Title", Title);
 		Engine.RegisterScene("Cage", Cage);
 		Engine.RegisterScene("StageSelect000", StageSelect);
+		PetScene.Register();
 	}
 
 	/// <summary>The first scene: StartManager, the scene loader, and SceneManager with its fade, shared by all scenes.</summary>
@@ -44,7 +45,9 @@ public static class Scenes
 
 	static void Title()
 	{
-		Add<MainManager>("MainManager");
+		MainManager main = Add<MainManager>("MainManager");
+		main.catAtlasList = Add<CatAtlasList>("CatAtlasList", main.transform);
+		(main.catAtlasList.normalSprite = Add<UISprite>("NormalSprite", main.catAtlasList.transform)).atlas = Add<UIAtlas>("NormalAtlas", main.catAtlasList.transform);
 		TitleManager title = Add<TitleManager>("Title");
 		Add<UISprite>("Logo", title.transform).spriteName = "title_logo";
 		Add<TitleAdOpner>("TitleAdOpner").adController = Add<Cross.Android.Ad.AdController>("TitleAd");
@@ -53,7 +56,7 @@ public static class Scenes
 	static void Cage()
 	{
 		Add<MainManager>("MainManager");
-		Add<CageManager>("CageManager");
+		PetScene.Build(Add<CageManager>("CageManager"));
 		GearSetting gear = Add<GearSetting>("GearSetting");
 		UISprite gearSprite = Add<UISprite>("Gear", gear.transform);
 		gearSprite.spriteName = "gear";

@@ -19,4 +19,67 @@ public class CatIcon : MonoBehaviour
 	public UISprite lockSprite;			// まだ持っていない
 	public UILabel loveMaxLabel;
 	public UISprite loveMeterSprite;	// 愛情度
+
+	/// <summary>
+	/// Tap on the icon. Under the skill windows it opens the skill unlock; in the select window it
+	/// puts the animal in the room or takes it out, or in mixing mode picks it for the pair.
+	/// </summary>
+	void OnClick () {
+		CatSkillUnlockWindow unlock = GetComponentInParent<CatSkillUnlockWindow>();
+		if (unlock != null) {
+			unlock.OpenUnlockWindow(this);
+			return;
+		}
+		CatSelectWindow select = GetComponentInParent<CatSelectWindow>();
+		if (select == null) {
+			return;
+		}
+		if (item == null) {
+			// まだ持っていない
+			select.cageManager.DispCatOpenDescription(GetOpenDescription(), false);
+		} else if (select.couplingFlag) {
+			SelectCoupling(select);
+		} else if (useFlag == (int)ORMAccess.UseFlagType.Coupling || useFlag == (int)ORMAccess.UseFlagType.CouplingFinish) {
+			select.cageManager.OpenCatOverWindow(!MainManager.Japanese(false) ? "Now mixing." : "ミックス中だよ。");
+		} else {
+			select.cageManager.ChangeCatAtlas(catManager.catNo, catManager.identityNo, catManager.scale);
+		}
+	}
+
+	/// <summary> ミックスの二匹に入れる・外す (ミックスできないどうぶつは断る) </summary>
+	private void SelectCoupling (CatSelectWindow select) {
+		if (select.couplingCatList[0] == this || select.couplingCatList[1] == this) {
+			heartSprite.gameObject.SetActive(false);
+			select.RemoveCouplingCatArray(this);
+			return;
+		}
+		if (!CheckCoupling()) {
+			select.cageManager.OpenCatOverWindow(!MainManager.Japanese(false) ? "Only grown animals with full love can mix." : "ミックスできるのは\n愛情度MAXの大人だけだよ。");
+			return;
+		}
+		if (select.couplingCatList[0] != null && select.couplingCatList[1] != null) {
+			return;
+		}
+		heartSprite.gameObject.SetActive(true);
+		select.AddCouplingCatArray(this);
+	}
+
+	/// <summary> ミックスできるか: 大人 (大きさ 0 か 100% 以上) で愛情度MAX、ミックス中でない </summary>
+	public bool CheckCoupling () {
+		if (item == null || mstCat == null || (item.state04 > 0 && item.state04 < 100)) {
+			return false;
+		}
+		if (useFlag == (int)ORMAccess.UseFlagType.Coupling || useFlag == (int)ORMAccess.UseFlagType.CouplingFinish) {
+			return false;
+		}
+		return CatManager.CheckLoveMax(item.state01, item.state02, item.item_id, item.state03, mstCat.need_stroke, mstCat.need_eat);
+	}
+
+	/// <summary> 持っていないどうぶつの出会い方 </summary>
+	private string GetOpenDescription () {
+		if (mstCat != null && mstCat.stage_no > 0) {
+			return !MainManager.Japanese(false) ? "Clear stage " + mstCat.stage_no + " to meet it." : "ステージ" + mstCat.stage_no + "をクリアすると\n会えるよ。";
+		}
+		return !MainManager.Japanese(false) ? "Born from a mix." : "ミックスで生まれるよ。";
+	}
 }

@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The mixing window of the animal select screen. Open shows the two animals: to confirm a new mix
-/// (with the chance of a baby) or, while they mix, the time left. SaveMagni stores the chance for the
-/// mix that starts, and StartBabyAnimation shows how the mix ended.
+/// (with the chance of a baby), while they mix the time left (and the diamond shortening), or once
+/// the time is over the button that ends the mix. SaveMagni stores the chance for the mix that
+/// starts, and StartBabyAnimation shows how the mix ended.
 /// </summary>
 public class CouplingCheckWindow : MonoBehaviour {
 
@@ -12,6 +13,8 @@ public class CouplingCheckWindow : MonoBehaviour {
 	public CatManager rightCat;			// 親の右
 	public CatManager babyCat;			// 生まれた子
 	public GameObject okButton;			// ミックス開始 (確認の時だけ)
+	public GameObject babyButton;		// ミックス終了 (時間が過ぎた時だけ)
+	public GameObject shorteningButton;	// ダイヤで時間短縮 (ミックス中だけ)
 	public int bornPercent = 30;		// 子どもが生まれる確率 (%)
 
 	/// <summary> 二匹を表示して開く (checkFlag: 開始の確認、false: ミックス中) </summary>
@@ -19,12 +22,16 @@ public class CouplingCheckWindow : MonoBehaviour {
 		SetCat(leftCat, catNo1, identityNo1, scale1);
 		SetCat(rightCat, catNo2, identityNo2, scale2);
 		babyCat.gameObject.SetActive(false);
+		int rest = Mathf.Max(0, (int)SaveData.instance.CalcCouplingRestTime());
 		okButton.SetActive(checkFlag);
+		babyButton.SetActive(!checkFlag && rest <= 0);
+		shorteningButton.SetActive(!checkFlag && rest > 0);
 		if (checkFlag) {
 			window.text = !MainManager.Japanese(false) ?
 				"Mix these animals?\nBaby chance " + bornPercent + "%" : "この二匹をミックスする？\n子どもが生まれる確率 " + bornPercent + "%";
+		} else if (rest <= 0) {
+			window.text = !MainManager.Japanese(false) ? "The mix is over!" : "ミックスが終わったよ！";
 		} else {
-			int rest = Mathf.Max(0, (int)SaveData.instance.CalcCouplingRestTime());
 			string time = (rest / 3600) + ":" + (rest / 60 % 60).ToString("00") + ":" + (rest % 60).ToString("00");
 			window.text = !MainManager.Japanese(false) ? "Mixing...\n" + time : "ミックス中だよ\nあと " + time;
 		}
@@ -42,6 +49,8 @@ public class CouplingCheckWindow : MonoBehaviour {
 		SetCat(leftCat, left.catManager.catNo, left.catManager.identityNo, left.catManager.scale);
 		SetCat(rightCat, right.catManager.catNo, right.catManager.identityNo, right.catManager.scale);
 		okButton.SetActive(false);
+		babyButton.SetActive(false);
+		shorteningButton.SetActive(false);
 		babyCat.gameObject.SetActive(born);
 		if (born) {
 			SetCat(babyCat, catNo, identityNo, scale);

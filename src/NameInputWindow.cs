@@ -57,12 +57,13 @@ public class NameInputWindow : MonoBehaviour {
 		window.Open();
 	}
 
-	/// <summary> 決定: 使えない文字を除いて保存 (空なら閉じない) </summary>
+	/// <summary> 決定: 保存してサーバーへ送る (空か使えない文字があれば、直した名前を見せて閉じない) </summary>
 	public void Decide () {
-		string name = input.value;
+		string typed = input.value;
+		string name = typed;
 		UIInputCheckIllegal.CheckIllegalReflect(ref name);
 		input.value = name;
-		if (name.Length == 0) {
+		if (name.Length == 0 || name != typed) {
 			return;
 		}
 		if (catNo < 0) {
@@ -72,6 +73,7 @@ public class NameInputWindow : MonoBehaviour {
 			SaveData.instance.oRMAccess.UpdateName(ORMAccess.CategoryType.Cat, catNo, identityNo, name);
 		}
 		SaveData.instance.Save();
+		MainManager.instance.SaveUserStatus();
 		Close();
 	}
 

@@ -595,6 +595,17 @@ public class SaveData : MonoBehaviour {
 		return GetDressList(type).FindIndex(num => num < 0) + 1;
 	}
 
+	// 着る（同じ種類で着ていたものは脱ぐ）。着ているものを選ぶと脱ぐ
+	public void UseDressItem(Enum type, int itemNo)
+	{
+		List<int> list = GetDressList(type);
+		bool wear = GetDress(type, itemNo) > 0 && list[itemNo - 1] > 0;
+		for (int i = 0; i < list.Count; i++) {
+			list[i] = Mathf.Abs(list[i]);
+		}
+		if (wear) list[itemNo - 1] = -list[itemNo - 1];
+	}
+
 	// 使用中のおめかしの数
 	public int GetDressUseNum()
 	{
