@@ -28,6 +28,9 @@ public static class Shell
 		case "call":
 			Call(Find(w[1]), w[2], w.Skip(3).ToArray());
 			break;
+		case "type":
+			Find(w[1]).GetComponent<UIInput>().value = string.Join(" ", w.Skip(2));
+			break;
 		case "key":
 			Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
 			break;
@@ -90,6 +93,7 @@ public static class Shell
 		foreach (Component c in t.gameObject.GetComponents<Component>())
 		{
 			if (c is UILabel l && l.enabled) sb.Append(" [\"").Append(l.text).Append("\"]");
+			if (c is UIInput i) sb.Append(" [\"").Append(i.value).Append("\"]");
 			if (c is UISprite s && s.enabled) sb.Append(" <").Append(s.spriteName).Append(">");
 		}
 		sb.Append('\n');

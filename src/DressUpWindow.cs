@@ -23,11 +23,6 @@ public class DressUpWindow : MonoBehaviour
 		window.Open();
 	}
 
-	public void Close()
-	{
-		window.Close();
-	}
-
 	/// <summary> タブを変える（ボタンから番号で） </summary>
 	public void ChangeTab(string index)
 	{

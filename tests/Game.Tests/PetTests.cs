@@ -117,8 +117,7 @@ public class PetTests
 		UIInput input = Shell.Find("CageManager/NameInputWindow/Window/Window/Input").GetComponent<UIInput>();
 		foreach (string refused in new[] { "", "Ta_ma" })
 		{
-			input.value = refused;
-			TestGame.Run("call CageManager/NameInputWindow Decide");
+			TestGame.Run("type CageManager/NameInputWindow/Window/Window/Input " + refused, "call CageManager/NameInputWindow Decide");
 			Assert.Equal("", Row(1).name);
 			Assert.True(input.gameObject.activeInHierarchy);
 		}
@@ -223,6 +222,14 @@ public class PetTests
 		TestGame.Run("call TrainingLevelManager CloseTrainingLevelUpWindow", "call CageManager/Cat1 TouchEventDown", "frames 90");
 		Assert.Equal(4, SaveData.instance.TrainingStamina);
 		Assert.Equal(0.05f, Object.FindObjectOfType<TrainingLevelMeter>().meterSprite.fillAmount, 3);
+	}
+
+	[Fact]
+	public void TheTrainingLevelIsTheFirstThresholdNotYetReachedAndStopsAtTheLast()
+	{
+		TestGame.Start();
+		int[] levels = new[] { 0, 9, 10, 29, 30, 549, 550, 9999 }.Select(exp => { SaveData.instance.data.trainingExp = exp; return TrainingLevelManager.ChangeLevelNum(); }).ToArray();
+		Assert.Equal(new[] { 1, 1, 2, 2, 3, 10, 10, 10 }, levels);
 	}
 
 	[Fact]
