@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The pets' part of the Cage scene (the animal select and mixing windows, the status and name windows, the skill
-/// windows, the training gauge, the dress-up room and the wheel) and the wheel game scene with its prize list.
+/// windows, the training gauge and the dress-up room) and the wheel game scene with its prize list.
 /// What the scene file would hold where a job needs a real value; SceneFill fills the rest.
 /// </summary>
 public static class PetScene
@@ -44,28 +44,19 @@ public static class PetScene
 		training.recoveryButton = Scenes.Add<BuyDiamondButton>("RecoveryButton", training.transform);
 		training.recoveryButton.buyWindow = Scenes.Add<BuyDiamondWindow>("BuyWindow", training.recoveryButton.transform);
 		training.recoveryButton.buyWindow.buySccessMethodList = new List<CallMethod> { new CallMethod(training.gameObject, "OpenSuccessWindow") };
-		training.recoverySuccess = Window("RecoverySuccess", training.transform);
-		training.recoveryLabel = Scenes.Add<UILabel>("Text", training.recoverySuccess.window.transform);
+		training.recoverySuccess = Scenes.Window("RecoverySuccess", training.transform);
+		training.recoveryLabel = training.recoverySuccess.textMesh;
 		cage.finger = Mark("Finger", "finger", root);
 
 		cage.catCamera = Scenes.Add<Camera>("CatCamera", root);
 		medicine = Scenes.Add<BuyDiamondButton>("MedicineButton", root);
 		medicine.itemType = BuyDiamondButton.ItemType.DiseaseMedicine;
-		cage.catBase = Cat<CatManager>("Cat", root);
+		Room(cage.catBase);
 		cage.dustManagerBase = Scenes.Add<DustManager>("Dust", root);
 		cage.dustManagerBase.trainingLevelManager = training;
-		cage.dustManagerBase.gameObject.SetActive(false);
 
-		// the wheel in the room
-		cage.wheel = Scenes.Add<WheelManager>("Wheel", root);
-		cage.wheel.itemType = ORMAccess.CategoryType.Wheel;
-		cage.wheel.itemSprite = Scenes.Add<UISprite>("Sprite", cage.wheel.transform);
-
-		// name input, shared by the player's name and the animals' names
-		NameInputWindow name = cage.nameInputWindow = Scenes.Add<NameInputWindow>("NameInputWindow", root);
-		name.window = cage.nameInputMessageWindowPanel = Window("Window", name.transform);
-		name.input = Scenes.Add<UIInput>("Input", name.window.window.transform);
-		name.titleLabel = Scenes.Add<UILabel>("Title", name.window.window.transform);
+		// the animals' name input (from the status window) shows and hides as a whole
+		NameWindow(cage.catStatusWindow.catNameInputWindow);
 
 		SelectWindow();
 		StatusWindow();
@@ -78,7 +69,7 @@ public static class PetScene
 	{
 		CatSelectWindow select = cage.catSelectWindow = Scenes.Add<CatSelectWindow>("CatSelectWindow", cage.transform);
 		select.cageManager = cage;
-		select.catSelectWindow = Window("Window", select.transform);
+		select.catSelectWindow = Scenes.Window("Window", select.transform);
 		Transform window = select.catSelectWindow.window.transform;
 		select.titleLabel = Scenes.Add<UILabel>("Title", window);
 		select.desLabel = Scenes.Add<UILabel>("Description", window);
@@ -97,15 +88,12 @@ public static class PetScene
 		select.catRightIcon = IconCat("Cat", select.catRightObject.transform);
 		select.catRightName = Scenes.Add<UILabel>("Name", select.catRightObject.transform);
 		select.header = Scenes.Add<Header>("Header", cage.transform);
-		select.header.levelLockWindow = Window("LevelLockWindow", select.header.transform);
-		select.header.levelLockWindow.textMesh = Scenes.Add<UILabel>("Text", select.header.levelLockWindow.window.transform);
-		cage.catOverWindow = Window("CatOverWindow", cage.transform);
-		cage.catOverWindow.textMesh = Scenes.Add<UILabel>("Text", cage.catOverWindow.window.transform);
+		select.header.levelLockWindow = Scenes.Window("LevelLockWindow", select.header.transform);
+		cage.catOverWindow = Scenes.Window("CatOverWindow", cage.transform);
 
 		CouplingCheckWindow mix = select.couplingCheckWindow = Scenes.Add<CouplingCheckWindow>("CouplingCheckWindow", select.transform);
-		mix.window = Window("Window", mix.transform);
+		mix.window = Scenes.Window("Window", mix.transform);
 		Transform mixWindow = mix.window.window.transform;
-		mix.window.textMesh = Scenes.Add<UILabel>("Text", mixWindow);
 		mix.leftCat = IconCat("Left", mixWindow);
 		mix.rightCat = IconCat("Right", mixWindow);
 		mix.babyCat = IconCat("Baby", mixWindow);
@@ -121,11 +109,10 @@ public static class PetScene
 	/// <summary>An animal's profile: name, counts, love and skill, with the name change.</summary>
 	static void StatusWindow()
 	{
-		CatStatusWindow status = cage.catStatusWindow = Scenes.Add<CatStatusWindow>("CatStatusWindow", cage.transform);
+		CatStatusWindow status = cage.catStatusWindow;
 		status.cageManager = cage;
-		status.catNameInputWindow = cage.nameInputWindow;
 		status.catIcon = cage.catSelectWindow.catIconBase;
-		status.catStatusWindow = Window("Window", status.transform);
+		status.catStatusWindow = Scenes.Window("Window", status.transform);
 		Transform window = status.catStatusWindow.window.transform;
 		status.iconSprite = IconCat("Cat", window);
 		status.titleLabel = Scenes.Add<UILabel>("Title", window);
@@ -141,6 +128,15 @@ public static class PetScene
 		status.babySprite = IconCat("Baby", status.transform);
 	}
 
+	/// <summary>A name input that is its own window: hidden until opened, its input and title inside.</summary>
+	static void NameWindow(NameInputWindow name)
+	{
+		name.window = name.gameObject.AddComponent<MessageWindow>();
+		name.window.window = name.gameObject;
+		name.input = Scenes.Add<UIInput>("Input", name.transform);
+		name.titleLabel = Scenes.Add<UILabel>("Title", name.transform);
+	}
+
 	/// <summary>The skill button (the animal with full love) with its list, and the skill unlock, on one object.</summary>
 	static void SkillWindows()
 	{
@@ -151,17 +147,14 @@ public static class PetScene
 		select.catSkillObject.transform.parent = select.transform;
 		select.catSkillButton = IconCat("Cat", select.catSkillObject.transform);
 		select.restTimeLabel = Scenes.Add<UILabel>("RestTime", select.catSkillObject.transform);
-		select.catSelectWindow = Window("Window", select.transform);
-		select.catSelectWindow.textMesh = Scenes.Add<UILabel>("Text", select.catSelectWindow.window.transform);
+		select.catSelectWindow = Scenes.Window("Window", select.transform);
 		select.catIconBase = Icon("CatIcon", select.catSelectWindow.window.transform);
 
-		unlock.unlockWindow = Window("UnlockWindow", select.transform);
-		unlock.unlockWindow.textMesh = Scenes.Add<UILabel>("Text", unlock.unlockWindow.window.transform);
+		unlock.unlockWindow = Scenes.Window("UnlockWindow", select.transform);
 		unlock.unlockCatIcon = Icon("CatIcon", unlock.unlockWindow.window.transform);
 		unlock.unlockCatIcon.gameObject.SetActive(true);
 		unlock.coinValueLabel = Scenes.Add<UILabel>("Coin", unlock.unlockWindow.window.transform);
-		unlock.coinShopWindow = Window("CoinShortWindow", select.transform);
-		unlock.coinShopWindow.textMesh = Scenes.Add<UILabel>("Text", unlock.coinShopWindow.window.transform);
+		unlock.coinShopWindow = Scenes.Window("CoinShortWindow", select.transform);
 		unlock.coinShopWindow.textMesh.text = "どんぐりが足りないよ";
 		unlock.baloon = Scenes.Add<UISprite>("Baloon", select.catSkillObject.transform).gameObject;
 		unlock.baloon.GetComponent<UISprite>().spriteName = "skill_baloon";
@@ -170,7 +163,7 @@ public static class PetScene
 	/// <summary>The dress-up room: the hamster wearing the chosen items, the dress-up window and the tutorial finger.</summary>
 	static void DressUp()
 	{
-		HamsterAnimation hamster = cage.animalsAnimation = Cat<HamsterAnimation>("Hamster", cage.transform);
+		HamsterAnimation hamster = cage.animalsAnimation = Room(Scenes.Add<HamsterAnimation>("Hamster", cage.transform));
 		Scenes.Set(hamster, "dressSet", true);
 		for (DressUp.Type t = global::DressUp.Type.head; t < global::DressUp.Type.Max; t++)
 		{
@@ -182,7 +175,7 @@ public static class PetScene
 
 		DressUpWindow dress = Scenes.Add<DressUpWindow>("DressUpWindow", cage.transform);
 		dress.cageManager = cage;
-		dress.window = Window("Window", dress.transform);
+		dress.window = Scenes.Window("Window", dress.transform);
 		GameObject items = new GameObject("Items");
 		items.transform.parent = dress.window.window.transform;
 		dress.dressUpItemBase = Scenes.Add<DressUpItem>("Item", items.transform);
@@ -197,7 +190,7 @@ public static class PetScene
 		finger.spriteName = "finger";
 		finger.gameObject.SetActive(false);
 		Scenes.Set(cage, "dressFinger", finger.gameObject);
-		MessageWindow notice = Window("DressUpNotice", cage.transform);
+		MessageWindow notice = Scenes.Window("DressUpNotice", cage.transform);
 		Scenes.Set(cage, "dressUpWindow", notice);
 		Scenes.Set(cage, "dressUpLabel", Scenes.Add<UILabel>("Text", notice.window.transform));
 	}
@@ -211,15 +204,6 @@ public static class PetScene
 		prize.itemSprite.atlas = Scenes.Add<UIAtlas>("Atlas", list.transform);
 		prize.numLabel = Scenes.Add<UILabel>("Num", prize.transform);
 		Scenes.Set(list, "prize", prize);
-	}
-
-	/// <summary>A window that shows and hides its Window object (the content goes under it).</summary>
-	static MessageWindow Window(string name, Transform parent)
-	{
-		MessageWindow w = Scenes.Add<MessageWindow>(name, parent);
-		w.window = new GameObject("Window");
-		w.window.transform.parent = w.transform;
-		return w;
 	}
 
 	/// <summary>An animal icon of a select window (a template: hidden until copied).</summary>
@@ -245,20 +229,19 @@ public static class PetScene
 	/// <summary>An animal that is only shown (an icon's figure).</summary>
 	static CatManager IconCat(string name, Transform parent)
 	{
-		CatManager cat = Cat<CatManager>(name, parent);
+		CatManager cat = Room(Scenes.Add<CatManager>(name, parent));
 		cat.iconFlag = true;
 		cat.catSprite = Scenes.Add<UISprite>("Sprite", cat.transform);
 		return cat;
 	}
 
-	/// <summary>An animal of the room (its manager and training gauge are the room's).</summary>
-	static T Cat<T>(string name, Transform parent) where T : CatManager
+	/// <summary>An animal of the room: its manager, training gauge, camera and medicine button are the room's.</summary>
+	static T Room<T>(T cat) where T : CatManager
 	{
-		T cat = Scenes.Add<T>(name, parent);
 		cat.cageManager = cage;
 		cat.trainingLevelManager = training;
 		cat.camera = cage.catCamera;
-		cat.boxCollider = cat.gameObject.AddComponent<BoxCollider>();
+		if (cat.boxCollider == null) cat.boxCollider = cat.gameObject.AddComponent<BoxCollider>();
 		typeof(CatManager).GetField("medicineButton", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cat, medicine);
 		return cat;
 	}

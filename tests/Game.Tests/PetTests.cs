@@ -114,19 +114,19 @@ public class PetTests
 		Assert.Contains("NoName [\"Input Name!\"]", screen);
 
 		TestGame.Run("call CageManager/CatStatusWindow OpenCatNameInputWindow");
-		UIInput input = Shell.Find("CageManager/NameInputWindow/Window/Window/Input").GetComponent<UIInput>();
+		UIInput input = Shell.Find("CageManager/CatStatusWindow/CatNameInputWindow/Input").GetComponent<UIInput>();
 		foreach (string refused in new[] { "", "Ta_ma" })
 		{
-			TestGame.Run("type CageManager/NameInputWindow/Window/Window/Input " + refused, "call CageManager/NameInputWindow Decide");
+			TestGame.Run("type CageManager/CatStatusWindow/CatNameInputWindow/Input " + refused, "call CageManager/CatStatusWindow/CatNameInputWindow Decide");
 			Assert.Equal("", Row(1).name);
 			Assert.True(input.gameObject.activeInHierarchy);
 		}
 		Assert.Equal("Tama", input.value);
-		TestGame.Run("call CageManager/NameInputWindow Decide", "frames 40");
+		TestGame.Run("call CageManager/CatStatusWindow/CatNameInputWindow Decide", "frames 40");
 		Assert.Equal("Tama", Row(1).name);
 		Assert.False(input.gameObject.activeInHierarchy);
 		Assert.Contains("Name [\"Tama\"]", TestGame.Run("screen"));
-		TestGame.Until(() => TestGame.server.Table("catStatus").Any(r => ((string)r["cat_state"]).StartsWith("Tama_5_3_0_")));
+		TestGame.Until(() => TestGame.server.Table("updateCatStatus3").Any(r => ((string)r["cat_state"]).StartsWith("Tama_5_3_0_")));
 	}
 
 	[Fact]
@@ -177,7 +177,7 @@ public class PetTests
 		Assert.Equal(2, SaveData.instance.GetUseDress(DressUp.Type.head));
 		TestGame.Run("tap CageManager/DressUpWindow/Window/Window/Items/DressUpItem1", "frames 1");
 		Assert.DoesNotContain("face <", TestGame.Run("screen"));
-		TestGame.Until(() => TestGame.server.Table("userDress").Any(r => (string)r["h"] == "0_-1"));
+		TestGame.Until(() => TestGame.server.Table("updateUserDress").Any(r => (string)r["h"] == "0_-1"));
 		CageManager.DressUpScene = false;
 	}
 
