@@ -13,7 +13,10 @@ public static class Scenes
 		Engine.RegisterScene("Start", Start);
 		Engine.RegisterScene("Title", Title);
 		Engine.RegisterScene("Cage", Cage);
-		Engine.RegisterScene("StageSelect000", StageSelect);
+		Engine.RegisterScene("StageSelect000", StageScenes.StageSelect);
+		Engine.RegisterScene("CreateStage", StageScenes.CreateStage);
+		Engine.RegisterScene("Stage", StageScenes.Stage);
+		Engine.RegisterScene("Race", StageScenes.Race);
 		PetScene.Register();
 	}
 
@@ -92,10 +95,11 @@ public static class Scenes
 		hearts.possessionLabel = Add<UILabel>("Count", hearts.transform);
 		ShopScene.Build();
 		FriendsScene.Build();
+		CollectionScene.Build();
 	}
 
 	/// <summary>MainManager, in every scene that the game runs in (it keeps the first one), with its music and sounds.</summary>
-	static MainManager Main()
+	public static MainManager Main()
 	{
 		MainManager main = Add<MainManager>("MainManager");
 		foreach (MainManager.BgmType bgm in System.Enum.GetValues(typeof(MainManager.BgmType)))
@@ -140,19 +144,6 @@ public static class Scenes
 		for (int i = 0; i + 1 < targets.Length; i += 2)
 			button.sendObjects.Add(new CountDown.SendObject { sendObject = (GameObject)targets[i], methodName = (string)targets[i + 1] });
 		return button;
-	}
-
-	static void StageSelect()
-	{
-		CreateStageButton create = Add<CreateStageButton>("CreateStageButton");
-		create.sprite = Add<UISprite>("Button", create.transform);
-		create.sprite.spriteName = "create_stage";
-		create.colider = create.gameObject.AddComponent<BoxCollider>();
-		create.lockObj = Add<UISprite>("Lock", create.transform).gameObject;
-		create.lockObj.GetComponent<UISprite>().spriteName = "lock";
-		create.finger = Add<UISprite>("Finger", create.transform).gameObject;
-		create.finger.GetComponent<UISprite>().spriteName = "finger";
-		create.finger.SetActive(false);
 	}
 
 	public static T Add<T>(string name, Transform parent = null) where T : Component

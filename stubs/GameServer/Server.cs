@@ -29,6 +29,16 @@ namespace GameServer
 		int lastUserId;
 		HttpListener listener;
 
+		/// <summary>The stages that players posted (GameServer/posting_stages.json beside the program), for the stage lists.</summary>
+		public readonly List<PostedStage> postedStages;
+
+		public class PostedStage
+		{
+			public int id, user_id, play_count, star1, star2, star3, good;
+			public int days;	// days since it was posted
+			public string user_name, stage_data;
+		}
+
 		/// <summary>Where it listens, e.g. http://127.0.0.1:18080 (the value for GAME_SERVER_URL).</summary>
 		public string Url { get; private set; }
 
@@ -45,6 +55,8 @@ namespace GameServer
 				{ "/RewardApi/rest/user/submit_reward", f => Once("reward", "package_name", f) },
 				{ Jewel + "facebook/insertFacebook", f => Upsert("facebook", "facebook_id", f) },
 				{ Jewel + "facebook/updateFacebookUser", f => Upsert("facebook", "facebook_id", f) },
+				{ Jewel + "user/losdPostingStageList", LoadPostingStageList },
+				{ Jewel + "history/insertUserAction_2", f => Insert("userAction", f) },
 				{ Custom + "user/register", Register },
 				{ Custom + "user/login", UpdateCrossUser },
 				{ Custom + "user/updateUserName", UpdateCrossUser },
@@ -52,9 +64,11 @@ namespace GameServer
 				{ Custom + "history/addStageHistoryPlay", f => Insert("stageHistoryPlay", f) },
 				{ Custom + "history/updateStageHistoryContinue", f => Insert("stageHistoryContinue", f) },
 				{ Custom + "history/updateUserDailyHistory", UpdateUserDailyHistory },
+				{ Jewel + "user/loadGaccaList", LoadGaccaList },
 			};
 			AddFriendRoutes();
 			for (int i = 1; i <= 10; i++) routes[Custom + "user/updateInt" + i.ToString("00")] = UpdateCrossUser;
+			postedStages = JsonMapper.ToObject<List<PostedStage>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "posting_stages.json")));
 			// the home screen's start-up and saves (MainManager)
 			routes[Jewel + "user/loadIncentiveFlgResource"] = LoadIncentiveFlgResource;
 			routes[Jewel + "user/loadAdStatus"] = f => new Row { { "adList", Table("adStatus").ToArray() } };
@@ -255,12 +269,59 @@ namespace GameServer
 			return u;
 		}
 
+		// ---- collection roulette (src/CollectionRoulette.cs, src/GachaTest.cs) ----
+
+		/// <summary>The roulette table the server holds (rows of gacca_id, piece_id, weight, piece_weight, name, e_cat, e_id, e_vol):
+		/// gacca 1 is bought with coins, its piece 0 row giving the price; gacca 2 is the free one after a share;
+		/// a negative piece is the miss that stands in for a piece whose collection items are all owned (in either roulette).</summary>
+		static readonly object[][] Gacca = {
+			new object[] { 1, 0, 300, -1, "price", 1, -1, -1 },
+			new object[] { 1, 1, 15, 60, "collection", 73, 1, 1 }, new object[] { 1, 1, 15, 40, "collection", 73, 2, 1 },
+			new object[] { 1, 2, 40, -1, "coin", 1, -1, 150 },
+			new object[] { 1, 3, 10, 50, "collection", 73, 3, 1 }, new object[] { 1, 3, 10, 50, "collection", 73, 4, 1 },
+			new object[] { 1, 4, 20, -1, "heart", 5, -1, 3 },
+			new object[] { 1, 5, 5, 50, "collection", 73, 5, 1 }, new object[] { 1, 5, 5, 50, "collection", 73, 6, 1 },
+			new object[] { 1, 6, 10, -1, "nut", 21, -1, 1 },
+			new object[] { 1, -1, 15, -1, "nut", 21, -1, 1 }, new object[] { 1, -3, 10, -1, "nut", 21, -1, 1 }, new object[] { 1, -5, 5, -1, "nut", 21, -1, 2 },
+			new object[] { 2, 1, 50, -1, "coin", 1, -1, 100 },
+			new object[] { 2, 3, 30, 50, "collection", 73, 7, 1 }, new object[] { 2, 3, 30, 50, "collection", 73, 8, 1 },
+			new object[] { 2, 5, 20, -1, "heart", 5, -1, 1 },
+		};
+
+		object LoadGaccaList(Row f)
+		{
+			if (string.IsNullOrEmpty(S(f, "device_id"))) return null;
+			List<Row> rows = Table("gacca");
+			if (rows.Count == 0)
+				foreach (object[] g in Gacca)
+					rows.Add(new Row { { "id", rows.Count }, { "gacca_id", g[0] }, { "piece_id", g[1] }, { "weight", g[2] }, { "piece_weight", g[3] },
+						{ "name", g[4] }, { "e_cat", g[5] }, { "e_id", g[6] }, { "e_vol", g[7] } });
+			return new Row { { "status", true }, { "gacca_list", rows } };
+		}
+
 		object UpdateUserDailyHistory(Row f)
 		{
 			if (!crossUsers.ContainsKey(S(f, "deviceId") ?? "")) return null;
 			f["date"] = DateTime.Now.ToString("yyyy-MM-dd");
 			if (!Table("userDailyHistory").Any(r => S(r, "deviceId") == S(f, "deviceId") && S(r, "date") == S(f, "date"))) Table("userDailyHistory").Add(f);
 			return new Row { { "status", true }, { "days", Table("userDailyHistory").Count(r => S(r, "deviceId") == S(f, "deviceId")) } };
+		}
+
+		// ---- players' stages (src/UserStageManager.cs) ----
+
+		const int StagePage = 10;
+
+		/// <summary>A page of posted stages: list 0 at random, 1 the most liked, 2 the hardest (fewest stars a play); is_weekly keeps this week's.</summary>
+		object LoadPostingStageList(Row f)
+		{
+			IEnumerable<PostedStage> stages = postedStages.Where(s => S(f, "is_weekly") != "1" || s.days < 7);
+			switch (S(f, "list_id"))
+			{
+			case "1": stages = stages.OrderByDescending(s => s.good); break;
+			case "2": stages = stages.OrderBy(s => (s.star1 + s.star2 + s.star3) / (float)Math.Max(1, s.play_count)); break;
+			default: stages = stages.OrderBy(s => random.Next()); break;
+			}
+			return new Row { { "status", true }, { "stageList", stages.Take(StagePage).ToList() } };
 		}
 	}
 }
