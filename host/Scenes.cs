@@ -17,6 +17,7 @@ public static class Scenes
 		Engine.RegisterScene("CreateStage", StageScenes.CreateStage);
 		Engine.RegisterScene("Stage", StageScenes.Stage);
 		Engine.RegisterScene("Race", StageScenes.Race);
+		PetScene.Register();
 	}
 
 	/// <summary>The first scene: StartManager, the scene loader, and SceneManager with its fade, shared by all scenes.</summary>
@@ -67,6 +68,7 @@ public static class Scenes
 		cage.catBase.catSprite.SetDimensions(120, 120);
 		cage.catBase.boxCollider = cage.catBase.gameObject.AddComponent<BoxCollider>();
 		cage.catBase.boxCollider.size = new Vector3(120, 120, 1);
+		PetScene.Build(cage);
 		GearSetting gear = Add<GearSetting>("GearSetting");
 		UISprite gearSprite = Add<UISprite>("Gear", gear.transform);
 		gearSprite.spriteName = "gear";

@@ -34,7 +34,8 @@ public class HomeTests
 		CatManager cat = StartWithPet();
 		Assert.True(cat.gameObject.activeInHierarchy);
 		Vector3 start = cat.transform.localPosition;
-		TestGame.Run("frames 90");
+		// pets choose their motions at random: wait until this one has walked
+		for (int i = 0; i < 40 && cat.transform.localPosition == start; i++) TestGame.Run("frames 30");
 		Assert.NotEqual(start, cat.transform.localPosition);
 		Assert.InRange(cat.transform.localPosition.x, -240f, 240f);
 		Assert.InRange(cat.transform.localPosition.y, -400f, 400f);
@@ -55,6 +56,8 @@ public class HomeTests
 		Assert.InRange(SaveData.instance.data.dustNum, 5, 7);
 		float dust = SaveData.instance.data.dustTimer = 10f;
 		TestGame.Run("call CageManager/NormalCage/Bowl ClickBowl");
+		// the pet is set down at the bowl (it would find it by its random walk)
+		cat.transform.localPosition = Object.FindObjectOfType<CageManager>().bowl.transform.localPosition;
 		Assert.True(Object.FindObjectOfType<CageManager>().bowl.CanEat());
 		for (int i = 0; i < 100 && SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0).state02 == 0; i++)
 			TestGame.Run("frames 30");
