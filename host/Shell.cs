@@ -104,6 +104,7 @@ public static class Shell
 		foreach (Component c in t.gameObject.GetComponents<Component>())
 		{
 			if (c is UILabel l && l.enabled) sb.Append(" [\"").Append(l.text).Append("\"]");
+			if (c is UIInput i) sb.Append(" [\"").Append(i.value).Append("\"]");
 			if (c is UISprite s && s.enabled) sb.Append(" <").Append(s.spriteName).Append(">");
 		}
 		sb.Append('\n');

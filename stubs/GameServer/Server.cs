@@ -76,7 +76,7 @@ namespace GameServer
 			routes[Jewel + "history/insertUserLogin"] = f => Insert("userLogin", f);
 			foreach (string state in new[] { "updateCatStatus3", "updateHouseStatus", "updateBowlStatus", "updateTrimStatus", "updateFroolStatus",
 				"updateFoodStatus", "updateWallStatus", "updateWindowStatus", "updateMatStatus", "updateDangleStatus", "updateUserDecoration",
-				"updateSliderStatus", "updateWheelStatus", "updateSwingStatus", "updateUserCollection" })
+				"updateSliderStatus", "updateWheelStatus", "updateSwingStatus", "updateUserCollection", "updateUserDress" })
 				routes[Jewel + "user/" + state] = f => Upsert(state, "device_id", f);
 			// お知らせ: the notices the server holds (notices.json beside the program)
 			string notices = Path.Combine(AppContext.BaseDirectory, "GameServer", "notices.json");
