@@ -94,6 +94,7 @@ public static class Scenes
 		ShopScene.Build();
 		FriendsScene.Build();
 		CollectionScene.Build();
+		AppScene.Cage();
 	}
 
 	/// <summary>MainManager, in every scene that the game runs in (it keeps the first one), with its music and sounds.</summary>
@@ -121,6 +122,7 @@ public static class Scenes
 		Set(main, "informationCheckObject", check);
 		Set(main, "informationCheckSprite", Add<UISprite>("Check", check.transform));
 		Set(main, "informationCheckLabel", Add<UILabel>("Label", check.transform));
+		AppScene.Build(main);
 		return main;
 	}
 

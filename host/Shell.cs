@@ -49,6 +49,11 @@ public static class Shell
 		case "release":
 			Input.Release();
 			break;
+		case "pause":
+		case "resume":
+			// the phone leaves the app (home button, another app) or comes back to it
+			Engine.SendToAll("OnApplicationPause", w[0] == "pause");
+			return "";
 		case "quit":
 			Engine.quitRequested = true;
 			break;

@@ -2579,6 +2579,8 @@ public class MainManager : MonoBehaviour {
 
 	private void CheckAndChangeSpriteTable(int language, bool buttonFlag)
 	{
+		// 選んだ言語を次回の起動にも残す
+		PlayerPrefs.SetInt(buttonFlag ? settingButtonLanguageKey : settingLanguageKey, language);
 		UISprite[] spriteList = Resources.FindObjectsOfTypeAll(typeof(UISprite)) as UISprite[];
 		if (spriteList == null || spriteList.Length <= 0) {
 			return;

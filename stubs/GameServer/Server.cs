@@ -67,6 +67,7 @@ namespace GameServer
 				{ Jewel + "user/loadGaccaList", LoadGaccaList },
 			};
 			AddFriendRoutes();
+			AddAppRoutes();
 			for (int i = 1; i <= 10; i++) routes[Custom + "user/updateInt" + i.ToString("00")] = UpdateCrossUser;
 			postedStages = JsonMapper.ToObject<List<PostedStage>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "posting_stages.json")));
 			// the home screen's start-up and saves (MainManager)

@@ -1,5 +1,7 @@
-// Stand-in for the phone's install-referrer bridge Cross.Android.InstallReferrer: this install came from no referrer (-1),
-// and no referrer broadcast arrives, so SaveEvent is never raised.
+// Stand-in for the phone's install-referrer bridge Cross.Android.InstallReferrer: the ad campaign this install came from
+// is the setting GAME_INSTALL_REFERRER (default -1: none). The phone keeps it until the game resets it (kept with the
+// app's preferences), so LoadType answers it only until ResetType; no referrer broadcast arrives later, so SaveEvent is
+// never raised.
 using System;
 using UnityEngine;
 
@@ -7,22 +9,23 @@ namespace Cross.Android
 {
 	public static class InstallReferrer
 	{
+		const string ResetKey = "InstallReferrerReset";
+
 		public static Action<int> SaveEvent;
 
-		static int referrerType = -1;
-
-		public static int ReferrerType { get { return referrerType; } }
+		public static int ReferrerType { get { return int.Parse(Settings.Get("GAME_INSTALL_REFERRER", "-1")); } }
 
 		public static int LoadType()
 		{
-			Debug.Log("InstallReferrer.LoadType: " + referrerType);
-			return referrerType;
+			int type = PlayerPrefs.GetInt(ResetKey, 0) == 1 ? -1 : ReferrerType;
+			Debug.Log("InstallReferrer.LoadType: " + type);
+			return type;
 		}
 
 		public static void ResetType()
 		{
 			Debug.Log("InstallReferrer.ResetType");
-			referrerType = -1;
+			PlayerPrefs.SetInt(ResetKey, 1);
 		}
 	}
 }

@@ -1,0 +1,18 @@
+// Stand-in for the game's web server, continued: the app-wide ad settings that MainManager loads at the start: the
+// install-referrer ad campaigns (the referrer types whose installs are shown the referrer ad). The ad status list
+// (loadAdStatus) is the table "adStatus" of Server.cs.
+using System.Linq;
+using Row = System.Collections.Generic.Dictionary<string, object>;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		void AddAppRoutes()
+		{
+			foreach (int type in new[] { 1, 2 }) Table("adReferrerType").Add(new Row { { "referrerType", type } });
+			routes[Jewel + "referrer/loadAdReferrerType"] = f => string.IsNullOrEmpty(S(f, "device_id")) ? null
+				: new Row { { "referrerTypeList", Table("adReferrerType").ToArray() } };
+		}
+	}
+}
