@@ -68,6 +68,7 @@ namespace GameServer
 			};
 			AddFriendRoutes();
 			AddEventAndVisitRoutes();
+			AddAppRoutes();
 			for (int i = 1; i <= 10; i++) routes[Custom + "user/updateInt" + i.ToString("00")] = UpdateCrossUser;
 			postedStages = JsonMapper.ToObject<List<PostedStage>>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "posting_stages.json")));
 			// the home screen's start-up and saves (MainManager)
