@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -28,7 +30,8 @@ public static class TestGame
 
 	static System.Collections.Generic.Dictionary<FieldInfo, object> initialStatics;
 
-	/// <summary>The game's static fields as a new process has them (their values after the static initializers ran).</summary>
+	/// <summary>The game's static fields as a new process has them (their values after the static initializers ran,
+	/// which run again: a list or object that the last start changed in place is made anew).</summary>
 	static void NewProcess()
 	{
 		if (initialStatics == null)
@@ -43,6 +46,15 @@ public static class TestGame
 			}
 		}
 		foreach (var f in initialStatics) f.Key.SetValue(null, f.Value);
+		// the static initializers run again, called as IL (a reflected type initializer runs only once)
+		foreach (Type t in initialStatics.Keys.Select(f => f.DeclaringType).Distinct().Where(t => t.TypeInitializer != null))
+		{
+			DynamicMethod init = new DynamicMethod("init", null, Type.EmptyTypes, t.Module, true);
+			ILGenerator il = init.GetILGenerator();
+			il.Emit(OpCodes.Call, t.TypeInitializer);
+			il.Emit(OpCodes.Ret);
+			init.Invoke(null, null);
+		}
 	}
 
 	/// <summary>The player quits and starts again on the same phone (same data folder and server).</summary>
