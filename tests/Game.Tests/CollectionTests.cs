@@ -146,15 +146,12 @@ public class CollectionTests
 	[Fact]
 	public void StrokingToAThresholdTellsThePlayer()
 	{
-		Cage();
+		CatManager pet = HomeTests.StartWithPet();
 		CatManager.StrokeNum = 8;
-		CatManager pet = Object.FindObjectsOfType<CatManager>().First(c => !c.iconFlag);
-		string path = pet.name;
-		for (Transform t = pet.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
 		for (int i = 0; i < 2; i++)
 		{
 			pet.ChangeMotion(CatManager.MotionType.None);
-			TestGame.Run("call " + path + " SetStroke", "frames 1");
+			TestGame.Run("call CageManager/Cat1 SetStroke", "frames 1");
 		}
 		Assert.Equal(10, CatManager.StrokeNum);
 		Assert.Contains("unlockWindow\n    window\n      itemSprite <diamond>\n      itemLabel [\"x1\"]", TestGame.Run("screen"));

@@ -6,7 +6,7 @@ using Xunit;
 public class HomeTests
 {
 	/// <summary>A new player's first start, from the start to the Cage, with the first pet put in the cage.</summary>
-	static CatManager StartWithPet()
+	internal static CatManager StartWithPet()
 	{
 		TestGame.Start();
 		// the title's news is closed, then a tap goes to the Cage
