@@ -90,13 +90,19 @@ public class BuyDiamondButton : MonoBehaviour
 	/// <summary>このボタンのアイテムで購入確認ウィンドウを開く</summary>
 	public void OpenBuyWindow()
 	{
+		OpenBuyWindow(buyWindow, itemType, gameObject);
+	}
+
+	/// <summary>アイテムの名前と値段で購入確認ウィンドウを開く。購入成功で buyer の BuySuccess を呼ぶ</summary>
+	public static void OpenBuyWindow(BuyDiamondWindow buyWindow, ItemType itemType, GameObject buyer)
+	{
 		ItemInfo info = itemList[(int)itemType];
 		buyWindow.titleJp = buyWindow.textJp = info.titleJP;
 		buyWindow.titleEn = buyWindow.textEn = info.titleEN;
 		buyWindow.itemPrise = info.itemPrice;
 		buyWindow.currency = info.currency;
 		buyWindow.buySccessMethodList.RemoveAll(m => m.methodName == "BuySuccess");
-		buyWindow.buySccessMethodList.Insert(0, new CallMethod(gameObject, "BuySuccess"));
+		buyWindow.buySccessMethodList.Insert(0, new CallMethod(buyer, "BuySuccess"));
 		buyWindow.Open();
 	}
 

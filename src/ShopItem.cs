@@ -63,14 +63,7 @@ public class ShopItem : MonoBehaviour
 			Use();
 			return;
 		}
-		BuyDiamondButton.ItemInfo info = BuyDiamondButton.itemList[(int)itemType];
-		buyWindow.titleJp = buyWindow.textJp = info.titleJP;
-		buyWindow.titleEn = buyWindow.textEn = info.titleEN;
-		buyWindow.itemPrise = info.itemPrice;
-		buyWindow.currency = info.currency;
-		buyWindow.buySccessMethodList.RemoveAll(m => m.methodName == "BuySuccess");
-		buyWindow.buySccessMethodList.Insert(0, new CallMethod(gameObject, "BuySuccess"));
-		buyWindow.Open();
+		BuyDiamondButton.OpenBuyWindow(buyWindow, itemType, gameObject);
 	}
 
 	/// <summary>購入成功：受け取って購入を送信し、家具はケージに置く（どうぶつは ShopWindow.CheckBuyCat で選ぶ）</summary>
