@@ -89,6 +89,7 @@ public class SaveData : MonoBehaviour {
 		public double playTime;
 		public int loginTotal;
 		public int totalLoginDay;
+		public string loginDate = string.Empty;		// 最後に起動した日
 		public int incentiveParam;
 
 		// 設定
@@ -253,6 +254,14 @@ public class SaveData : MonoBehaviour {
 		}
 
 		data = file.data;
+		// 日付が変わったら、ログイン日数を数えて1日ごとの数を戻す
+		string today = DateTime.Now.ToString("yyyy-MM-dd");
+		if (data.loginDate != today) {
+			data.loginDate = today;
+			data.totalLoginDay++;
+			data.friendStrokeGetNum = 0;
+			data.stageCreateDaily = 0;
+		}
 		collectionNumList = file.collectionNumList;
 		headDressList = file.headDressList;
 		clothesDressList = file.clothesDressList;

@@ -109,6 +109,10 @@ public class VisitTests
 		Stroke(5, 1);
 		Assert.Equal(0f, VisitManager.FriendStrokeValue);
 		Assert.Equal(lives + 1, SaveData.instance.data.chancePoint);
+		// the next day the limit starts again
+		SaveData.instance.data.loginDate = "2000-01-01";
+		TestGame.Restart();
+		Assert.Equal(0, SaveData.instance.data.friendStrokeGetNum);
 	}
 
 	[Fact]
