@@ -17,6 +17,11 @@ public class StageSelectManager : MonoBehaviour
 	public void OpenReadyWindow(GameObject stageButton, UserStage userStage)
 	{
 		StageModeManager.TryFlag = userStage != null;
+		// ステージのボタンの名前がステージ番号（001 から）
+		if (stageButton != null)
+		{
+			WorldManager.SetStageNumber(int.Parse(stageButton.name));
+		}
 		if (userStage != null)
 		{
 			StageData.SetTryStageData(userStage.data);

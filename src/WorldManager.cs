@@ -27,6 +27,11 @@ public class WorldManager : MonoBehaviour
 		return stageNumber;
 	}
 
+	public static void SetStageNumber(int number)
+	{
+		stageNumber = number;
+	}
+
 	// モードのステージの星（ステージ番号-1の位置）
 	public static List<int> GetStageStars(Mode mode)
 	{
