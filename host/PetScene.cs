@@ -55,7 +55,8 @@ public static class PetScene
 		cage.dustManagerBase = Scenes.Add<DustManager>("Dust", root);
 		cage.dustManagerBase.trainingLevelManager = training;
 
-		// the animals' name input (from the status window) shows and hides as a whole
+		// the name inputs (the player's, opened after the tutorial, and the animals', from the status window) show and hide as a whole
+		NameWindow(cage.nameInputWindow);
 		NameWindow(cage.catStatusWindow.catNameInputWindow);
 
 		SelectWindow();
