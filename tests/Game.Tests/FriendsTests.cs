@@ -65,7 +65,7 @@ public class FriendsTests : IDisposable
 		Assert.Equal("Success", Text("Invite/CodeWindow/Window/Error"));
 		Assert.False(Shell.Find("Invite/CodeWindow/Window").activeSelf);
 		// the friend's phone enters ours; at the next start the first reward is reached
-		ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/submitInviteCode",
+		ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(TestGame.server.Url + "/ForestLife_2Web/rest/user/submitInviteCode",
 			"device_id", "friend-phone", "invite_code", SaveData.instance.data.resisteredId).Start();
 		TestGame.Until(() => TestGame.server.Table("inviteCode").Count == 2);
 		TestGame.Restart();
