@@ -12,13 +12,13 @@ public static class FriendsScene
 	{
 		// 招待コードと招待報酬
 		InviteManager invite = Scenes.Add<InviteManager>("Invite");
-		MessageWindow code = Window("CodeWindow", invite.transform);
+		MessageWindow code = Scenes.Window("CodeWindow", invite.transform, true);
 		invite.messageWindow = code;
 		invite.titleText = Scenes.Add<UILabel>("Message", code.window.transform);
 		invite.defaultText = Scenes.Add<UILabel>("Note", code.window.transform);
 		invite.input = Scenes.Add<UIInput>("Input", code.window.transform);
 		invite.errorLabel = Scenes.Add<UILabel>("Error", code.window.transform);
-		MessageWindow reward = Window("RewardWindow", invite.transform);
+		MessageWindow reward = Scenes.Window("RewardWindow", invite.transform, true);
 		Scenes.Set(invite, "inviteRewardWindow", reward);
 		Transform panel = new GameObject("Panel").transform;
 		panel.parent = reward.window.transform;
@@ -45,35 +45,35 @@ public static class FriendsScene
 
 		// Facebook 招待: 友達の一覧と、選んだ友達を置く枠
 		FacebookInviteManager facebook = Scenes.Add<FacebookInviteManager>("FacebookInvite");
-		MessageWindow list = Window("InviteWindow", facebook.transform);
+		MessageWindow list = Scenes.Window("InviteWindow", facebook.transform, true);
 		Scenes.Set(facebook, "facebookInviteWindow", list);
 		Scenes.Set(facebook, "facebookInviteWindowTitleLabel", Scenes.Add<UILabel>("Heading", list.window.transform));
 		Scenes.Set(facebook, "facebookInviteWindowNotesLabel", Scenes.Add<UILabel>("Notes", list.window.transform));
 		Scenes.Set(facebook, "facebookInviteButton", Friend("Friend", list.window.transform, facebook));
 		Scenes.Set(facebook, "facebookInviteButtonDecision", Friend("Slot", list.window.transform, facebook));
 		Scenes.Set(facebook, "okButton", Label("OK", list.window.transform, "OK").gameObject);
-		MessageWindow success = Window("SuccessWindow", facebook.transform);
+		MessageWindow success = Scenes.Window("SuccessWindow", facebook.transform, true);
 		success.closeFinishMethodList.Add(new CallMethod(facebook.gameObject, "Success"));
 		Scenes.Set(facebook, "facebookInviteSuccessWindow", success);
-		Scenes.Set(facebook, "facebookInviteErrorWindow", Window("ErrorWindow", facebook.transform));
+		Scenes.Set(facebook, "facebookInviteErrorWindow", Scenes.Window("ErrorWindow", facebook.transform, true));
 
 		// ツイートと LINE
 		NormalTweetButton tweet = Scenes.Add<NormalTweetButton>("TweetButton");
 		tweet.twitterOnly = true;
 		tweet.text = "いっしょにあそぼう！！";
 		tweet.textLabel = Scenes.Add<UILabel>("Text", tweet.transform);
-		tweet.errorWindow = Window("ErrorWindow", tweet.transform);
+		tweet.errorWindow = Scenes.Window("ErrorWindow", tweet.transform, true);
 		tweet.errorLabel = tweet.errorWindow.textMesh;
 		LineSendMessageButtonCustom line = Scenes.Add<LineSendMessageButtonCustom>("LineButton");
 		line.message = "いっしょにあそぼう！！";
 		Scenes.Set(line, "limit", 1);
 		line.buttonLabel = Scenes.Add<UILabel>("Label", line.transform);
-		line.errorWindow = Window("ErrorWindow", line.transform);
+		line.errorWindow = Scenes.Window("ErrorWindow", line.transform, true);
 		line.errorLabel = line.errorWindow.textMesh;
 
 		// スクリーンショットとステージのシェア
 		ScreenShotButton shot = Scenes.Add<ScreenShotButton>("ScreenShotButton");
-		MessageWindow shotWindow = Window("ScreenShotWindow", shot.transform);
+		MessageWindow shotWindow = Scenes.Window("ScreenShotWindow", shot.transform, true);
 		Scenes.Set(shot, "screenShotWindow", shotWindow);
 		Scenes.Set(shot, "targetTexture", Scenes.Add<UITexture>("Photo", shotWindow.window.transform));
 		ScreenShotShareButton share = Scenes.Add<ScreenShotShareButton>("Share", shotWindow.window.transform);
@@ -82,17 +82,6 @@ public static class FriendsScene
 		StageShareButton stage = Scenes.Add<StageShareButton>("StageShareButton");
 		stage.stageNo = 1;
 		stage.bodyText = "ステージ1をクリアしたよ！";
-	}
-
-	/// <summary>A window with its body, text and title inside.</summary>
-	static MessageWindow Window(string name, Transform parent)
-	{
-		MessageWindow w = Scenes.Add<MessageWindow>(name, parent);
-		w.window = new GameObject("Window");
-		w.window.transform.parent = w.transform;
-		w.textMesh = Scenes.Add<UILabel>("Text", w.window.transform);
-		w.titleLabel = Scenes.Add<UILabel>("Title", w.window.transform);
-		return w;
 	}
 
 	static UILabel Label(string name, Transform parent, string text)

@@ -130,13 +130,14 @@ public static class Scenes
 		return main;
 	}
 
-	/// <summary>A MessageWindow whose body (window) holds its text.</summary>
-	public static MessageWindow Window(string name, Transform parent)
+	/// <summary>A MessageWindow whose body (window) holds its text, and its title when it shows one.</summary>
+	public static MessageWindow Window(string name, Transform parent, bool title = false)
 	{
 		MessageWindow w = Add<MessageWindow>(name, parent);
 		w.window = new GameObject("Window");
 		w.window.transform.parent = w.transform;
 		w.textMesh = Add<UILabel>("Text", w.window.transform);
+		if (title) w.titleLabel = Add<UILabel>("Title", w.window.transform);
 		return w;
 	}
 
