@@ -4,7 +4,7 @@ using Cross;
 
 /// <summary>
 /// The Cage scene's friends and sharing part: the invite code and invite reward windows, the Facebook login button and
-/// invite window, the tweet and LINE buttons, the screenshot and the stage share buttons.
+/// invite window, the tweet and LINE buttons, the screenshot share button.
 /// </summary>
 public static class FriendsScene
 {
@@ -71,7 +71,7 @@ public static class FriendsScene
 		line.errorWindow = Scenes.Window("ErrorWindow", line.transform, true);
 		line.errorLabel = line.errorWindow.textMesh;
 
-		// スクリーンショットとステージのシェア
+		// スクリーンショットのシェア
 		ScreenShotButton shot = Scenes.Add<ScreenShotButton>("ScreenShotButton");
 		MessageWindow shotWindow = Scenes.Window("ScreenShotWindow", shot.transform, true);
 		Scenes.Set(shot, "screenShotWindow", shotWindow);
@@ -79,9 +79,6 @@ public static class FriendsScene
 		ScreenShotShareButton share = Scenes.Add<ScreenShotShareButton>("Share", shotWindow.window.transform);
 		Scenes.Set(shot, "screenShotShareButton", share);
 		Scenes.Set(shot, "screenShotShareButtonLabel", Scenes.Add<UILabel>("Label", share.transform));
-		StageShareButton stage = Scenes.Add<StageShareButton>("StageShareButton");
-		stage.stageNo = 1;
-		stage.bodyText = "ステージ1をクリアしたよ！";
 	}
 
 	static UILabel Label(string name, Transform parent, string text)

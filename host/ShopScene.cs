@@ -149,7 +149,7 @@ public static class ShopScene
 	}
 
 	/// <summary>A buy window: BuyDiamondWindow sits on its yes button, as NGUI sends OnClick to the button tapped.</summary>
-	static BuyDiamondWindow BuyWindow(string name, BuyCheckWindow check)
+	public static BuyDiamondWindow BuyWindow(string name, BuyCheckWindow check)
 	{
 		MessageWindow w = Window(new GameObject(name));
 		BuyDiamondWindow buy = Scenes.Add<BuyDiamondWindow>("Yes", w.window.transform);

@@ -7,8 +7,8 @@ using static Scenes;
 public static class StageScenes
 {
 	/// <summary>
-	/// Stage select: the stage map's icons (named by stage number, as the dog finds them), the dog, the ready window,
-	/// the players' stages and the create-stage button, wired to open the editor.
+	/// Stage select: the stage map's icons (named by stage number, as the dog finds them), the stage unlock button, the dog,
+	/// the ready window, the players' stages and the create-stage button, wired to open the editor.
 	/// </summary>
 	public static void StageSelect()
 	{
@@ -24,6 +24,12 @@ public static class StageScenes
 			icon.transform.localPosition = new Vector3(0.4f * i, 0.2f * i, 0);
 			UIButtonOn(icon, Wire(select, "OpenReadyWindow", icon.gameObject, null));
 		}
+		// ステージ解放: ダイヤで買うと次のステージが開く
+		BuyDiamondButton unlock = Add<BuyDiamondButton>("StageUnlockButton");
+		unlock.itemType = BuyDiamondButton.ItemType.StageUnlock;
+		BuyCheckWindow check = Add<BuyCheckWindow>("NotEnough");
+		check.messageWindow = Window("Window", check.transform);
+		unlock.buyWindow = ShopScene.BuyWindow("StageUnlockWindow", check);
 		Add<Dog>("Dog");
 		UserStageManager users = Add<UserStageManager>("UserStageManager");
 		users.stageBase = Add<UserStage>("UserStage", users.transform);
@@ -96,6 +102,7 @@ public static class StageScenes
 		game.score = blocks.score = Add<Score>("Score");
 		game.resultWindow = blocks.resultWindow = Add<ResultWindow>("ResultWindow");
 		blocks.resultWindow.stars = new[] { 1, 2, 3 }.Select(i => Add<UISprite>("Star" + i, blocks.resultWindow.transform)).ToArray();
+		blocks.resultWindow.shareButton = Add<StageShareButton>("StageShareButton", blocks.resultWindow.transform);
 		blocks.playStatus = Add<Cross.WebService.StagePlayStatusPuzzle>("StagePlayStatus");
 		LockDoor door = Add<LockDoor>("LockDoor", blocks.transform);
 		door.gameObject.AddComponent<UISprite>().spriteName = "door";

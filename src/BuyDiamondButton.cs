@@ -119,6 +119,10 @@ public class BuyDiamondButton : MonoBehaviour
 			SaveData.instance.Save();
 		} else if (category >= BuyDiamondWindow.Category.Cat && category <= BuyDiamondWindow.Category.Swing) {
 			BuyDiamondWindow.GetItem(category, info.addNum, 1);
+		} else if (category == BuyDiamondWindow.Category.StageUnlock || category == BuyDiamondWindow.Category.DifficultStageUnlock) {
+			// 星1つを最初のステージから、星のあるステージの次の addNum ステージまで
+			WorldManager.Mode mode = category == BuyDiamondWindow.Category.StageUnlock ? WorldManager.Mode.Normal : WorldManager.Mode.Difficult;
+			BuyDiamondWindow.GetItem(category, 1, WorldManager.GetStageStars(mode).Count + info.addNum);
 		} else {
 			BuyDiamondWindow.GetItem(category, 0, info.addNum);
 		}

@@ -7,6 +7,8 @@ public class ResultWindow : MonoBehaviour
 	public UILabel scoreLabel;
 	/// <summary>星（左から）</summary>
 	public UISprite[] stars;
+	/// <summary>クリアしたステージのシェアボタン</summary>
+	public StageShareButton shareButton;
 
 	/// <summary>開く前の状態にする（閉じて小さくしておく）</summary>
 	public void InitOpenAnimation()
@@ -25,6 +27,12 @@ public class ResultWindow : MonoBehaviour
 		{
 			stars[i].spriteName = i < star ? "star_on" : "star_off";
 		}
+		// クリアしたステージをシェアできる
+		int stageNo = WorldManager.GetStageNumber();
+		shareButton.gameObject.SetActive(clear);
+		shareButton.stageNo = stageNo;
+		shareButton.normalStage = WorldManager.worldMode == WorldManager.Mode.Normal;
+		shareButton.bodyText = MainManager.Japanese(true) ? "ステージ" + stageNo + "をクリアしたよ！" : "I cleared stage " + stageNo + "!";
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", Vector3.one, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
 	}
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// ステージ選択画面
@@ -20,7 +21,14 @@ public class StageSelectManager : MonoBehaviour
 		// ステージのボタンの名前がステージ番号（001 から）
 		if (stageButton != null)
 		{
-			WorldManager.SetStageNumber(int.Parse(stageButton.name));
+			int stageNo = int.Parse(stageButton.name);
+			// 前のステージに星がなければまだ開かない
+			List<int> stars = WorldManager.GetStageStars(WorldManager.Mode.Normal);
+			if (stageNo > 1 && (stars.Count < stageNo - 1 || stars[stageNo - 2] == 0))
+			{
+				return;
+			}
+			WorldManager.SetStageNumber(stageNo);
 		}
 		if (userStage != null)
 		{

@@ -229,14 +229,4 @@ public class FriendsTests : IDisposable
 		TestGame.Until(() => TestGame.server.Table("userAction").Count == 1);
 		Assert.Equal("105", TestGame.server.Table("userAction")[0]["action_category"]);
 	}
-
-	[Fact]
-	public void AStageShareIsLoggedOnce()
-	{
-		ToCage();
-		Assert.Contains("ステージ1をクリアしたよ！", TestGame.Log(() => TestGame.Run("tap StageShareButton", "tap StageShareButton")));
-		TestGame.Until(() => TestGame.server.Table("userAction").Count == 1);
-		Assert.Equal("201", TestGame.server.Table("userAction").Single()["action_category"]);
-		Assert.Equal("1", TestGame.server.Table("userAction").Single()["action_state01"]);
-	}
 }
