@@ -7,17 +7,23 @@ using static Scenes;
 public static class StageScenes
 {
 	/// <summary>
-	/// Stage select: the stage map's icons (named by stage number, as the dog finds them), the dog, the ready window,
-	/// the players' stages and the create-stage button, wired to open the editor.
+	/// Stage select: the stage map's icons (named by stage number, as the dog finds them), the dog, the ready window
+	/// (its Play spends a life), the hearts with their buy button, the players' stages and the create-stage button, wired to open the editor.
 	/// </summary>
 	public static void StageSelect()
 	{
 		Main();
 		StageSelectManager select = Add<StageSelectManager>("StageSelectManager");
 		select.readyWindow = Window("ReadyWindow", select.transform);
-		UIButtonOn(Add<UISprite>("Play", select.readyWindow.window.transform), Wire(SceneManager2.instance, "Load", "Stage"));
+		UISprite play = Add<UISprite>("Play", select.readyWindow.window.transform);
+		UIButtonOn(play, Wire(select, "Play", play.gameObject));
+		select.heart = Add<Heart>("Hearts");
+		select.heart.heartBase = Add<UISprite>("Heart", select.heart.transform);
+		select.heart.heartBase.spriteName = "life";
+		select.lifeButton = Add<BuyDiamondButton>("LifeButton", select.heart.transform);
 		StageMapManager map = Add<StageMapManager>("StageMap");
-		for (int i = 1; i <= 3; i++)
+		// one icon a stage of Resources/StageData
+		for (int i = 1; i <= 9; i++)
 		{
 			UISprite icon = Add<UISprite>(i.ToString("000"), map.transform);
 			icon.spriteName = "stage_icon";

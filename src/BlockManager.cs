@@ -291,22 +291,43 @@ public class BlockManager : MonoBehaviour
 		restTouchLabel.text = restTouch.ToString();
 	}
 
-	/// <summary>ミッションを終えてスコアが星1つに届けばクリア、手数がなくなれば失敗</summary>
+	/// <summary>
+	/// ミッションを終えてスコアが星1つに届けばクリア（イベントステージは時間まで続く）、
+	/// 手数がなくなるか解放できるつながりが無くなれば失敗
+	/// </summary>
 	private void CheckFinish()
 	{
 		bool missionEnd = plateTotal + clearBlockExist + enemyTotal + flowerNeed == 0
 			&& stageModeManager.colorRestTotals.TrueForAll(rest => rest == 0);
-		if (missionEnd && score.currentValue >= stageModeManager.scoreStar1)
+		if (!StageData.EndlessEventFlag && missionEnd && score.currentValue >= stageModeManager.scoreStar1)
 		{
 			Finish(true);
 		}
-		else if (touchTotal > 0 && restTouch <= 0)
+		else if ((touchTotal > 0 && restTouch <= 0) || !HasGroup())
 		{
 			Finish(false);
 		}
 	}
 
-	/// <summary>結果を出し、プレイ記録を送り、通常ステージの星を保存する</summary>
+	/// <summary>同じ色の2個以上のつながりが残っていれば true</summary>
+	private bool HasGroup()
+	{
+		for (int y = 0; y < Height; y++)
+		{
+			for (int x = 0; x < Width; x++)
+			{
+				List<Vector2> group = new List<Vector2>();
+				Collect(y, x, colors[y, x], group);
+				if (group.Count >= 2)
+				{
+					return true;
+				}
+			}
+		}
+		return false;
+	}
+
+	/// <summary>結果を出し、プレイ記録を送り、イベントのスコアかクリア・ゲームオーバーの数と、通常ステージの星を保存する</summary>
 	private void Finish(bool clear)
 	{
 		stopFlag = true;
@@ -322,6 +343,23 @@ public class BlockManager : MonoBehaviour
 		resultWindow.Open(clear, score.currentValue, star);
 		playStatus.Finish(clear ? Cross.WebService.Service.StageResultType.Success : Cross.WebService.Service.StageResultType.Failure,
 			score.currentValue, star, touchTotal, touchTotal - restTouch, false, null, null, null);
+
+		// イベントはスコアを記録して送り（累積イベントは足し、それ以外は最高スコア）、通常はクリアとゲームオーバーを数える
+		SaveData.Data data = SaveData.instance.data;
+		if (StageData.EndlessEventFlag)
+		{
+			data.eventScore = StageModeManager.AccumulationEventFlag ? data.eventScore + score.currentValue : Mathf.Max(EventRankingManager.CurrentScore, score.currentValue);
+			EventRankingManager.SaveUserEventData(data.eventScore);
+		}
+		else if (clear)
+		{
+			data.stageClearTotal++;
+		}
+		else
+		{
+			data.stageGameOverTotal++;
+		}
+		SaveData.instance.Save();
 
 		List<int> stars = SaveData.instance.data.stageStars;
 		if (clear && !StageModeManager.TryFlag && !StageData.EndlessEventFlag && (stars.Count < stageNo || stars[stageNo - 1] < star))

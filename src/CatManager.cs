@@ -2057,6 +2057,17 @@ public class CatManager : MonoBehaviour
 				return;
 			}
 
+            // 撫で数 StrokeTiredNum ごとにどうぶつが疲れてライフを1つ使う（無料なで中は使わない）。ライフが無ければ撫で数は増えない
+            if ((StrokeNum + 1) % StrokeTiredNum == 0 && SaveData.instance.data.strokeFreeTimer <= 0)
+            {
+                cageManager.OpenUserTiredWindow();
+                if (SaveData.instance.data.chancePoint <= 0)
+                {
+                    return;
+                }
+                SaveData.instance.data.chancePoint--;
+            }
+
             // 猫ちゃんの撫で回す数値を上げてデータベースに保存
             ++StrokeNum;
             // StrokeNum is the static total across pets and is checked against stroke

@@ -28,4 +28,35 @@ public class StageSelectManager : MonoBehaviour
 		}
 		readyWindow.Open();
 	}
+
+	/// <summary>ライフ（ステージを始めると1つ使う）</summary>
+	public Heart heart;
+	/// <summary>ライフが無い時に開くライフの購入</summary>
+	public BuyDiamondButton lifeButton;
+
+	/// <summary>
+	/// ライフを1つ使い、ハートが target へ飛んでからステージを始める（無料プレイ中は使わない）。
+	/// ライフが無ければ始めず、ライフの購入（無料プレイ付き）を開く
+	/// </summary>
+	public void Play(GameObject target)
+	{
+		bool free = heart.free || heart.stageFree;
+		if (!free && SaveData.instance.data.chancePoint <= 0)
+		{
+			lifeButton.buyWindow.stageFreeFlag = true;
+			lifeButton.OpenBuyWindow();
+			return;
+		}
+		heart.PlayAnimation(gameObject, "StageStart", target, free);
+		if (!free)
+		{
+			SaveData.instance.data.chancePoint--;
+			SaveData.instance.Save();
+		}
+	}
+
+	private void StageStart()
+	{
+		SceneManager2.instance.Load("Stage");
+	}
 }
