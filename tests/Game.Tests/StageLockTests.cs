@@ -14,7 +14,7 @@ public class StageLockTests
 	/// <summary>Plays the stage on the map to its clear: its missions are taken as done, then a group is released.</summary>
 	static void PlayToClear(string stage)
 	{
-		TestGame.Run("tap StageMap/" + stage, "frames 1", "tap StageSelectManager/ReadyWindow/Window/Play", "frames 95");
+		TestGame.Run("tap StageMap/" + stage, "frames 1", "tap StageSelectManager/ReadyWindow/Window/Play", "frames 60", "frames 95");
 		BlockManager blocks = Object.FindObjectOfType<BlockManager>();
 		StageModeManager mode = Object.FindObjectOfType<StageModeManager>();
 		UILabel title = Shell.Find("ResultWindow/titleLabel").GetComponent<UILabel>();
