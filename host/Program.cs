@@ -6,8 +6,8 @@ public static class Program
 {
 	public static void Main()
 	{
-		// ゲームサーバーの代わり: GAME_SERVER_URL の示すループバックのポートで待つ
-		GameServer.Server server = new GameServer.Server();
+		// ゲームサーバーの代わり: GAME_SERVER_URL の示すループバックのポートで待ち、プレイヤーのデータは GAME_SERVER_DATA に保存する
+		GameServer.Server server = new GameServer.Server(Settings.Get("GAME_SERVER_DATA", System.IO.Path.Combine(Application.persistentDataPath, "gameserver.json")));
 		server.Start(new Uri(Settings.Get("GAME_SERVER_URL", "http://127.0.0.1:18080")).Port);
 		Scenes.Register();
 		Engine.LoadNow("Start");

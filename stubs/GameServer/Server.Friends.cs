@@ -71,7 +71,7 @@ namespace GameServer
 		object FacebookInvite(Row f)
 		{
 			foreach (string id in FacebookIds(f))
-				Table("facebookInvite").Add(new Row(f) { ["receive_facebook_id"] = id, ["time"] = DateTime.UtcNow });
+				Table("facebookInvite").Add(new Row(f) { ["receive_facebook_id"] = id, ["time"] = DateTime.UtcNow.ToString("o") });
 			return new Row { { "status", true } };
 		}
 
@@ -85,7 +85,7 @@ namespace GameServer
 			string limit = S(f, "time_limit");
 			DateTime since = string.IsNullOrEmpty(limit) ? DateTime.MinValue : DateTime.UtcNow.AddMinutes(-int.Parse(limit));
 			return Table("facebookInvite").Any(r => S(r, "device_id") == S(f, "device_id") && S(r, "type") == S(f, "type")
-				&& S(r, "receive_facebook_id") == id && (DateTime)r["time"] > since);
+				&& S(r, "receive_facebook_id") == id && DateTime.Parse(S(r, "time"), null, System.Globalization.DateTimeStyles.RoundtripKind) > since);
 		}
 
 		/// <summary>How many times this player has sent this type through LINE today, this send included.</summary>

@@ -1,5 +1,7 @@
 // Stand-in for the game's web server: a plain HTTP server on loopback (HttpListener) with one handler per path the
-// game calls. It answers from the posted form and what it has stored in memory, in the JSON shape the callers read.
+// game calls. It answers from the posted form and what it has stored, in the JSON shape the callers read. What the
+// players posted is kept in a JSON file (the host's GAME_SERVER_DATA), loaded at the start and written when a request
+// changed it; without a file (the tests) it is kept in memory only.
 // A refused request answers 400 (the game's failure callback runs); an unknown path answers 404.
 using System;
 using System.Collections.Generic;
@@ -28,6 +30,18 @@ namespace GameServer
 		readonly Random random = new Random(0);
 		int lastUserId;
 		HttpListener listener;
+		readonly string storeFile;
+		string stored;
+		HashSet<string> content;	// the tables of the server's own content (the JSON files beside it), not written to the store
+
+		/// <summary>The store file: the players, their change codes and the tables that requests filled.</summary>
+		class Store
+		{
+			public Dictionary<string, Row> devices, crossUsers;
+			public Dictionary<string, string> changeCodes;
+			public Dictionary<string, List<Row>> tables;
+			public int lastUserId;
+		}
 
 		/// <summary>The stages that players posted (GameServer/posting_stages.json beside the program), for the stage lists.</summary>
 		public readonly List<PostedStage> postedStages;
@@ -42,7 +56,8 @@ namespace GameServer
 		/// <summary>Where it listens, e.g. http://127.0.0.1:18080 (the value for GAME_SERVER_URL).</summary>
 		public string Url { get; private set; }
 
-		public Server()
+		/// <summary>A server whose players' data is kept in storeFile (null: in memory only, new at each start).</summary>
+		public Server(string storeFile = null)
 		{
 			routes = new Dictionary<string, Func<Row, object>> {
 				{ Jewel + "user/updateUserStatus", UpdateUserStatus },
@@ -84,6 +99,28 @@ namespace GameServer
 			if (File.Exists(notices))
 				foreach (JsonData n in JsonMapper.ToObject(File.ReadAllText(notices)))
 					Table("notices").Add(n.Keys.ToDictionary(k => k, k => n[k].IsInt ? (object)(int)n[k] : (string)n[k]));
+			content = new HashSet<string>(tables.Keys);
+			this.storeFile = storeFile;
+			if (storeFile == null || !File.Exists(storeFile)) return;
+			Store s = JsonMapper.ToObject<Store>(stored = File.ReadAllText(storeFile));
+			lastUserId = s.lastUserId;
+			foreach (KeyValuePair<string, List<Row>> t in s.tables) tables[t.Key] = t.Value;
+			foreach (KeyValuePair<string, string> c in s.changeCodes) changeCodes[c.Key] = c.Value;
+			foreach (KeyValuePair<string, Row> u in s.crossUsers) crossUsers[u.Key] = u.Value;
+			// the devices of one player (after a device change) share one status again
+			foreach (KeyValuePair<string, Row> d in s.devices)
+				devices[d.Key] = devices.Values.FirstOrDefault(u => I(u, "user_id") == I(d.Value, "user_id")) ?? d.Value;
+		}
+
+		/// <summary>Writes the store file when what it holds has changed.</summary>
+		void Save()
+		{
+			if (storeFile == null) return;
+			string json = JsonMapper.ToJson(new Store { devices = devices, crossUsers = crossUsers, changeCodes = changeCodes, lastUserId = lastUserId,
+				tables = tables.Where(t => !content.Contains(t.Key)).ToDictionary(t => t.Key, t => t.Value) });
+			if (json == stored) return;
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(storeFile)));
+			File.WriteAllText(storeFile, stored = json);
 		}
 
 		/// <summary>Listens on 127.0.0.1:port; port 0 takes a free one.</summary>
@@ -141,7 +178,7 @@ namespace GameServer
 			c.Response.StatusCode = 404;
 			if (routes.TryGetValue(c.Request.Url.AbsolutePath, out handler))
 			{
-				try { answer = handler(form); c.Response.StatusCode = answer != null ? 200 : 400; }
+				try { answer = handler(form); c.Response.StatusCode = answer != null ? 200 : 400; Save(); }
 				catch (Exception e) { c.Response.StatusCode = 500; Console.Error.WriteLine("GameServer " + c.Request.Url.AbsolutePath + ": " + e.Message); }
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(JsonMapper.ToJson(answer ?? new Row { { "status", false } }));
@@ -221,11 +258,47 @@ namespace GameServer
 		{
 			Row u = UserOf(f);
 			if (u == null) return new Row { { "status", false } };
-			return new Row {
+			Row status = new Row {
 				{ "status", true }, { "eof", true },
 				{ "userAchieve", S(u, "user_achieve") }, { "userEvent", S(u, "user_event") },
 				{ "userDifficult", S(u, "user_difficult") }, { "userItems", S(u, "user_items") },
 			};
+			// the pets (name_st01.._st07_no_useFlag_st08, joined by &), as updateCatStatus3 posted them
+			Row cats = Posted("updateCatStatus3", u);
+			if (cats != null)
+				status["userCats"] = S(cats, "cat_state").Split('&', StringSplitOptions.RemoveEmptyEntries).Select(c => c.Split('_')).Select(c => new Row {
+					{ "name", c[0] }, { "st01", int.Parse(c[1]) }, { "st02", int.Parse(c[2]) }, { "st03", int.Parse(c[3]) }, { "st04", int.Parse(c[4]) },
+					{ "st05", int.Parse(c[5]) }, { "st06", int.Parse(c[6]) }, { "st07", int.Parse(c[7]) }, { "no", int.Parse(c[8]) },
+					{ "useFlag", int.Parse(c[9]) }, { "st08", int.Parse(c[10]) } }).ToList();
+			// the furniture: each item's use flag (h1_1, h2_1...) and the placed one's x, y, f
+			foreach (KeyValuePair<string, string> k in FurnitureStates)
+			{
+				Row r = Posted(k.Key, u);
+				if (r == null) continue;
+				status[k.Value + "1Array"] = Enumerable.Range(1, 99).TakeWhile(i => r.ContainsKey(k.Value + i + "_1")).Select(i => I(r, k.Value + i + "_1")).ToList();
+				foreach (string p in new[] { "x", "y", "f" })
+					if (r.ContainsKey(p)) status[k.Value + "1" + p] = I(r, p);
+			}
+			Row decos = Posted("updateUserDecoration", u), collection = Posted("updateUserCollection", u), dress = Posted("updateUserDress", u);
+			if (decos != null)
+				status["userDecos"] = (S(decos, "deco_state") ?? "").Split('&', StringSplitOptions.RemoveEmptyEntries).Select(Ints).Select(d => new Row {
+					{ "userId", I(u, "user_id") }, { "itemId", d[0] }, { "useFlag", d[1] }, { "x", d[2] }, { "y", d[3] }, { "f", d[4] } }).ToList();
+			if (collection != null) status["co1Array"] = Ints(S(collection, "coll_state"));
+			if (dress != null) status["dress"] = new Row { { "h", S(dress, "h") }, { "c", S(dress, "c") }, { "f", S(dress, "f") } };
+			return status;
+		}
+
+		// the furniture saves and the prefix of their values (BuyDiamondWindow.GetItemPost)
+		static readonly Dictionary<string, string> FurnitureStates = new Dictionary<string, string> {
+			{ "updateHouseStatus", "h" }, { "updateBowlStatus", "b" }, { "updateTrimStatus", "t" }, { "updateFroolStatus", "f" },
+			{ "updateFoodStatus", "fd" }, { "updateWallStatus", "w" }, { "updateWindowStatus", "wd" }, { "updateMatStatus", "m" },
+			{ "updateDangleStatus", "d" }, { "updateSliderStatus", "s" }, { "updateWheelStatus", "wh" }, { "updateSwingStatus", "sw" },
+		};
+
+		/// <summary>What the player (any of their devices) last posted to a user/update... path.</summary>
+		Row Posted(string state, Row u)
+		{
+			return Table(state).LastOrDefault(r => UserOf(r) == u);
 		}
 
 		object LoadChangeCode(Row f)
