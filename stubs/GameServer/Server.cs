@@ -134,9 +134,11 @@ namespace GameServer
 			Task.Run(Serve);
 		}
 
+		/// <summary>Stops listening once the request being answered is done (and stored).</summary>
 		public void Stop()
 		{
 			listener.Close();
+			lock (routes) { }
 		}
 
 		public static int FreePort()
@@ -163,7 +165,7 @@ namespace GameServer
 				HttpListenerContext c;
 				try { c = await listener.GetContextAsync(); }
 				catch (Exception) { return; }
-				Answer(c);
+				lock (routes) Answer(c);
 			}
 		}
 

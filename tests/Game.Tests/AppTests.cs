@@ -243,7 +243,7 @@ public class AppTests
 	public void TheServersAdOddsDecideTheNoLifeWindowAtTheirBounds(int percentage, bool opens)
 	{
 		TestGame.Start();
-		TestGame.server.Table("adStatus").Add(new Dictionary<string, object> { { "id", 22 }, { "appearanceId", 1 }, { "percentage", percentage } });
+		TestGame.server.Table("adStatus").Find(r => (int)r["id"] == 22)["percentage"] = percentage;
 		ToCage();
 		TestGame.Until(() => MainManager.instance.GetAdFlag(22) != null);
 		Data.chancePoint = 0;

@@ -15,11 +15,11 @@ public static class TestGame
 	/// <summary>The game server stand-in of this start, on a free loopback port.</summary>
 	public static GameServer.Server server;
 
-	public static void Start()
+	public static void Start(string serverStore = null)
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N")));
 		server?.Stop();
-		server = new GameServer.Server();
+		server = new GameServer.Server(serverStore);
 		server.Start(0);
 		Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.Url);
 		Engine.Reset();
