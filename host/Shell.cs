@@ -111,6 +111,8 @@ public static class Shell
 			if (c is UILabel l && l.enabled) sb.Append(" [\"").Append(l.text).Append("\"]");
 			if (c is UIInput i) sb.Append(" [\"").Append(i.value).Append("\"]");
 			if (c is UISprite s && s.enabled) sb.Append(" <").Append(s.spriteName).Append(">");
+			// where a finger touches it (`touch X Y`)
+			if (c is BoxCollider b && b.enabled) sb.Append(" @").Append(Mathf.RoundToInt(t.position.x)).Append(',').Append(Mathf.RoundToInt(t.position.y));
 		}
 		sb.Append('\n');
 		foreach (Transform c in t) if (c.gameObject.activeSelf) Print(c, depth + 1, sb);

@@ -66,9 +66,26 @@ namespace UnityEngine
 		/// <summary>The host's `key`: true for the next frame.</summary>
 		public static void PressKey(KeyCode k) { next.Add(k); }
 		/// <summary>The host's `touch X Y`: a finger held until released.</summary>
-		public static void SetTouch(float x, float y) { touch = new Touch { position = new Vector2(x, y), phase = touch == null ? TouchPhase.Began : TouchPhase.Moved }; }
+		public static void SetTouch(float x, float y) { touch = new Touch { position = last = new Vector2(x, y), phase = touch == null ? TouchPhase.Began : TouchPhase.Moved }; }
 		public static void Release() { if (touch != null) mouseUpNext = true; touch = null; }
-		internal static void BeginFrame() { down.Clear(); down.UnionWith(next); next.Clear(); mouseUp = mouseUpNext; mouseUpNext = false; }
+		internal static void BeginFrame() { down.Clear(); down.UnionWith(next); next.Clear(); mouseUp = mouseUpNext; mouseUpNext = false; SendTouchEvents(); }
+		static Vector2 last;
+		/// <summary>The phone's touch system: the object whose collider is under the finger (the nearest) gets TouchEventDown
+		/// at the press, TouchEventMove or TouchEventStationary each frame while held, TouchEventUp at the release.
+		/// The camera sees screen points as world points (Camera.ScreenToWorldPoint).</summary>
+		static void SendTouchEvents()
+		{
+			if (touch == null && !mouseUp) return;
+			Vector3 p = last;
+			BoxCollider hit = Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled).Where(c =>
+			{
+				Vector3 s = Vector3.Scale(c.transform.lossyScale, c.size) / 2f, o = c.transform.position + Vector3.Scale(c.transform.lossyScale, c.center);
+				return Mathf.Abs(p.x - o.x) <= Mathf.Abs(s.x) && Mathf.Abs(p.y - o.y) <= Mathf.Abs(s.y);
+			}).OrderBy(c => c.transform.position.z).FirstOrDefault();
+			if (hit == null) return;
+			TouchPhase phase = touch == null ? TouchPhase.Ended : touch.Value.phase;
+			hit.SendMessage(phase == TouchPhase.Began ? "TouchEventDown" : phase == TouchPhase.Moved ? "TouchEventMove" : phase == TouchPhase.Ended ? "TouchEventUp" : "TouchEventStationary", SendMessageOptions.DontRequireReceiver);
+		}
 		internal static void EndFrame() { if (touch != null) touch = new Touch { position = touch.Value.position, phase = TouchPhase.Stationary }; }
 		internal static void Reset() { down.Clear(); next.Clear(); touch = null; mouseUp = mouseUpNext = false; }
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
