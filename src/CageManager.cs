@@ -222,8 +222,9 @@ public class CageManager : MonoBehaviour
 
         InitAchieve();
 
-        // Must follow CreateCat, since the tutorial start reads catNum.
-        InitTutorial();
+        // Must follow CreateCat, since the tutorial start reads catNum. A visit's animals are the
+        // friend's, so a visit starts no tutorial (nor the player's name input).
+        if (!VisitManager.VisitMode) InitTutorial();
 
         InitItem();
 

@@ -17,7 +17,7 @@ public class VisitTests
 	}
 
 	/// <summary>A new start with the first pet put in the cage; another player, Nana, has sent her home with two pets and a bed.</summary>
-	static void StartWithNanasHome()
+	internal static void StartWithNanasHome()
 	{
 		TestGame.Start();
 		Post("user/updateUserStatus", "device_id", "dev-b", "user_name", "Nana", "country_code", "GB");
@@ -27,7 +27,7 @@ public class VisitTests
 	}
 
 	/// <summary>The house select lists the other players' homes.</summary>
-	static void OpenHouseSelect()
+	internal static void OpenHouseSelect()
 	{
 		TestGame.Run("call CageManager/VisitManager OpenVisitWindow");
 		TestGame.Until(() => Shell.Find("CageManager/VisitManager/VisitWindow/Window").transform.Find("VisitUserButton 0") != null);
@@ -51,7 +51,7 @@ public class VisitTests
 	}
 
 	/// <summary>The pet of that kind walking in the cage, if any.</summary>
-	static CatManager Pet(int catNo)
+	internal static CatManager Pet(int catNo)
 	{
 		return Object.FindObjectsOfType<CatManager>().FirstOrDefault(c => !c.iconFlag && c.catNo == catNo);
 	}
