@@ -91,6 +91,14 @@ public static class PetScene
 		select.header = Scenes.Add<Header>("Header", cage.transform);
 		select.header.levelLockWindow = Scenes.Window("LevelLockWindow", select.header.transform);
 		cage.catOverWindow = Scenes.Window("CatOverWindow", cage.transform);
+		// in it, the buy button of a pet for sale (CatIcon): its price, the diamond purchase and the billing button
+		select.catBuyButtonObject = new GameObject("BuyButton");
+		select.catBuyButtonObject.transform.parent = cage.catOverWindow.window.transform;
+		select.diamondButton = Scenes.Add<BuyDiamondButton>("DiamondButton", select.catBuyButtonObject.transform);
+		select.diamondButton.buyWindow = Scenes.Add<BuyDiamondWindow>("CatBuyWindow", select.transform);
+		Scenes.Set(select, "diamondValueLavel", Scenes.Add<UILabel>("Price", select.catBuyButtonObject.transform));
+		select.catBuyButton = Scenes.Add<Cross.Android.BillingControllerCustom>("BillingButton", select.catBuyButtonObject.transform);
+		select.catBuyButtonObject.SetActive(false);
 
 		CouplingCheckWindow mix = select.couplingCheckWindow = Scenes.Add<CouplingCheckWindow>("CouplingCheckWindow", select.transform);
 		mix.window = Scenes.Window("Window", mix.transform);

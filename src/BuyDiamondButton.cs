@@ -117,6 +117,10 @@ public class BuyDiamondButton : MonoBehaviour
 		} else if (category == BuyDiamondWindow.Category.BabyCatCapacity) {
 			SaveData.instance.data.babyCatCapacityCurrent += info.addNum;
 			SaveData.instance.Save();
+		} else if (category == BuyDiamondWindow.Category.Cat) {
+			// どうぶつは通信して手に入れる: 結果は CatSelectWindow.SetUseFlag が出す (GetItem の送信は通信中なので重ならない)
+			FindObjectOfType<CageManager>().CatOpenCommunication(info.addNum, 0, 0);
+			BuyDiamondWindow.GetItem(category, info.addNum, 1, 0, false);
 		} else if (category >= BuyDiamondWindow.Category.Cat && category <= BuyDiamondWindow.Category.Swing) {
 			BuyDiamondWindow.GetItem(category, info.addNum, 1);
 		} else {

@@ -35,8 +35,9 @@ public class CatIcon : MonoBehaviour
 			return;
 		}
 		if (item == null) {
-			// まだ持っていない
-			select.cageManager.DispCatOpenDescription(GetOpenDescription(), false);
+			// まだ持っていない (売っているどうぶつは買うボタンも出す)
+			select.diamondButton.itemType = GetBuyItemType();
+			select.cageManager.DispCatOpenDescription(GetOpenDescription(), select.diamondButton.itemType != BuyDiamondButton.ItemType.Max);
 		} else if (select.couplingFlag) {
 			SelectCoupling(select);
 		} else if (useFlag == (int)ORMAccess.UseFlagType.Coupling || useFlag == (int)ORMAccess.UseFlagType.CouplingFinish) {
@@ -73,6 +74,16 @@ public class CatIcon : MonoBehaviour
 			return false;
 		}
 		return CatManager.CheckLoveMax(item.state01, item.state02, item.item_id, item.state03, mstCat.need_stroke, mstCat.need_eat);
+	}
+
+	/// <summary> 売っているどうぶつ (Cat1 から BuyCatMax 種) の買うアイテム、売っていなければ Max </summary>
+	private BuyDiamondButton.ItemType GetBuyItemType () {
+		for (BuyDiamondButton.ItemType type = BuyDiamondButton.ItemType.Cat1; type < BuyDiamondButton.ItemType.Cat1 + BuyDiamondWindow.BuyCatMax; type++) {
+			if (BuyDiamondButton.itemList[(int)type].addNum == catManager.catNo) {
+				return type;
+			}
+		}
+		return BuyDiamondButton.ItemType.Max;
 	}
 
 	/// <summary> 持っていないどうぶつの出会い方 </summary>
