@@ -24,8 +24,8 @@ public static class CollectionScene
 	/// <summary>The atlases a sprite can be switched to (art is not shipped: an atlas is its name).</summary>
 	static CatAtlasList Atlases(MainManager main)
 	{
-		// MainManager lives on from the first scene that made it: its atlases are given once
-		if (main.catAtlasList && main.catAtlasList.normalSprite && main.catAtlasList.normalSprite.atlas)
+		// MainManager lives on from the first scene that made it: its atlases are given once (the Title's filler gives no animals' atlases)
+		if (main.catAtlasList && main.catAtlasList.normalSprite && main.catAtlasList.normalSprite.atlas && main.catAtlasList.catAtlasList.Count > 0)
 		{
 			normal = main.catAtlasList.normalSprite.atlas;
 			return main.catAtlasList;

@@ -21,11 +21,12 @@ public class AchieveBase : MonoBehaviour
 		if (getItem || !clearFlag || getFlag) return;
 		getItem = true;
 		AchieveManager manager = GetComponentInParent<AchieveManager>();
+		AchieveManager.Achieve claimed = achieve;	// 一覧を作り直すとこの行は次の実績になる
 		AchieveManager.SetAchieveSaveId(achieve.achieveType, achieve.id + 1);
 		BuyDiamondWindow.SetSpriteName(manager.getItemSprite, achieve.itemCategory, achieve.itemId);
 		manager.getItemWindow.openFlag = true;
 		manager.InsertAchieveFrameList(this);
 		// どうぶつの報酬はシーンを読み直すので最後に渡す
-		BuyDiamondWindow.GetItem(achieve.itemCategory, achieve.itemId, achieve.itemNum);
+		BuyDiamondWindow.GetItem(claimed.itemCategory, claimed.itemId, claimed.itemNum);
 	}
 }

@@ -1114,8 +1114,7 @@ public class BuyDiamondWindow : MonoBehaviour
 
     /// <summary>
     /// Sets both the atlas and the sprite name and returns the name. Categories without a case get
-    /// an empty name. For cat and furniture icons it also moves the sprite 10 units back along z on
-    /// every call, so repeated calls on one sprite add up.
+    /// an empty name. For cat and furniture icons it also sets the sprite's z to -10.
     /// </summary>
     public static string SetSpriteName(UISprite sprite, Category category, int itemId = 0, bool hide = false)
     {
@@ -1186,7 +1185,7 @@ public class BuyDiamondWindow : MonoBehaviour
                 if (itemId <= SaveData.instance.mst_catList.Count && itemId > 0)
                 {
                     sprite.atlas = MainManager.instance.catAtlasList.GetAtlas(itemId);
-                    sprite.transform.localPosition += Vector3.back * 10f;
+                    sprite.transform.localPosition = new Vector3(sprite.transform.localPosition.x, sprite.transform.localPosition.y, -10f);
                     name = CatManager.GetImageName(itemId, 1);
                     if (hide) sprite.color = Color.black;
                 }
@@ -1237,7 +1236,7 @@ public class BuyDiamondWindow : MonoBehaviour
         if (itemId <= GetItemNum(category) && itemId > 0)
         {
             sprite.atlas = MainManager.instance.catAtlasList.shopAtlas;
-            sprite.transform.localPosition += Vector3.back * 10f;
+            sprite.transform.localPosition = new Vector3(sprite.transform.localPosition.x, sprite.transform.localPosition.y, -10f);
             name = GetShopItemSpriteName(category, itemId);
             Vector3 scale = sprite.transform.localScale;
             scale.y = scale.x * 0.761f;

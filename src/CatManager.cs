@@ -2973,9 +2973,8 @@ public class CatManager : MonoBehaviour
     //--------------------
 	private bool CheckSlide()
     {
-        // Only a pet to the right of the shown slide can start, and the check looks at this pet's
-        // own slideFlag.
-        if (false == CheckDoubleTouchCome() || null == cageManager || slideFlag || true == CheckStroke() || cageManager.slide.stationaryMove.catchFlag)
+        // Only a pet to the right of the shown slide can start, and only while no pet rides it.
+        if (false == CheckDoubleTouchCome() || null == cageManager || CheckSlideCat() || true == CheckStroke() || cageManager.slide.stationaryMove.catchFlag)
         {
             return false;
         }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// The mixing window of the animal select screen. Open shows the two animals: to confirm a new mix
 /// (with the chance of a baby), while they mix the time left (and the diamond shortening), or once
-/// the time is over the button that ends the mix. SaveMagni stores the chance for the mix that
+/// the time is over the button that ends the mix. SaveMagni stores the time and chance of the mix that
 /// starts, and StartBabyAnimation shows how the mix ended.
 /// </summary>
 public class CouplingCheckWindow : MonoBehaviour {
@@ -38,8 +38,9 @@ public class CouplingCheckWindow : MonoBehaviour {
 		window.Open();
 	}
 
-	/// <summary> これから始めるミックスの確率を保存 </summary>
+	/// <summary> これから始めるミックスの時間 (始めた時刻) と確率を保存 </summary>
 	public void SaveMagni () {
+		SaveData.instance.data.couplingTime = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 		SaveData.instance.data.bornPercent = bornPercent;
 		SaveData.instance.Save();
 	}

@@ -1518,7 +1518,7 @@ public class MainManager : MonoBehaviour {
 
 				// 新しいご飯食べた回数以上のであれば、ご飯食べた回数を変更
 				if (eatNum > item.state02) {
-					SaveData.instance.oRMAccess.AddDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)CatStatusType.Eat, eatNum);
+					SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, (int)CatStatusType.Eat, eatNum);
 				}
 				
 				SaveData.instance.oRMAccess.UpdateDataState(ORMAccess.CategoryType.Cat, catNo, identityNo, 4, scale);

@@ -90,9 +90,7 @@ public class ShopWindow : MonoBehaviour
 					itemPack.transform.localPosition = pos;
 					for( int i = 0, max = shopItemList.Count; i < max; i++ ){
 						if( shopItemList[i] != null ){
-							// Rows are packed 105 apart under the pack here, not itemDistanceY
-							// apart, so a pack at the top shifts the whole list.
-							pos.y -= 105;
+							pos.y -= itemDistanceY;
 							shopItemList[i].transform.localPosition = pos;
 						}
 					}

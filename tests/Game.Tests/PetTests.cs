@@ -10,7 +10,7 @@ public class PetTests
 	const string Icons = "CageManager/CatSelectWindow/Window/Window/Icons/";
 
 	/// <summary>A new game in the Cage, the player owning these animals: kind, strokes, meals, size (%), use flag.</summary>
-	static CageManager Cage(params (int no, int stroke, int eat, int scale, UseFlag flag)[] cats)
+	internal static CageManager Cage(params (int no, int stroke, int eat, int scale, UseFlag flag)[] cats)
 	{
 		TestGame.Start();
 		TestGame.Run("frames 3");
