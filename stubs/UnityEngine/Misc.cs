@@ -70,14 +70,14 @@ namespace UnityEngine
 		public static void Release() { if (touch != null) mouseUpNext = true; touch = null; }
 		internal static void BeginFrame() { down.Clear(); down.UnionWith(next); next.Clear(); mouseUp = mouseUpNext; mouseUpNext = false; SendTouchEvents(); }
 		static Vector2 last;
-		/// <summary>The phone's touch system: the object whose collider is under the finger (the nearest) gets TouchEventDown
+		/// <summary>The phone's touch system: the object whose collider is under the finger (the nearest, of equals the last made) gets TouchEventDown
 		/// at the press, TouchEventMove or TouchEventStationary each frame while held, TouchEventUp at the release.
 		/// The camera sees screen points as world points (Camera.ScreenToWorldPoint).</summary>
 		static void SendTouchEvents()
 		{
 			if (touch == null && !mouseUp) return;
 			Vector3 p = last;
-			BoxCollider hit = Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled).Where(c =>
+			BoxCollider hit = Object.FindObjectsOfType<BoxCollider>().Reverse().Where(c => c.enabled).Where(c =>
 			{
 				Vector3 s = Vector3.Scale(c.transform.lossyScale, c.size) / 2f, o = c.transform.position + Vector3.Scale(c.transform.lossyScale, c.center);
 				return Mathf.Abs(p.x - o.x) <= Mathf.Abs(s.x) && Mathf.Abs(p.y - o.y) <= Mathf.Abs(s.y);
