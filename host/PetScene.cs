@@ -49,14 +49,18 @@ public static class PetScene
 		cage.finger = Mark("Finger", "finger", root);
 
 		cage.catCamera = Scenes.Add<Camera>("CatCamera", root);
-		medicine = Scenes.Add<BuyDiamondButton>("MedicineButton", root);
+		// each pet's own medicine button (copied with it): the medicine bought is used on that pet
+		medicine = Scenes.Add<BuyDiamondButton>("MedicineButton", cage.catBase.transform);
 		medicine.itemType = BuyDiamondButton.ItemType.DiseaseMedicine;
+		medicine.buyWindow = Scenes.Add<BuyDiamondWindow>("BuyWindow", medicine.transform);
+		medicine.buyWindow.buySccessMethodList = new List<CallMethod> { new CallMethod(cage.catBase.gameObject, "UseMedicine") };
 		Room(cage.catBase);
 		cage.dustManagerBase = Scenes.Add<DustManager>("Dust", root);
 		cage.dustManagerBase.trainingLevelManager = training;
 
 		// the name inputs (the player's, opened after the tutorial, and the animals', from the status window) show and hide as a whole
 		NameWindow(cage.nameInputWindow);
+		cage.nameInputMessageWindowPanel = cage.nameInputWindow.window;
 		NameWindow(cage.catStatusWindow.catNameInputWindow);
 
 		SelectWindow();
@@ -191,6 +195,24 @@ public static class PetScene
 		finger.spriteName = "finger";
 		finger.gameObject.SetActive(false);
 		Scenes.Set(cage, "dressFinger", finger.gameObject);
+		// おめかしのショップ (タブなし): おめかし枠と、設定があればアイテムパック
+		ShopWindow shop = Scenes.Add<ShopWindow>("DressShop", cage.transform);
+		SceneFill.LeaveEmpty(shop, "tabItemBase");
+		shop.nonTab = true;
+		shop.baseCategory = BuyDiamondWindow.Category.DressCapacity;
+		shop.itemTypeList.Add(BuyDiamondButton.ItemType.DressCapacity);
+		shop.messageWindow = Scenes.Window("Window", shop.transform);
+		BuyDiamondWindow buy = Scenes.Add<BuyDiamondWindow>("BuyWindow", shop.transform);
+		buy.buySccessMethodList.Add(new CallMethod(shop.gameObject, "OpenBuySuccessWindow"));
+		shop.shopItemBase = Scenes.Add<ShopItem>("Item", shop.messageWindow.window.transform);
+		shop.itemPack = Scenes.Add<ShopItem>("ItemPack", shop.messageWindow.window.transform);
+		foreach (ShopItem item in new[] { shop.shopItemBase, shop.itemPack })
+		{
+			item.buyWindow = buy;
+			item.cageManager = cage;
+		}
+		shop.itemPack.gameObject.SetActive(false);
+		cage.dressUpSceneObjectList.Add(shop.gameObject);
 		MessageWindow notice = Scenes.Window("DressUpNotice", cage.transform);
 		Scenes.Set(cage, "dressUpWindow", notice);
 		Scenes.Set(cage, "dressUpLabel", Scenes.Add<UILabel>("Text", notice.window.transform));

@@ -37,6 +37,14 @@ public static class ShopScene
 		shop.itemPack.gameObject.SetActive(false);
 		shop.possessionItemBase = Scenes.Add<PossessionItem>("Possession", Child("Possessions", body).transform);
 		shop.buySuccessWindow = Window(Child("Success", shop.transform));
+		// 家具が出ていない時の確認: はいでそのタブのショップを開く
+		FeelingCheckWindow feeling = Scenes.Add<FeelingCheckWindow>("FeelingCheckWindow");
+		MessageWindow feelingWindow = Window(feeling.gameObject);
+		Scenes.Set(feeling, "messageWindow", feelingWindow);
+		Scenes.Set(shop, "feelingCheckWindow", feeling);
+		feeling.furnitureShopWindow = shop;
+		Scenes.Button("Yes", feelingWindow.window.transform, feeling.gameObject, "SetTabOpen", feeling.gameObject, "Close");
+		Scenes.Button("No", feelingWindow.window.transform, feeling.gameObject, "CloseWindow");
 
 		// ダイヤショップ: 課金の購入ウィンドウはストアへ直接つなぐ
 		MessageWindow diamondShop = Window(new GameObject("DiamondShop"));
@@ -123,18 +131,31 @@ public static class ShopScene
 		cage.normalCage.pool = Furniture<FurnitureManager>("Pool", room, Type.Pool);
 		cage.normalCage.slide = Furniture<FurnitureManager>("Slide", room, Type.Slide);
 		cage.hurdle = Furniture<FurnitureManager>("Hurdle", room, Type.Hurdle);
+		// ハードルを越える演出 (どうぶつの Animator がこのコントローラーで跳ぶ)
+		cage.hurdleAnimator = cage.hurdle.gameObject.AddComponent<Animator>();
+		cage.hurdleAnimator.runtimeAnimatorController = new RuntimeAnimatorController { name = "HurdleJump", length = 2f };
 		cage.toy = Furniture<FurnitureManager>("Toy", room, Type.Toy);
 		cage.wheel = Furniture<WheelManager>("Wheel", room, Type.Wheel);
 		cage.swing = Furniture<SwingManager>("Swing", room, Type.Swing);
 		cage.ground.Add(Furniture<FurnitureManager>("Ground", room, Type.Ground));
 		cage.backGround.Add(Furniture<FurnitureManager>("BackGround", room, Type.BackGround));
 		cage.fence.Add(Furniture<FurnitureManager>("Fence", room, Type.Fence));
+		// 飾り: 番号ごとの置き場 (decorationList[0] が飾り1)
+		cage.decorationManager = Scenes.Add<DecorationManager>("Decorations", room);
+		for (int i = 1; i <= BuyDiamondWindow.DecorationMax; i++)
+		{
+			FurnitureManager decoration = Furniture<FurnitureManager>("Decoration" + i, cage.decorationManager.transform, Type.Decoration);
+			decoration.itemNo = i;
+			cage.decorationManager.decorationList.Add(decoration);
+		}
 	}
 
 	static T Furniture<T>(string name, Transform parent, Type type) where T : FurnitureManager
 	{
 		T f = Scenes.Add<T>(name, parent);
 		f.itemType = type;
+		// 置いていない家具は panel ごと隠れる
+		f.panel = f.gameObject.AddComponent<UIPanel>();
 		return f;
 	}
 

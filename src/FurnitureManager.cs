@@ -62,7 +62,8 @@ public class FurnitureManager : MonoBehaviour {
 			// An item assigned beforehand is kept. Otherwise the first entry with use_flag 0 is
 			// taken, and only if none has it, the first entry whose state05 is Use.
 			if (useItem == null) {
-				System.Collections.Generic.List<Tbl_User_Item> _data = SaveData.instance.oRMAccess.GetDataItemList(itemType);
+				// 飾りは置き場の番号の物だけ
+				System.Collections.Generic.List<Tbl_User_Item> _data = (itemType == ORMAccess.CategoryType.Decoration) ? SaveData.instance.oRMAccess.GetDataItemList(itemType, itemNo) : SaveData.instance.oRMAccess.GetDataItemList(itemType);
 				for (int i = 0, length = _data.Count; i < length; i++) {
 					if (_data[i] == null) {
 						continue;

@@ -261,6 +261,8 @@ public class SaveData : MonoBehaviour {
 			data.totalLoginDay++;
 			data.friendStrokeGetNum = 0;
 			data.stageCreateDaily = 0;
+			// お知らせの非表示日数を1日進める
+			if (MainManager.NewsLaterDay > 0) MainManager.NewsLaterDay--;
 		}
 		collectionNumList = file.collectionNumList;
 		headDressList = file.headDressList;

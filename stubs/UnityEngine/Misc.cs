@@ -153,7 +153,8 @@ namespace UnityEngine
 
 	public class TextAsset : Object { public string text = ""; }
 	public class ScriptableObject : Object { }
-	public class RuntimeAnimatorController : Object { }
+	/// <summary>An animator controller: one state, its clip lasting length seconds.</summary>
+	public class RuntimeAnimatorController : Object { public float length = 1f; }
 	public class Material : Object { public Texture2D mainTexture; }
 	public class Texture : Object { public int width, height; }
 	public enum TextureFormat { RGB24, ARGB32, RGBA32 }
@@ -186,8 +187,14 @@ namespace UnityEngine
 	public struct AnimatorStateInfo { public float normalizedTime; }
 	public class Animator : Behaviour
 	{
-		public RuntimeAnimatorController runtimeAnimatorController;
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { return new AnimatorStateInfo { normalizedTime = 1f }; }
+		RuntimeAnimatorController controller;
+		float start;
+		/// <summary>A controller given plays its state from the start.</summary>
+		public RuntimeAnimatorController runtimeAnimatorController { get { return controller; } set { controller = value; start = Time.time; } }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+		{
+			return new AnimatorStateInfo { normalizedTime = controller == null ? 0f : (Time.time - start) / controller.length };
+		}
 	}
 	public class Animation : Behaviour { public bool Play() { return true; } }
 	public class ParticleSystem : Component

@@ -22,6 +22,10 @@ namespace UnityEngine
 						yield return f;
 		}
 
+		/// <summary>References that the scene file leaves empty (None in the inspector): the filler leaves them null.</summary>
+		static readonly HashSet<(Component, string)> empty = new HashSet<(Component, string)>();
+		public static void LeaveEmpty(Component c, string field) { empty.Add((c, field)); }
+
 		/// <summary>Fills the components of the objects that a scene builder made, then runs their OnValidate.</summary>
 		public static void Fill(List<GameObject> built)
 		{
@@ -33,6 +37,7 @@ namespace UnityEngine
 				bool r = false;
 				Engine.Invoke(c, "OnValidate", null, false, ref r);
 			}
+			empty.Clear();
 		}
 
 		static void Fill(Component c, HashSet<Component> done)
@@ -40,7 +45,7 @@ namespace UnityEngine
 			if (!done.Add(c)) return;
 			foreach (FieldInfo f in SerializedFields(c.GetType()))
 			{
-				if (f.IsDefined(typeof(HideInInspector))) continue;
+				if (f.IsDefined(typeof(HideInInspector)) || empty.Contains((c, f.Name))) continue;
 				object v = f.GetValue(c);
 				Type ft = f.FieldType;
 				if (typeof(GameObject) == ft)
