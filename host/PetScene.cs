@@ -198,6 +198,7 @@ public static class PetScene
 		// おめかしのショップ (タブなし): おめかし枠と、設定があればアイテムパック
 		ShopWindow shop = Scenes.Add<ShopWindow>("DressShop", cage.transform);
 		SceneFill.LeaveEmpty(shop, "tabItemBase");
+		SceneFill.LeaveEmpty(shop, "feelingCheckWindow");
 		shop.nonTab = true;
 		shop.baseCategory = BuyDiamondWindow.Category.DressCapacity;
 		shop.itemTypeList.Add(BuyDiamondButton.ItemType.DressCapacity);

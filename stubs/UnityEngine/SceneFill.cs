@@ -1,7 +1,7 @@
 // Stand-in for what a saved scene file gives its components (scenes are not written):
 // Unity's serializer defaults (arrays and lists empty, strings "", [Serializable] class fields new), every null
 // serialized reference to a GameObject or Component filled (a singleton's scene instance, or the nearest one above,
-// else a new child object carrying that component, named after the field), then OnValidate once, as the editor ran it before the scene was saved.
+// else a new child object carrying that component, named after the field; not those the builder marks left empty), then OnValidate once, as the editor ran it before the scene was saved.
 using System;
 using System.Collections;
 using System.Collections.Generic;
