@@ -125,8 +125,6 @@ public static class ShopScene
 		cage.normalCage.bowl = Furniture<BowlManager>("Bowl", room, Type.Bowl);
 		cage.normalCage.bowl.cageManager = cage;
 		cage.normalCage.bowl.transform.localPosition = new Vector3(-150, -250, 0);
-		cage.normalCage.bowl.boxCollider = cage.normalCage.bowl.gameObject.AddComponent<BoxCollider>();
-		cage.normalCage.bowl.boxCollider.size = new Vector3(100, 80, 1);
 		cage.normalCage.bowl.always = true;
 		cage.normalCage.pool = Furniture<FurnitureManager>("Pool", room, Type.Pool);
 		cage.normalCage.slide = Furniture<FurnitureManager>("Slide", room, Type.Slide);
@@ -140,6 +138,16 @@ public static class ShopScene
 		cage.ground.Add(Furniture<FurnitureManager>("Ground", room, Type.Ground));
 		cage.backGround.Add(Furniture<FurnitureManager>("BackGround", room, Type.BackGround));
 		cage.fence.Add(Furniture<FurnitureManager>("Fence", room, Type.Fence));
+		// 長押しでつかんで動かせる家具: 当たりと移動は家具そのものに、置いた位置は保存する
+		cage.moveItemList = new List<StationaryMove>();
+		foreach (FurnitureManager f in new FurnitureManager[] { cage.normalCage.bed, cage.normalCage.bowl, cage.normalCage.pool, cage.normalCage.slide, cage.hurdle, cage.toy, cage.wheel, cage.swing })
+		{
+			f.boxCollider = f.gameObject.AddComponent<BoxCollider>();
+			f.boxCollider.size = new Vector3(100, 80, 1);
+			f.stationaryMove = f.gameObject.AddComponent<StationaryMove>();
+			f.posUpdateFlag = true;
+			cage.moveItemList.Add(f.stationaryMove);
+		}
 		// 飾り: 番号ごとの置き場 (decorationList[0] が飾り1)
 		cage.decorationManager = Scenes.Add<DecorationManager>("Decorations", room);
 		for (int i = 1; i <= BuyDiamondWindow.DecorationMax; i++)
