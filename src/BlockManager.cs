@@ -359,7 +359,6 @@ public class BlockManager : MonoBehaviour
 		{
 			data.stageGameOverTotal++;
 		}
-		SaveData.instance.Save();
 
 		List<int> stars = SaveData.instance.data.stageStars;
 		if (clear && !StageModeManager.TryFlag && !StageData.EndlessEventFlag && (stars.Count < stageNo || stars[stageNo - 1] < star))
@@ -371,7 +370,7 @@ public class BlockManager : MonoBehaviour
 			stars[stageNo - 1] = star;
 			SaveData.instance.StageSave((int)WorldManager.Mode.Normal, stageNo, star);
 			SaveData.instance.SetLevelFromStar(true);
-			SaveData.instance.Save();
 		}
+		SaveData.instance.Save();
 	}
 }

@@ -13,6 +13,10 @@ public class StageSelectManager : MonoBehaviour
 
 	/// <summary>準備ウィンドウ</summary>
 	public MessageWindow readyWindow;
+	/// <summary>ライフ（ステージを始めると1つ使う）</summary>
+	public Heart heart;
+	/// <summary>ライフが無い時に開くライフの購入</summary>
+	public BuyDiamondButton lifeButton;
 
 	/// <summary>ステージの準備ウィンドウを開く。ユーザーステージならそのデータを試すステージにする</summary>
 	public void OpenReadyWindow(GameObject stageButton, UserStage userStage)
@@ -36,11 +40,6 @@ public class StageSelectManager : MonoBehaviour
 		}
 		readyWindow.Open();
 	}
-
-	/// <summary>ライフ（ステージを始めると1つ使う）</summary>
-	public Heart heart;
-	/// <summary>ライフが無い時に開くライフの購入</summary>
-	public BuyDiamondButton lifeButton;
 
 	/// <summary>
 	/// ライフを1つ使い、ハートが target へ飛んでからステージを始める（無料プレイ中は使わない）。
