@@ -30,8 +30,11 @@ public static class Shell
 			else foreach (GameObject g in Engine.Roots()) if (g.activeSelf) Print(g.transform, 0, sb);
 			return sb.ToString();
 		case "tap":
-			// the rest of the line is the path (names made by the code may hold spaces)
-			Find(string.Join(" ", w.Skip(1))).SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			// the rest of the line is the path (names made by the code may hold spaces); a button not shown takes no touch
+			string path = string.Join(" ", w.Skip(1));
+			GameObject tapped = Find(path);
+			if (!tapped.activeInHierarchy) return "not shown: " + path + "\n";
+			tapped.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 			break;
 		case "type":
 			// the phone's keyboard: the rest of the line is the input's text

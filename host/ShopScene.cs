@@ -119,15 +119,16 @@ public static class ShopScene
 	/// <summary>The cage's furniture that the shop changes (CageManager.ChangeFurnitureSprite), each with its category.</summary>
 	static void Furniture(CageManager cage)
 	{
-		cage.normalCage = Scenes.Add<CageItem>("NormalCage", cage.transform);
+		cage.normalCage = Room("NormalCage", cage);
 		Transform room = cage.normalCage.transform;
-		cage.normalCage.bed = Furniture<BedManager>("Bed", room, Type.Bed);
-		cage.normalCage.bowl = Furniture<BowlManager>("Bowl", room, Type.Bowl);
-		cage.normalCage.bowl.cageManager = cage;
-		cage.normalCage.bowl.transform.localPosition = new Vector3(-150, -250, 0);
-		cage.normalCage.bowl.always = true;
-		cage.normalCage.pool = Furniture<FurnitureManager>("Pool", room, Type.Pool);
-		cage.normalCage.slide = Furniture<FurnitureManager>("Slide", room, Type.Slide);
+		// おめかし部屋はその部屋の家具を使う (Start が切り替える): 部屋ごとに片方の家具だけが出る
+		cage.dressUp = Room("DressUpRoom", cage);
+		cage.dressUpSceneObjectList.Add(cage.dressUp.gameObject);
+		cage.nomalCageObjectList = new List<GameObject> { cage.normalCage.bed.gameObject, cage.normalCage.bowl.gameObject, cage.normalCage.pool.gameObject, cage.normalCage.slide.gameObject };
+		cage.bed = cage.normalCage.bed;
+		cage.bowl = cage.normalCage.bowl;
+		cage.pool = cage.normalCage.pool;
+		cage.slide = cage.normalCage.slide;
 		cage.hurdle = Furniture<FurnitureManager>("Hurdle", room, Type.Hurdle);
 		// ハードルを越える演出 (どうぶつの Animator がこのコントローラーで跳ぶ)
 		cage.hurdleAnimator = cage.hurdle.gameObject.AddComponent<Animator>();
@@ -140,7 +141,8 @@ public static class ShopScene
 		cage.fence.Add(Furniture<FurnitureManager>("Fence", room, Type.Fence));
 		// 長押しでつかんで動かせる家具: 当たりと移動は家具そのものに、置いた位置は保存する
 		cage.moveItemList = new List<StationaryMove>();
-		foreach (FurnitureManager f in new FurnitureManager[] { cage.normalCage.bed, cage.normalCage.bowl, cage.normalCage.pool, cage.normalCage.slide, cage.hurdle, cage.toy, cage.wheel, cage.swing })
+		foreach (FurnitureManager f in new FurnitureManager[] { cage.normalCage.bed, cage.normalCage.bowl, cage.normalCage.pool, cage.normalCage.slide, cage.hurdle, cage.toy, cage.wheel, cage.swing,
+			cage.dressUp.bed, cage.dressUp.bowl, cage.dressUp.pool, cage.dressUp.slide })
 		{
 			f.boxCollider = f.gameObject.AddComponent<BoxCollider>();
 			f.boxCollider.size = new Vector3(100, 80, 1);
@@ -156,6 +158,20 @@ public static class ShopScene
 			decoration.itemNo = i;
 			cage.decorationManager.decorationList.Add(decoration);
 		}
+	}
+
+	/// <summary>A room's bed, bowl, pool and slide.</summary>
+	static CageItem Room(string name, CageManager cage)
+	{
+		CageItem room = Scenes.Add<CageItem>(name, cage.transform);
+		room.bed = Furniture<BedManager>("Bed", room.transform, Type.Bed);
+		room.bowl = Furniture<BowlManager>("Bowl", room.transform, Type.Bowl);
+		room.bowl.cageManager = cage;
+		room.bowl.transform.localPosition = new Vector3(-150, -250, 0);
+		room.bowl.always = true;
+		room.pool = Furniture<FurnitureManager>("Pool", room.transform, Type.Pool);
+		room.slide = Furniture<FurnitureManager>("Slide", room.transform, Type.Slide);
+		return room;
 	}
 
 	static T Furniture<T>(string name, Transform parent, Type type) where T : FurnitureManager

@@ -27,9 +27,9 @@ public class ResultWindow : MonoBehaviour
 		{
 			stars[i].spriteName = i < star ? "star_on" : "star_off";
 		}
-		// クリアしたステージをシェアできる
+		// クリアしたマップのステージをシェアできる（ユーザーステージと試すステージは除く）
 		int stageNo = WorldManager.GetStageNumber();
-		shareButton.gameObject.SetActive(clear);
+		shareButton.gameObject.SetActive(clear && !StageModeManager.TryFlag);
 		shareButton.stageNo = stageNo;
 		shareButton.normalStage = WorldManager.worldMode == WorldManager.Mode.Normal;
 		shareButton.bodyText = MainManager.Japanese(true) ? "ステージ" + stageNo + "をクリアしたよ！" : "I cleared stage " + stageNo + "!";

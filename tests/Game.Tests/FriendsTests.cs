@@ -100,6 +100,7 @@ public class FriendsTests : IDisposable
 	public void InviteShareSharesTheSerialCodeOnlyForARegisteredPlayer()
 	{
 		ToCage();
+		TestGame.Until(() => TestGame.Run("call Invite OpenRewardWindow", "frames 1", "screen Invite").Contains("Share"));
 		Assert.Contains("Serial code : " + SaveData.instance.data.resisteredId, TestGame.Log(() => TestGame.Run("tap Invite/RewardWindow/Window/Share")));
 		TestGame.Until(() => TestGame.server.Table("userAction").Count == 1);
 		Assert.Equal("200", TestGame.server.Table("userAction")[0]["action_category"]);

@@ -208,10 +208,8 @@ public class PetTests
 	[Fact]
 	public void StrokesFillTheTrainingMeterAndTheLevelRisesAtItsThresholdWhileStaminaRunsDown()
 	{
-		Cage((1, 0, 0, 0, UseFlag.Cage1));
-		// the title's news (after the version check) opens over the Cage: it is closed first
-		TestGame.Until(() => MainManager.instance.informationDialog.openFlag);
-		TestGame.Run("tap MainManager/InformationDialog/Window/Close");
+		// the first pet in the cage (the title's news closed first)
+		HomeTests.StartWithPet();
 		SaveData.instance.data.trainingExp = 8;
 		for (int i = 0; i < 2; i++) TestGame.Run("call CageManager/Cat1 TouchEventDown", "frames 90");
 		Assert.Equal(10, SaveData.instance.data.trainingExp);

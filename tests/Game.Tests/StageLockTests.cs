@@ -11,10 +11,10 @@ public class StageLockTests
 		return Object.FindObjectOfType<StageSelectManager>().readyWindow.openFlag;
 	}
 
-	/// <summary>Plays the stage on the map to its clear: its missions are taken as done, then a group is released.</summary>
-	static void PlayToClear(string stage)
+	/// <summary>Plays the stage that the command opens to its clear: its missions are taken as done, then a group is released.</summary>
+	static void PlayToClear(string open)
 	{
-		TestGame.Run("tap StageMap/" + stage, "frames 1", "tap StageSelectManager/ReadyWindow/Window/Play", "frames 60", "frames 95");
+		TestGame.Run(open, "frames 1", "tap StageSelectManager/ReadyWindow/Window/Play", "frames 60", "frames 95");
 		BlockManager blocks = Object.FindObjectOfType<BlockManager>();
 		StageModeManager mode = Object.FindObjectOfType<StageModeManager>();
 		UILabel title = Shell.Find("ResultWindow/titleLabel").GetComponent<UILabel>();
@@ -36,7 +36,7 @@ public class StageLockTests
 		Assert.False(ReadyWindowOpens("002"));
 		Assert.True(ReadyWindowOpens("001"));
 		TestGame.Run("call StageSelectManager/ReadyWindow Close", "frames 10");
-		PlayToClear("001");
+		PlayToClear("tap StageMap/001");
 		TestGame.Run("call SceneManager2 Load StageSelect000", "frames 1");
 		Assert.True(ReadyWindowOpens("002"));
 		Assert.False(ReadyWindowOpens("003"));
@@ -70,12 +70,22 @@ public class StageLockTests
 		TestGame.Run("frames 3");
 		SaveData.instance.data.stageStars.Add(1);
 		TestGame.Run("call SceneManager2 Load StageSelect000", "frames 1");
-		PlayToClear("002");
+		PlayToClear("tap StageMap/002");
 		TestGame.Until(() => !string.IsNullOrEmpty(SaveData.instance.data.resisteredId));
 		Assert.True(Shell.Find("ResultWindow/StageShareButton").activeInHierarchy);
 		Assert.Contains("ステージ2をクリアしたよ！", TestGame.Log(() => TestGame.Run("tap ResultWindow/StageShareButton", "tap ResultWindow/StageShareButton")));
 		TestGame.Until(() => TestGame.server.Table("userAction").Count == 1);
 		Assert.Equal("201", TestGame.server.Table("userAction").Single()["action_category"]);
 		Assert.Equal("2", TestGame.server.Table("userAction").Single()["action_state01"]);
+	}
+
+	[Fact]
+	public void APlayersStageClearOffersNoShare()
+	{
+		TestGame.Start();
+		TestGame.Run("frames 3", "call SceneManager2 Load StageSelect000");
+		TestGame.Until(() => Object.FindObjectsOfType<UserStage>().Count(s => s.gameObject.activeSelf) == 3);
+		PlayToClear("call UserStageManager/UserStage(Clone) Play");
+		Assert.False(Shell.Find("ResultWindow/StageShareButton").activeInHierarchy);
 	}
 }

@@ -22,8 +22,8 @@ public class VisitTests
 		TestGame.Start();
 		Post("user/updateUserStatus", "device_id", "dev-b", "user_name", "Nana", "country_code", "GB");
 		Post("friend/updateUserOuchiInfo", "device_id", "dev-b", "cats", "5_120_7_100_-1_-1", "house", "3_10_20", "floor", "4");
-		TestGame.Until(() => SaveData.instance.CheckHaveCat(1));
-		TestGame.Run("tap Title", "frames 2", "call CageManager ChangeCatAtlas 1 0 1", "frames 1");
+		TestGame.Until(() => SaveData.instance.CheckHaveCat(1) && MainManager.instance.informationDialog.openFlag);
+		TestGame.Run("tap MainManager/InformationDialog/Window/Close", "tap Title", "frames 2", "call CageManager ChangeCatAtlas 1 0 1", "frames 1");
 	}
 
 	/// <summary>The house select lists the other players' homes.</summary>
