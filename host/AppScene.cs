@@ -26,16 +26,17 @@ public static class AppScene
 
 	public static void Cage()
 	{
+		CageManager cage = Object.FindObjectOfType<CageManager>();
 		GameObject menu = new GameObject("Menu");
 		menu.transform.localPosition = new Vector3(0, -350, 0);
 		foreach (string word in new[] { "menu_jp", "shop_jp", "gacha_jp", "h_collection_jp", "achieve_jp" })
 			Scenes.Add<UISprite>(word.Replace("_jp", ""), menu.transform).spriteName = word;
 		// 家具ショップのボタン: チュートリアル中はその当たりを切る
-		Object.FindObjectOfType<CageManager>().furnitureShopButtonCollider = menu.transform.Find("shop").gameObject.AddComponent<BoxCollider>();
+		cage.furnitureShopButtonCollider = menu.transform.Find("shop").gameObject.AddComponent<BoxCollider>();
 		// バナーが無い時は下の物をバナーの高さだけ下げる
 		BannerAdBalance balance = Scenes.Add<BannerAdBalance>("BannerAdBalance", menu.transform);
 		balance.differencePos = new Vector3(0, -100, 0);
 		balance.balanceObjectList = new List<GameObject> { menu };
-		Scenes.Set(Object.FindObjectOfType<CageManager>(), "bannerAdBalance", balance);
+		Scenes.Set(cage, "bannerAdBalance", balance);
 	}
 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Category = BuyDiamondWindow.Category;
 using ItemType = BuyDiamondButton.ItemType;
@@ -124,7 +125,7 @@ public static class ShopScene
 		// おめかし部屋はその部屋の家具を使う (Start が切り替える): 部屋ごとに片方の家具だけが出る
 		cage.dressUp = Room("DressUpRoom", cage);
 		cage.dressUpSceneObjectList.Add(cage.dressUp.gameObject);
-		cage.nomalCageObjectList = new List<GameObject> { cage.normalCage.bed.gameObject, cage.normalCage.bowl.gameObject, cage.normalCage.pool.gameObject, cage.normalCage.slide.gameObject };
+		cage.nomalCageObjectList = Items(cage.normalCage).Select(f => f.gameObject).ToList();
 		cage.bed = cage.normalCage.bed;
 		cage.bowl = cage.normalCage.bowl;
 		cage.pool = cage.normalCage.pool;
@@ -141,8 +142,7 @@ public static class ShopScene
 		cage.fence.Add(Furniture<FurnitureManager>("Fence", room, Type.Fence));
 		// 長押しでつかんで動かせる家具: 当たりと移動は家具そのものに、置いた位置は保存する
 		cage.moveItemList = new List<StationaryMove>();
-		foreach (FurnitureManager f in new FurnitureManager[] { cage.normalCage.bed, cage.normalCage.bowl, cage.normalCage.pool, cage.normalCage.slide, cage.hurdle, cage.toy, cage.wheel, cage.swing,
-			cage.dressUp.bed, cage.dressUp.bowl, cage.dressUp.pool, cage.dressUp.slide })
+		foreach (FurnitureManager f in Items(cage.normalCage).Concat(new[] { cage.hurdle, cage.toy, cage.wheel, cage.swing }).Concat(Items(cage.dressUp)))
 		{
 			f.boxCollider = f.gameObject.AddComponent<BoxCollider>();
 			f.boxCollider.size = new Vector3(100, 80, 1);
@@ -172,6 +172,12 @@ public static class ShopScene
 		room.pool = Furniture<FurnitureManager>("Pool", room.transform, Type.Pool);
 		room.slide = Furniture<FurnitureManager>("Slide", room.transform, Type.Slide);
 		return room;
+	}
+
+	/// <summary>A room's bed, bowl, pool and slide, as a list.</summary>
+	static FurnitureManager[] Items(CageItem room)
+	{
+		return new FurnitureManager[] { room.bed, room.bowl, room.pool, room.slide };
 	}
 
 	static T Furniture<T>(string name, Transform parent, Type type) where T : FurnitureManager
