@@ -3324,11 +3324,11 @@ public class CatManager : MonoBehaviour
 			Vector3 coinOffset = new Vector3((0 < expAndCoin.exp) ? -FeelingExpAndCoinOffsetX : 0f, FeelingExpAndCoinOffsetY, 0);
 			Vector3 expOffset = new Vector3((0 < expAndCoin.coin) ? FeelingExpAndCoinOffsetX : 0f, FeelingExpAndCoinOffsetY, 0);
 
-			if(0 < expAndCoin.coin) {
+			if(0 < expAndCoin.coin && null != trainingLevelManager) {
 				trainingLevelManager.GiveCoin(expAndCoin.coin, transform.localPosition + coinOffset, CatScale.transform.localScale, false);
 			}
 
-			if(0 < expAndCoin.exp) {
+			if(0 < expAndCoin.exp && null != trainingLevelManager) {
 				trainingLevelManager.AddLevelPoint(expAndCoin.exp, false, transform.localPosition + expOffset, CatScale.transform.localScale);
 			}
 

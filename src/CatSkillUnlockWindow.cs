@@ -98,7 +98,7 @@ public class CatSkillUnlockWindow : MonoBehaviour
 
 				// Reports coins before and after; with a price of 5 and 20 coins left, it sends 25
 				// then 20.
-				BuyDiamondWindow.SendUserItemsData(38, 0, 0, selectCatIcon.mstCat.id, skill_id, skill_score_id, unlockValue, SaveData.instance.data.coinNum + unlockValue, SaveData.instance.data.coinNum);
+				BuyDiamondWindow.SendUserItemsData(38, 0, 0, selectCatIcon.item.item_id, skill_id, skill_score_id, unlockValue, SaveData.instance.data.coinNum + unlockValue, SaveData.instance.data.coinNum);
 
             unlockWindow.openFlag = false;
         }

@@ -143,8 +143,8 @@ public class CatStatusWindow : MonoBehaviour
 			}
 
 			// Affection fill comes from stroke and feed counts against the breed's needs; a value
-			// of 1 or more means full.
-			float num = CatManager.CheckLoveFillAmount( 
+			// of 1 or more means full. With no breed record it stays empty.
+			float num = (catMst == null) ? 0f : CatManager.CheckLoveFillAmount( 
 	        	catData.state01,
 	        	catData.state02,
 	        	catData.item_id,

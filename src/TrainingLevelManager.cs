@@ -66,7 +66,7 @@ public class TrainingLevelManager : MonoBehaviour
             spriteHeight = 90,
             action = () =>
             {
-                PlaygroundFinger = false;
+                PlaygroundFinger = true;
             },
         },
       };
@@ -164,7 +164,7 @@ public class TrainingLevelManager : MonoBehaviour
     public void AddLevelPoint(int num, bool staminaDown, Vector3 pos, Vector3 scl)
     {
         //特訓ポイント残量の演出の関係で、先に特訓レベルの判定をとっておく
-        if(SaveData.instance.TrainingStamina > 0 || staminaDown == false)
+        if(SaveData.instance.TrainingStamina > 0 || SaveData.instance.data.strokeFreeTimer > 0f || staminaDown == false)
         {
             //経験値が最大値に達していたら受け取らない
             if (SaveData.instance.data.trainingExp >= SaveData.instance.trainingList[SaveData.instance.trainingList.Count - 1].exp)
@@ -536,7 +536,7 @@ public class TrainingLevelManager : MonoBehaviour
         if (unlock.action != null)
         {
             // The action runs before the window opens, so the playground finger flag is already
-            // cleared when the window appears.
+            // set when the window appears.
             unlock.action.Invoke();
         }
         unlockWindow.Open();

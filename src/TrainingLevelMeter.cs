@@ -40,8 +40,7 @@ public class TrainingLevelMeter : MonoBehaviour
             next =SaveData.instance.trainingList[level].exp;
         }
         nowLevel.text = (level + 1).ToString();
-        // A span of zero or less between thresholds shows MAX, though the fill is still divided by
-        // that span.
+        // A span of zero or less between thresholds shows MAX and a full meter.
         if (next > 0)
         {
             empirical.text = now.ToString();
@@ -50,6 +49,6 @@ public class TrainingLevelMeter : MonoBehaviour
         {
             empirical.text = "MAX";
         }
-        meterSprite.fillAmount = (float)now / (float)next;
+        meterSprite.fillAmount = (next > 0) ? (float)now / (float)next : 1f;
     }
 }

@@ -66,6 +66,21 @@ public class HomeTests
 	}
 
 	[Fact]
+	public void APetWithoutATrainingGaugeEatingItsFavouriteFoodEndsTheWish()
+	{
+		CatManager cat = StartWithPet();
+		// a pet of a room without the training gauge, wishing for food
+		cat.trainingLevelManager = null;
+		SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0).state08 = -(int)SaveData.FeelingType.Food;
+		SaveData.instance.LoadFeelingTimeCat();
+		TestGame.Run("frames 1", "call CageManager/NormalCage/Bowl ClickBowl");
+		cat.transform.localPosition = Object.FindObjectOfType<CageManager>().bowl.transform.localPosition;
+		for (int i = 0; i < 100 && SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, 1, 0).state02 == 0; i++)
+			TestGame.Run("frames 30");
+		Assert.Equal(SaveData.FeelingType.None, SaveData.instance.GetFeelingType(1, 0));
+	}
+
+	[Fact]
 	public void TheBackKeyQuitsFromHomeSavingTheLogin()
 	{
 		StartWithPet();

@@ -226,6 +226,28 @@ public class PetTests
 	}
 
 	[Fact]
+	public void AFreeStrokeWithNoStaminaLeftStillTrains()
+	{
+		HomeTests.StartWithPet();
+		int exp = SaveData.instance.data.trainingExp;
+		SaveData.instance.data.trainingStaminaTimer = 0;
+		SaveData.instance.data.strokeFreeTimer = 600;
+		TestGame.Run("call CageManager/Cat1 TouchEventDown", "frames 90");
+		Assert.Equal(exp + 1, SaveData.instance.data.trainingExp);
+		Assert.Equal(0, SaveData.instance.TrainingStamina);
+	}
+
+	[Fact]
+	public void ThePlaygroundUnlockPointsTheFingerAtThePlayground()
+	{
+		Cage();
+		SaveData.instance.data.trainingExp = 30;
+		TestGame.Run("call TrainingLevelManager OpenUnlockWindow", "frames 1");
+		Assert.Contains("Unlock playground!", TestGame.Run("screen TrainingLevelManager/unlockWindow"));
+		Assert.True(Shell.Find("TrainingLevelManager/playgroundFinger").activeInHierarchy);
+	}
+
+	[Fact]
 	public void TheTrainingLevelIsTheFirstThresholdNotYetReachedAndStopsAtTheLast()
 	{
 		TestGame.Start();
