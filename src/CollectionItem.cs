@@ -31,9 +31,7 @@ public class CollectionItem : MonoBehaviour
         // "c_2_2".
         sprite.spriteName = ImageName + ((type / 4) + 1) + "_" + ((type % 4) + 1);
 
-        if (!numLabel) return;
-
-        numLabel.text = getNum.ToString();
+        if (numLabel) numLabel.text = getNum.ToString();
 
         // Items with a count of zero or less are drawn black as silhouettes.
         if (getNum <= 0)

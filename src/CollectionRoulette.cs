@@ -658,6 +658,9 @@ public class CollectionRoulette : MonoBehaviour
             {
                 if (roulette_list[i] == null) continue;
 
+                // ガチャIDを見る
+                if (rouletteNum != roulette_list[i].gacca_id) continue;
+
                 // インデックスが -1 ~ -9 : はずれ
                 if (roulette_list[i].piece_id < 0)
                 {
@@ -960,6 +963,9 @@ public class CollectionRoulette : MonoBehaviour
 
             roulette_list = this.loadRouletteList.gacca_list;
             RouletteBonusFlag = true;
+            // サーバーの価格を表示し直す
+            this.LoadGachaPriceFlag = false;
+            UpdateGachaPrice();
         }
 
     }

@@ -37,8 +37,9 @@ public class GiftIndex : MonoBehaviour {
 	}
 	
 	void GetGift(){
-		BuyDiamondWindow.GetItem((BuyDiamondWindow.Category)presentType, elementId, elementVolume, 0, true);
+		// サーバーが受け取りを認めたらアイテムを渡す
 		jsonOperation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/requestPresentItem",
+			jo => BuyDiamondWindow.GetItem((BuyDiamondWindow.Category)presentType, elementId, elementVolume, 0, true),
 			"device_id",Global.deviceId, 
 			"present_id",id.ToString());
 		jsonOperation.Start();

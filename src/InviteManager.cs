@@ -104,6 +104,11 @@ public class InviteManager : MonoBehaviour {
 	void SubmitInviteCodeSuccess( ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo )
 	{
 		ErrorCode ec = jo.GetJson<ErrorCode>();
+		if( ec == null )
+		{
+			SubmitInviteCodeFailure(jo);
+			return;
+		}
 		if( errorLabel )
 		{
 			errorLabel.gameObject.SetActive(true);

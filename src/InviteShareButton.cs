@@ -35,7 +35,7 @@ public class InviteShareButton : MonoBehaviour {
 		txt += "\n\nAndroid\n" + AndroidURL;
 		
 		//リンク(iOS)(空の場合はログに入り込まない)
-		txt += (!string.IsNullOrEmpty(iOSURL)) ? "\n\niOS\n" : "";
+		txt += (!string.IsNullOrEmpty(iOSURL)) ? "\n\niOS\n" + iOSURL : "";
 		
 		//タグ
 		txt += "\n\n" + tag;

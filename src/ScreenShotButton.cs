@@ -57,7 +57,7 @@ public class ScreenShotButton : MonoBehaviour {
         get { return UserData.ExternalStorageDirectory + folderPath; }
     }
     private string AbsolutePath {
-        get { return AbsoluteFolderPath + "/" + fileName; }
+        get { return (Application.platform == RuntimePlatform.Android ? AbsoluteFolderPath : Application.persistentDataPath) + "/" + fileName; }
     }
 
     
@@ -94,6 +94,8 @@ public class ScreenShotButton : MonoBehaviour {
 					DirectoryInfo di = Directory.CreateDirectory(AbsoluteFolderPath);
 				}
 				catch{
+					click = false;
+					return;
 				}
 			}
 

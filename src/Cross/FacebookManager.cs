@@ -690,7 +690,12 @@ namespace Cross
 		public static void GetPicture(string facebookId, PictureType type, Action<string, FBResult> result)
 		{
 			if (FB.IsLoggedIn == false)
+			{
+				if (result != null)
+					result(facebookId, null);
+
 				return;
+			}
 
 			string url = GetPictureUrl(facebookId, type);
 			Facebook.FacebookDelegate callback = (fbr) =>

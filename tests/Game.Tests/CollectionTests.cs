@@ -81,6 +81,32 @@ public class CollectionTests
 	}
 
 	[Fact]
+	public void ThePriceAndCurrencyAreTheServersOnceItsListComes()
+	{
+		CollectionRoulette.RouletteBonusFlag = false;
+		TestGame.Start();
+		TestGame.Until(() => TestGame.server.Table("gacca").Count > 0);
+		TestGame.server.Table("gacca")[0]["weight"] = 500;
+		TestGame.server.Table("gacca")[0]["e_cat"] = (int)Category.POINT;
+		TestGame.Run("frames 3", "tap Title", "frames 2");
+		TestGame.Until(() => CollectionRoulette.RouletteBonusFlag);
+		TestGame.Run("frames 1", "call CollectionRoulette OpenCollectionRouletteWindow", "frames 1");
+		Assert.Contains("priceLabel [\"x500\"]", TestGame.Run("screen CollectionRoulette"));
+		Assert.Equal(500, BuyDiamondButton.itemList[19].itemPrice);
+		Assert.Equal(BuyDiamondButton.CurrencyType.POLKADOT, BuyDiamondButton.itemList[19].currency);
+	}
+
+	[Fact]
+	public void TheShareRouletteTakesNoMissOfTheCoinRoulette()
+	{
+		CollectionRoulette roulette = Cage();
+		SaveData.instance.collectionNumList[6] = SaveData.instance.collectionNumList[7] = 1;	// the share roulette's piece 3 is owned
+		TestGame.Run("call CollectionRoulette TwitterSuccsess", "frames 1");
+		Assert.Equal(new[] { Category.Coin, Category.LifeUp }, roulette.categoryList.Select(c => c.category[0]));
+		Assert.Equal(2, roulette.targetList.Count);
+	}
+
+	[Fact]
 	public void TheOddsFollowTheWeightsAndThePriceComesFromPieceZero()
 	{
 		CollectionRoulette roulette = Cage();

@@ -230,4 +230,18 @@ public class FriendsTests : IDisposable
 		TestGame.Until(() => TestGame.server.Table("userAction").Count == 1);
 		Assert.Equal("105", TestGame.server.Table("userAction")[0]["action_category"]);
 	}
+
+	[Fact]
+	public void AScreenshotWhoseFolderCannotBeMadeLeavesTheButtonFree()
+	{
+		ToCage();
+		string folder = Application.persistentDataPath + Environment.GetFolderPath(Environment.SpecialFolder.MyPictures) + "/animalsLife";
+		Directory.CreateDirectory(Path.GetDirectoryName(folder));
+		File.WriteAllText(folder, "");	// the folder cannot be made
+		TestGame.Run("tap ScreenShotButton", "frames 1");
+		Assert.False(Shell.Find("ScreenShotButton/ScreenShotWindow/Window").activeSelf);
+		File.Delete(folder);
+		TestGame.Run("tap ScreenShotButton");
+		TestGame.Until(() => Shell.Find("ScreenShotButton/ScreenShotWindow/Window").activeSelf);
+	}
 }

@@ -133,13 +133,23 @@ public class ShopTests
 	{
 		ToCage();
 		TestGame.Run("call GiftBox Open", "frames 1", "tap GiftBox/Body/GiftIndex/GetButton", "frames 1");
-		Assert.Equal(5, Data.diamondPoint);
 		GiftIndex gift = Object.FindObjectOfType<GiftIndex>();
 		Assert.True(gift.getFlag);
 		Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1f), gift.icon.color);
 		Assert.Throws<System.ArgumentException>(() => Shell.Find("GiftBox/Body/GiftIndex/GetButton"));
 		TestGame.Until(() => TestGame.server.Table("present").Count > 0);
 		Assert.Equal("1", TestGame.server.Table("present").Single()["present_id"]);
+		TestGame.Until(() => Data.diamondPoint == 5);
+	}
+
+	[Fact]
+	public void APresentTheServerAlreadyGaveIsNotGivenAgain()
+	{
+		ToCage();
+		TestGame.server.Table("present").Add(new Dictionary<string, object> { { "device_id", Global.deviceId }, { "present_id", "1" } });
+		TestGame.Run("call GiftBox Open", "frames 1", "tap GiftBox/Body/GiftIndex/GetButton");
+		for (int i = 0; i < 50; i++) { TestGame.Run("frames 1"); System.Threading.Thread.Sleep(10); }
+		Assert.Equal(0, Data.diamondPoint);
 	}
 
 	[Theory]
