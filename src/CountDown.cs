@@ -40,6 +40,8 @@ public class CountDown : MonoBehaviour {
 			gameObject.SetActive(true);
 		}
 		numberCurrent = numberStart;
+		countDownFlag = true;
+		backSprite.fillAmount = 1f;
 		numberSprite.spriteName = "num_" + numberCurrent;
 	}
 	

@@ -332,8 +332,9 @@ public class CreateStageModeManager : MonoBehaviour {
 		inputRestTouchWindow.Open();
 	}
 	public void RestTouchWindowClose() {
-		// int.Parse throws on empty or non-numeric input.
-		restTouch = int.Parse(inputRestTouchLabel.value);
+		// Empty or non-numeric input keeps the count as it was.
+		int value;
+		if (int.TryParse(inputRestTouchLabel.value, out value)) restTouch = value;
 		inputRestTouchWindow.Close();
 	}
 	public void ColorNumWindowOpen(string color) {
@@ -361,7 +362,9 @@ public class CreateStageModeManager : MonoBehaviour {
 	}
 	public void ColorNumWindowClose() {
 		// Goes to the field chosen by the last ColorNumWindowOpen; values outside 1-5 are ignored.
-		int inputno = int.Parse (inputBlockNumLabel.value);
+		// Empty or non-numeric input chooses no field, so the count stays.
+		int inputno;
+		if (!int.TryParse (inputBlockNumLabel.value, out inputno)) selectColor = 0;
 		switch (selectColor) {
 		case 1:
 			deleteColor1 = inputno;

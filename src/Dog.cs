@@ -244,11 +244,11 @@ public class Dog : MonoBehaviour
 			transform.position += movePosition;
 			movePosition *= 0.8f;
 
-			if( actionType == ActionType.StageSelectNeutral && Vector3.Distance( transform.position, currentStageIcon.transform.position ) > 0.01f )
+			if( actionType == ActionType.StageSelectNeutral && Vector3.Distance( transform.position, currentStageIcon.transform.position + new Vector3( 0.15f, 0.15f, 0f ) ) > 0.01f )
 			{
 				SetActionType( ActionType.Walk );
 			}
-			if( actionType == ActionType.Walk && Vector3.Distance( transform.position, currentStageIcon.transform.position ) <= 0.01f )
+			if( actionType == ActionType.Walk && Vector3.Distance( transform.position, currentStageIcon.transform.position + new Vector3( 0.15f, 0.15f, 0f ) ) <= 0.01f )
 			{
 				SetActionType( ActionType.StageSelectNeutral );
 			}

@@ -34,7 +34,7 @@ public class Effect : MonoBehaviour {
 				if(sprite != null){
 					color.ResetToBeginning();
 					color.enabled = false;
-					sprite.spriteName = effectLevel[i].spriteName;
+					sprite.spriteName = effectLevel[effectLevel[i+1].combo <= combo ? i+1 : i].spriteName;
 					sprite.alpha = 1;
 					gameObject.transform.localScale = Vector3.one * 0.0001f;
 					Hashtable ht = new Hashtable();

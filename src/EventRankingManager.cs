@@ -248,7 +248,7 @@ public class EventRankingManager : MonoBehaviour
         }
         else
         {
-            indexSelf.playerName.text = eventRankList.SelfUserRankDto.userName;
+            indexSelf.playerName.text = eventRankList.SelfUserRankDto == null ? string.Empty : eventRankList.SelfUserRankDto.userName;
             indexSelf.rank.text = string.Empty;
             indexSelf.date.text = string.Empty;
             indexSelf.point.text = CurrentScore.ToString();
@@ -352,6 +352,7 @@ public class EventRankingManager : MonoBehaviour
         eventRankList = jo.GetJson<RankListEvent>();
         if (eventRankList == null)
         {
+            LoadWebDataFailure(jo);
             return;
         }
         successTime = DateTime.Now;
@@ -361,7 +362,7 @@ public class EventRankingManager : MonoBehaviour
     private void SetRankingData()
     {
         touchFlag = false;
-        selfRank = eventRankList.SelfUserRankDto.userRank;
+        selfRank = eventRankList.SelfUserRankDto == null ? -1 : eventRankList.SelfUserRankDto.userRank;
         int i = reloadTime / 60;
         reloadLabel.text = MainManager.instance.GetLanguageIsJapanese() ? "※ランキングは" + i + "分毎に更新されます。" : "Updated every " + i + " minutes.";
         if (MainManager.instance.GetLanguageIsJapanese())
@@ -512,6 +513,7 @@ public class EventRankingManager : MonoBehaviour
         eventReward = jo.GetJson<EventReward>();
         if (eventReward == null)
         {
+            LoadWebDataRewardFailure(jo);
             return;
         }
         CreateRewardIndex(eventReward);

@@ -73,7 +73,7 @@ public class UserStageManager : MonoBehaviour {
 		
 		ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/losdPostingStageList",
 			LoadWebDataSuccess,LoadWebDataFailure,
-			null,"device_id",Global.deviceId,"is_weekly",isWeekly ? "1":"0","list_id", listId.ToString());
+			null,"device_id",Global.deviceId,"is_weekly",is_new ? "1":"0","list_id", listId.ToString());
 		jo.Start();
 	}
 	void LoadUserStageisNew(string num)

@@ -68,7 +68,7 @@ namespace Cross.WebService
                                                     int? int27, int? int28, int? int29,
                                                     int? int30, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            Service.InsertCommonHistory( 1, Utility.DeviceId, null, null,
+            Service.InsertCommonHistory( 1, Utility.DeviceId, string02, string03,
                                          stageId, stageVer,
                                          int03, int04, int05, int06, int07, int08, int09, int10,
                                          int11, int12, int13, int14, int15, int16, int17, int18, int19, int20,
