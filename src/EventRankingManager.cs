@@ -278,6 +278,8 @@ public class EventRankingManager : MonoBehaviour
             case "Star":
                 if (tabMode != TabMode.Star)
                 {
+                    tabMode = TabMode.Star;
+                    hideOtherTab(rankTabSprite.gameObject);
                     InitPanel();
                     LoadWebDataStar();
                 }

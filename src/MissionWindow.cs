@@ -41,7 +41,7 @@ public class MissionWindow : MonoBehaviour
         var diffNum = WorldManager.GetStageNumber();
         for (int i = 0, max = TutorialDifficultStageList.Count; i < max; ++i)
         {
-            if (TutorialDifficultStageList[i] == diffNum && TutorialDifficultStageList[i] > SaveData.instance.stageStarsData.difficult.Count)
+            if (WorldManager.worldMode == WorldManager.Mode.Difficult && TutorialDifficultStageList[i] == diffNum && TutorialDifficultStageList[i] > SaveData.instance.stageStarsData.difficult.Count)
             {
                 return;
             }

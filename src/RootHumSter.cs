@@ -363,6 +363,7 @@ public class RootHumSter : MonoBehaviour {
 			return false;
 		}
 		dressList[(int)type].itemNo = itemNo;
+		ChangeDress(type);
 		return true;
 	}
 

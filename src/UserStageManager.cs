@@ -116,6 +116,9 @@ public class UserStageManager : MonoBehaviour {
 		
 		if(stageDataList == null) return;
 		
+		//先に届いたリストを消す
+		for (int i = 0; i < stageList.Count; i++) GameObject.Destroy(stageList[i].gameObject);
+		stageList.Clear();
 		stageBase.gameObject.SetActive(true);
 		for (int i = 0; i < stageDataList.stageList.Length; i++) {
 			UserStage clone = ((GameObject)GameObject.Instantiate(stageBase.gameObject)).GetComponent<UserStage>();
