@@ -350,7 +350,7 @@ namespace GameServer
 
 		/// <summary>The roulette table the server holds (rows of gacca_id, piece_id, weight, piece_weight, name, e_cat, e_id, e_vol):
 		/// gacca 1 is bought with coins, its piece 0 row giving the price; gacca 2 is the free one after a share;
-		/// a negative piece is the miss that stands in for a piece whose collection items are all owned (in either roulette).</summary>
+		/// a negative piece is the miss that stands in for a piece of its own roulette whose collection items are all owned.</summary>
 		static readonly object[][] Gacca = {
 			new object[] { 1, 0, 300, -1, "price", 1, -1, -1 },
 			new object[] { 1, 1, 15, 60, "collection", 73, 1, 1 }, new object[] { 1, 1, 15, 40, "collection", 73, 2, 1 },
