@@ -236,7 +236,9 @@ public class Dog : MonoBehaviour
 
 		if( currentStageIcon != null )
 		{
-			movePosition = ( currentStageIcon.transform.position + new Vector3( 0.15f, 0.15f, 0f ) - transform.position )*0.1f;
+			// アイコンの右上に歩いていく
+			Vector3 target = currentStageIcon.transform.position + new Vector3( 0.15f, 0.15f, 0f );
+			movePosition = ( target - transform.position )*0.1f;
 			if( Vector3.Distance( Vector3.zero, movePosition ) > 0.1f )
 			{
 				movePosition = movePosition.normalized*0.1f;
@@ -244,11 +246,11 @@ public class Dog : MonoBehaviour
 			transform.position += movePosition;
 			movePosition *= 0.8f;
 
-			if( actionType == ActionType.StageSelectNeutral && Vector3.Distance( transform.position, currentStageIcon.transform.position + new Vector3( 0.15f, 0.15f, 0f ) ) > 0.01f )
+			if( actionType == ActionType.StageSelectNeutral && Vector3.Distance( transform.position, target ) > 0.01f )
 			{
 				SetActionType( ActionType.Walk );
 			}
-			if( actionType == ActionType.Walk && Vector3.Distance( transform.position, currentStageIcon.transform.position + new Vector3( 0.15f, 0.15f, 0f ) ) <= 0.01f )
+			if( actionType == ActionType.Walk && Vector3.Distance( transform.position, target ) <= 0.01f )
 			{
 				SetActionType( ActionType.StageSelectNeutral );
 			}

@@ -110,7 +110,6 @@ public class UserStageManager : MonoBehaviour {
 		public string stage_data;	// ブロックデータ
 	}
 	
-	bool isWeekly = true;
 	private void LoadWebDataSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo){
 		var stageDataList = jo.GetJson<StageDataList>();
 		
