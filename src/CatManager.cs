@@ -573,7 +573,7 @@ public class CatManager : MonoBehaviour
     /// Seconds the current press has been held. It is cleared whenever the catch is blocked or
     /// completes.
     /// </summary>
-    private float count;
+    private float holdTimer;
 
     // ハートアップの処理
     private bool heartFlag;             // ハートが起動しているか
@@ -1806,14 +1806,14 @@ public class CatManager : MonoBehaviour
             )
         {
             // タイマーを初期化してここまで
-            count = 0;
+            holdTimer = 0;
             return;
         }
 
         // タイマー
-        count += Time.deltaTime;
+        holdTimer += Time.deltaTime;
         
-        if(count >= CatchLimit) {
+        if(holdTimer >= CatchLimit) {
             SetStationary();
         }
     }
@@ -1829,7 +1829,7 @@ public class CatManager : MonoBehaviour
 
     private void SetStationary()
     {
-        count = 0;
+        holdTimer = 0;
 
         // Icon pets open the status window with their number, identity and scale. Cage pets turn
         // half transparent and enter Catch, which lasts until release.
@@ -1855,7 +1855,7 @@ public class CatManager : MonoBehaviour
         // Releases a cage pet, restores full opacity and starts the resting motion, FatNone when
         // full. OnDisable and InitOnEnable call it too, so a cage pet is never left caught across
         // a disable.
-        count = 0;
+        holdTimer = 0;
         if(false == iconFlag) {
             catchFlag = false;
 
@@ -1877,7 +1877,7 @@ public class CatManager : MonoBehaviour
     {
         // A press or drag that gets here becomes a stroke instead of a catch, and the hold timer
         // is cleared.
-        count = 0;
+        holdTimer = 0;
         if(false == iconFlag) {
             SetStroke();
         }
