@@ -1049,10 +1049,10 @@ public class CatManager : MonoBehaviour
     public void ChangeMotionRandom()
     {
         // 21～26番から抽選
-        MotionType motionType = (MotionType)Random.Range((int)MotionType.None, (int)MotionType.Max);
+        MotionType randomMotion = (MotionType)Random.Range((int)MotionType.None, (int)MotionType.Max);
 
         // モーション入れ替え
-        ChangeMotion(motionType);
+        ChangeMotion(randomMotion);
     }
 
     //--------------
@@ -1303,7 +1303,7 @@ public class CatManager : MonoBehaviour
         // TouchRun with 1.5 s, so 300 units per second. With checkLoveMax, the next motion is
         // rewritten to StrokeStomach or Stroke, and the change stays in this pet's table for later
         // touch moves.
-        MotionType motionType;
+        MotionType touchMotion;
 
         // 猫ちゃんとタッチ座標の距離
         float dis = Vector3.Distance(touchPos, gameObject.transform.localPosition);
@@ -1314,31 +1314,31 @@ public class CatManager : MonoBehaviour
         // 走る
         if (true == (dis > DistanceRun))
         {
-            motionType = MotionType.TouchRun;
+            touchMotion = MotionType.TouchRun;
         }
         // 歩く
         else
         {
-            motionType = MotionType.TouchWalk;
+            touchMotion = MotionType.TouchWalk;
         }
 
 		// 愛情度MAXの猫ちゃんなら終わったあと特別な反応をする
 		if(true == checkLoveMax) {
 			if(true == loveMax) {
-				catMotion[(int)motionType].nextMotionType = MotionType.StrokeStomach;
+				catMotion[(int)touchMotion].nextMotionType = MotionType.StrokeStomach;
 			} else {
-				catMotion[(int)motionType].nextMotionType = MotionType.Stroke;
+				catMotion[(int)touchMotion].nextMotionType = MotionType.Stroke;
 			}
 		}
 
         // 移動力を設定
-        velocity = pos / catMotion[(int)motionType].motionTime;
+        velocity = pos / catMotion[(int)touchMotion].motionTime;
 
         // くるっと回る
         SetDirection(velocity.x);
 
         // モーション切り替え
-        ChangeMotion(motionType);
+        ChangeMotion(touchMotion);
     }
 
     //--------------------
@@ -1350,7 +1350,7 @@ public class CatManager : MonoBehaviour
         // so at scale 0.8 the offsets are 27 across and 45 up. ChaseToy's time is overwritten to
         // 0.3 s and its successor to Stroll in this pet's table, and the exclamation mark is
         // hidden.
-        MotionType motionType;
+        MotionType chaseMotion;
         var localPos = gameObject.transform.localPosition;
         touchPos.z = localPos.z;
 
@@ -1366,18 +1366,18 @@ public class CatManager : MonoBehaviour
         pos = touchPos - gameObject.transform.localPosition;
 
         // 行動は猫じゃらしを追いかける
-        motionType = MotionType.ChaseToy;
-        catMotion[(int)motionType].nextMotionType = MotionType.Stroll;
-        catMotion[(int)motionType].motionTime = 0.3f;
+        chaseMotion = MotionType.ChaseToy;
+        catMotion[(int)chaseMotion].nextMotionType = MotionType.Stroll;
+        catMotion[(int)chaseMotion].motionTime = 0.3f;
 
         // 移動力を設定
-        velocity = pos / catMotion[(int)motionType].motionTime;
+        velocity = pos / catMotion[(int)chaseMotion].motionTime;
 
         // くるっと回る
         SetDirection(direction);
 
         // モーション切り替え
-        ChangeMotion(motionType);
+        ChangeMotion(chaseMotion);
 
         SetExclamationLabel(false);
     }
@@ -1400,10 +1400,10 @@ public class CatManager : MonoBehaviour
             pos = bedPos - gameObject.transform.localPosition;
 
 			// 行動は満腹歩き
-			var motionType = MotionType.FatWalk;
+			var walkMotion = MotionType.FatWalk;
 
 			// 移動力を設定
-			velocity = pos / catMotion[(int)motionType].motionTime;
+			velocity = pos / catMotion[(int)walkMotion].motionTime;
 
             // 速さを一定にする
             velocity = velocity.normalized * FatWaklSpeed;
