@@ -1351,8 +1351,7 @@ public class CatManager : MonoBehaviour
         // 0.3 s and its successor to Stroll in this pet's table, and the exclamation mark is
         // hidden.
         MotionType chaseMotion;
-        var localPos = gameObject.transform.localPosition;
-        touchPos.z = localPos.z;
+        touchPos.z = gameObject.transform.localPosition.z;
 
         // 座標位置調整用のスケール
         float direction = (touchPos.x - transform.localPosition.x) > 0 ? 1f : -1f;
@@ -2387,8 +2386,7 @@ public class CatManager : MonoBehaviour
     /// </summary>
     public float GetScaleGap()
     {
-        var gap = 0.5f;
-        return (catDefaultScaleX - (catDefaultScaleX * CatScale.transform.localScale.x)) * gap;
+        return (catDefaultScaleX - (catDefaultScaleX * CatScale.transform.localScale.x)) * 0.5f;
     }
 
     /// <summary>
