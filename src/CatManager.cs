@@ -2915,8 +2915,8 @@ public class CatManager : MonoBehaviour
                 ++LoveMaxNum;
 
                // 愛情度MAXの実績確認
-                AchieveManager.Achieve strokeAchieve = AchieveManager.CheckAchieve(AchieveManager.AchieveType.Love, LoveMaxNum);
-                CheckAchieve(strokeAchieve);
+                AchieveManager.Achieve loveAchieve = AchieveManager.CheckAchieve(AchieveManager.AchieveType.Love, LoveMaxNum);
+                CheckAchieve(loveAchieve);
 
                 // Every selection-window icon with the same number and identity shows its
                 // loveSprite.
