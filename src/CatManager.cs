@@ -125,8 +125,8 @@ public class CatManager : MonoBehaviour
 
     private const int WheelPercentage = 50;
     /// <summary>
-    /// Used both as the height the pet hangs below the wheel centre and as the rotationPower limit
-    /// in CheckWheel. WheelDisPos is added to y when the pet leaves.
+    /// The height the pet hangs below the wheel centre. WheelDisPos is added to y when the pet
+    /// leaves.
     /// </summary>
     private const float WheelOffsetY = 40f;
     private const float WheelDisPos = -60f;
@@ -2604,7 +2604,7 @@ public class CatManager : MonoBehaviour
 	// 目が回る
 	//--------
 	private bool CheckWheel() {
-        // An overlapping pet either rides, when rotationPower is below WheelOffsetY, or gives up
+        // An overlapping pet either rides, when rotationPower is below 40, or gives up
         // at a wheel already spinning that fast. Both outcomes count as handled.
         if (false == CheckDoubleTouchCome() || null == cageManager || null == cageManager.wheel || CheckWheelCat() || cageManager.wheel.stationaryMove.catchFlag || true == CheckStroke()) return false;
 
@@ -2616,7 +2616,7 @@ public class CatManager : MonoBehaviour
 			Random.Range(0, 100) < WheelPercentage) {
 
                 // 滑車の回転の力が一定未満なら、乗るモーションへ
-                if(cageManager.wheel.rotationPower < WheelOffsetY) 
+                if(cageManager.wheel.rotationPower < 40f) 
                 {
                     SetWheel(cageManager.wheel, false);
                 }
@@ -3102,9 +3102,9 @@ public class CatManager : MonoBehaviour
         {
             // Sprite pets follow the ride by progress through Slide's 4 s. Below 0.3 they climb
             // tilted -45° with run frames. Up to 0.7 they walk left with walk frames. Up to 0.9
-            // they move down and left at 120 per second. After that they move left at WallX per
+            // they move down and left at 120 per second. After that they move left at 240 per
             // second, and the favourite-slide bonus is checked.
-            transform.localPosition += Vector3.left * WallX * Time.deltaTime;
+            transform.localPosition += Vector3.left * 240f * Time.deltaTime;
             spriteIndex = catMotion[(int)motionType].spriteNameList.Count - 1;
 			CheckFeelingExp(SaveData.FeelingType.Slider);
 
@@ -3121,7 +3121,7 @@ public class CatManager : MonoBehaviour
         // 坂道になったら歩く演出
         else if (progress >= 0.3f)
         {
-            transform.localPosition += Vector3.left * FeelingExpAndCoinOffsetY * Time.deltaTime;
+            transform.localPosition += Vector3.left * 60f * Time.deltaTime;
             transform.localEulerAngles = Vector3.zero;
             // Walk and run frames alternate on the parity of slideMotionindex, e.g. index 0 shows
             // the second suffix and index 1 the first. The index changes after each frame's
@@ -3140,7 +3140,7 @@ public class CatManager : MonoBehaviour
         // 崖の処理
         else
         {
-            transform.localPosition += Vector3.up * FeelingExpAndCoinOffsetY * Time.deltaTime;
+            transform.localPosition += Vector3.up * 60f * Time.deltaTime;
             transform.localPosition += Vector3.left * 63f * Time.deltaTime;
             transform.localEulerAngles = new Vector3(0f, 0f, -45f);
             spriteIndex = catMotion[(int)MotionType.Run].spriteNameList.Count - 1 - (slideMotionindex % 2);
