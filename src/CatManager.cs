@@ -3302,7 +3302,7 @@ public class CatManager : MonoBehaviour
 
 	// きぶんが大好物だった場合　経験値、コインがもらえる処理
 	// ここでほんとに大好物が出るか判定
-	private void CheckFeelingExp(SaveData.FeelingType feelingType)
+	private void CheckFeelingExp(SaveData.FeelingType favouriteType)
 	{
         // Pays nothing during visits or in the dress-up scene.
         if(VisitManager.VisitMode) {
@@ -3313,7 +3313,7 @@ public class CatManager : MonoBehaviour
             return;
         }
 
-        if(GetFeelingType() == feelingType) {
+        if(GetFeelingType() == favouriteType) {
 			// The coin and experience pop-ups sit side by side only when both are paid; a lone
 			// reward is centred. The feeling is then reset, so one favourite pays once.
 			DiamondShop.ExpAndCoin expAndCoin = DiamondShop.FeelingExpAndCoin;
