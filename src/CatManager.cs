@@ -3127,7 +3127,7 @@ public class CatManager : MonoBehaviour
             // the second suffix and index 1 the first. The index changes after each frame's
             // changeTime.
             spriteIndex = catMotion[(int)MotionType.Walk].spriteNameList.Count - 1 - (slideMotionindex % 2);
-            catSprite.spriteName = CatManager.ImageName + catNo + catMotion[(int)MotionType.Walk].spriteNameList[spriteIndex];
+            catSprite.spriteName = ImageName + catNo + catMotion[(int)MotionType.Walk].spriteNameList[spriteIndex];
 
             if (slideMotionTimer >= catMotion[(int)MotionType.Walk].changeTime)
             {
@@ -3144,7 +3144,7 @@ public class CatManager : MonoBehaviour
             transform.localPosition += Vector3.left * 63f * Time.deltaTime;
             transform.localEulerAngles = new Vector3(0f, 0f, -45f);
             spriteIndex = catMotion[(int)MotionType.Run].spriteNameList.Count - 1 - (slideMotionindex % 2);
-            catSprite.spriteName = CatManager.ImageName + catNo + catMotion[(int)MotionType.Run].spriteNameList[spriteIndex];
+            catSprite.spriteName = ImageName + catNo + catMotion[(int)MotionType.Run].spriteNameList[spriteIndex];
 
             if (slideMotionTimer >= catMotion[(int)MotionType.Run].changeTime)
             {
@@ -3282,7 +3282,7 @@ public class CatManager : MonoBehaviour
 		if(SaveData.FeelingType.Disease == feelingType) {
             // Called every frame while sick. Re-entering the same motion restarts its timer, so
             // GiveUp never times out until the feeling changes.
-            ChangeMotion(CatManager.MotionType.GiveUp);
+            ChangeMotion(MotionType.GiveUp);
 		}
 	}
 
