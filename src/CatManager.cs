@@ -125,8 +125,8 @@ public class CatManager : MonoBehaviour
 
     private const int WheelPercentage = 50;
     /// <summary>
-    /// Used both as the height the pet hangs below the wheel centre and as the rotationPower limit
-    /// in CheckWheel. WheelDisPos is added to y when the pet leaves.
+    /// The height the pet hangs below the wheel centre. WheelDisPos is added to y when the pet
+    /// leaves.
     /// </summary>
     private const float WheelOffsetY = 40f;
     private const float WheelDisPos = -60f;
@@ -573,7 +573,7 @@ public class CatManager : MonoBehaviour
     /// Seconds the current press has been held. It is cleared whenever the catch is blocked or
     /// completes.
     /// </summary>
-    private float count;
+    private float holdTimer;
 
     // ハートアップの処理
     private bool heartFlag;             // ハートが起動しているか
@@ -1049,10 +1049,10 @@ public class CatManager : MonoBehaviour
     public void ChangeMotionRandom()
     {
         // 21～26番から抽選
-        MotionType motionType = (MotionType)Random.Range((int)MotionType.None, (int)MotionType.Max);
+        MotionType randomMotion = (MotionType)Random.Range((int)MotionType.None, (int)MotionType.Max);
 
         // モーション入れ替え
-        ChangeMotion(motionType);
+        ChangeMotion(randomMotion);
     }
 
     //--------------
@@ -1303,7 +1303,7 @@ public class CatManager : MonoBehaviour
         // TouchRun with 1.5 s, so 300 units per second. With checkLoveMax, the next motion is
         // rewritten to StrokeStomach or Stroke, and the change stays in this pet's table for later
         // touch moves.
-        MotionType motionType;
+        MotionType touchMotion;
 
         // 猫ちゃんとタッチ座標の距離
         float dis = Vector3.Distance(touchPos, gameObject.transform.localPosition);
@@ -1314,31 +1314,31 @@ public class CatManager : MonoBehaviour
         // 走る
         if (true == (dis > DistanceRun))
         {
-            motionType = MotionType.TouchRun;
+            touchMotion = MotionType.TouchRun;
         }
         // 歩く
         else
         {
-            motionType = MotionType.TouchWalk;
+            touchMotion = MotionType.TouchWalk;
         }
 
 		// 愛情度MAXの猫ちゃんなら終わったあと特別な反応をする
 		if(true == checkLoveMax) {
 			if(true == loveMax) {
-				catMotion[(int)motionType].nextMotionType = MotionType.StrokeStomach;
+				catMotion[(int)touchMotion].nextMotionType = MotionType.StrokeStomach;
 			} else {
-				catMotion[(int)motionType].nextMotionType = MotionType.Stroke;
+				catMotion[(int)touchMotion].nextMotionType = MotionType.Stroke;
 			}
 		}
 
         // 移動力を設定
-        velocity = pos / catMotion[(int)motionType].motionTime;
+        velocity = pos / catMotion[(int)touchMotion].motionTime;
 
         // くるっと回る
         SetDirection(velocity.x);
 
         // モーション切り替え
-        ChangeMotion(motionType);
+        ChangeMotion(touchMotion);
     }
 
     //--------------------
@@ -1350,9 +1350,8 @@ public class CatManager : MonoBehaviour
         // so at scale 0.8 the offsets are 27 across and 45 up. ChaseToy's time is overwritten to
         // 0.3 s and its successor to Stroll in this pet's table, and the exclamation mark is
         // hidden.
-        MotionType motionType;
-        var localPos = gameObject.transform.localPosition;
-        touchPos.z = localPos.z;
+        MotionType chaseMotion;
+        touchPos.z = gameObject.transform.localPosition.z;
 
         // 座標位置調整用のスケール
         float direction = (touchPos.x - transform.localPosition.x) > 0 ? 1f : -1f;
@@ -1366,18 +1365,18 @@ public class CatManager : MonoBehaviour
         pos = touchPos - gameObject.transform.localPosition;
 
         // 行動は猫じゃらしを追いかける
-        motionType = MotionType.ChaseToy;
-        catMotion[(int)motionType].nextMotionType = MotionType.Stroll;
-        catMotion[(int)motionType].motionTime = 0.3f;
+        chaseMotion = MotionType.ChaseToy;
+        catMotion[(int)chaseMotion].nextMotionType = MotionType.Stroll;
+        catMotion[(int)chaseMotion].motionTime = 0.3f;
 
         // 移動力を設定
-        velocity = pos / catMotion[(int)motionType].motionTime;
+        velocity = pos / catMotion[(int)chaseMotion].motionTime;
 
         // くるっと回る
         SetDirection(direction);
 
         // モーション切り替え
-        ChangeMotion(motionType);
+        ChangeMotion(chaseMotion);
 
         SetExclamationLabel(false);
     }
@@ -1400,10 +1399,10 @@ public class CatManager : MonoBehaviour
             pos = bedPos - gameObject.transform.localPosition;
 
 			// 行動は満腹歩き
-			var motionType = MotionType.FatWalk;
+			var walkMotion = MotionType.FatWalk;
 
 			// 移動力を設定
-			velocity = pos / catMotion[(int)motionType].motionTime;
+			velocity = pos / catMotion[(int)walkMotion].motionTime;
 
             // 速さを一定にする
             velocity = velocity.normalized * FatWaklSpeed;
@@ -1806,14 +1805,14 @@ public class CatManager : MonoBehaviour
             )
         {
             // タイマーを初期化してここまで
-            count = 0;
+            holdTimer = 0;
             return;
         }
 
         // タイマー
-        count += Time.deltaTime;
+        holdTimer += Time.deltaTime;
         
-        if(count >= CatchLimit) {
+        if(holdTimer >= CatchLimit) {
             SetStationary();
         }
     }
@@ -1829,7 +1828,7 @@ public class CatManager : MonoBehaviour
 
     private void SetStationary()
     {
-        count = 0;
+        holdTimer = 0;
 
         // Icon pets open the status window with their number, identity and scale. Cage pets turn
         // half transparent and enter Catch, which lasts until release.
@@ -1855,7 +1854,7 @@ public class CatManager : MonoBehaviour
         // Releases a cage pet, restores full opacity and starts the resting motion, FatNone when
         // full. OnDisable and InitOnEnable call it too, so a cage pet is never left caught across
         // a disable.
-        count = 0;
+        holdTimer = 0;
         if(false == iconFlag) {
             catchFlag = false;
 
@@ -1877,7 +1876,7 @@ public class CatManager : MonoBehaviour
     {
         // A press or drag that gets here becomes a stroke instead of a catch, and the hold timer
         // is cleared.
-        count = 0;
+        holdTimer = 0;
         if(false == iconFlag) {
             SetStroke();
         }
@@ -2387,8 +2386,7 @@ public class CatManager : MonoBehaviour
     /// </summary>
     public float GetScaleGap()
     {
-        var gap = 0.5f;
-        return (catDefaultScaleX - (catDefaultScaleX * CatScale.transform.localScale.x)) * gap;
+        return (catDefaultScaleX - (catDefaultScaleX * CatScale.transform.localScale.x)) * 0.5f;
     }
 
     /// <summary>
@@ -2606,7 +2604,7 @@ public class CatManager : MonoBehaviour
 	// 目が回る
 	//--------
 	private bool CheckWheel() {
-        // An overlapping pet either rides, when rotationPower is below WheelOffsetY, or gives up
+        // An overlapping pet either rides, when rotationPower is below 40, or gives up
         // at a wheel already spinning that fast. Both outcomes count as handled.
         if (false == CheckDoubleTouchCome() || null == cageManager || null == cageManager.wheel || CheckWheelCat() || cageManager.wheel.stationaryMove.catchFlag || true == CheckStroke()) return false;
 
@@ -2618,7 +2616,7 @@ public class CatManager : MonoBehaviour
 			Random.Range(0, 100) < WheelPercentage) {
 
                 // 滑車の回転の力が一定未満なら、乗るモーションへ
-                if(cageManager.wheel.rotationPower < WheelOffsetY) 
+                if(cageManager.wheel.rotationPower < 40f) 
                 {
                     SetWheel(cageManager.wheel, false);
                 }
@@ -2917,8 +2915,8 @@ public class CatManager : MonoBehaviour
                 ++LoveMaxNum;
 
                // 愛情度MAXの実績確認
-                AchieveManager.Achieve strokeAchieve = AchieveManager.CheckAchieve(AchieveManager.AchieveType.Love, LoveMaxNum);
-                CheckAchieve(strokeAchieve);
+                AchieveManager.Achieve loveAchieve = AchieveManager.CheckAchieve(AchieveManager.AchieveType.Love, LoveMaxNum);
+                CheckAchieve(loveAchieve);
 
                 // Every selection-window icon with the same number and identity shows its
                 // loveSprite.
@@ -3104,9 +3102,9 @@ public class CatManager : MonoBehaviour
         {
             // Sprite pets follow the ride by progress through Slide's 4 s. Below 0.3 they climb
             // tilted -45° with run frames. Up to 0.7 they walk left with walk frames. Up to 0.9
-            // they move down and left at 120 per second. After that they move left at WallX per
+            // they move down and left at 120 per second. After that they move left at 240 per
             // second, and the favourite-slide bonus is checked.
-            transform.localPosition += Vector3.left * WallX * Time.deltaTime;
+            transform.localPosition += Vector3.left * 240f * Time.deltaTime;
             spriteIndex = catMotion[(int)motionType].spriteNameList.Count - 1;
 			CheckFeelingExp(SaveData.FeelingType.Slider);
 
@@ -3123,13 +3121,13 @@ public class CatManager : MonoBehaviour
         // 坂道になったら歩く演出
         else if (progress >= 0.3f)
         {
-            transform.localPosition += Vector3.left * FeelingExpAndCoinOffsetY * Time.deltaTime;
+            transform.localPosition += Vector3.left * 60f * Time.deltaTime;
             transform.localEulerAngles = Vector3.zero;
             // Walk and run frames alternate on the parity of slideMotionindex, e.g. index 0 shows
             // the second suffix and index 1 the first. The index changes after each frame's
             // changeTime.
             spriteIndex = catMotion[(int)MotionType.Walk].spriteNameList.Count - 1 - (slideMotionindex % 2);
-            catSprite.spriteName = CatManager.ImageName + catNo + catMotion[(int)MotionType.Walk].spriteNameList[spriteIndex];
+            catSprite.spriteName = ImageName + catNo + catMotion[(int)MotionType.Walk].spriteNameList[spriteIndex];
 
             if (slideMotionTimer >= catMotion[(int)MotionType.Walk].changeTime)
             {
@@ -3142,11 +3140,11 @@ public class CatManager : MonoBehaviour
         // 崖の処理
         else
         {
-            transform.localPosition += Vector3.up * FeelingExpAndCoinOffsetY * Time.deltaTime;
+            transform.localPosition += Vector3.up * 60f * Time.deltaTime;
             transform.localPosition += Vector3.left * 63f * Time.deltaTime;
             transform.localEulerAngles = new Vector3(0f, 0f, -45f);
             spriteIndex = catMotion[(int)MotionType.Run].spriteNameList.Count - 1 - (slideMotionindex % 2);
-            catSprite.spriteName = CatManager.ImageName + catNo + catMotion[(int)MotionType.Run].spriteNameList[spriteIndex];
+            catSprite.spriteName = ImageName + catNo + catMotion[(int)MotionType.Run].spriteNameList[spriteIndex];
 
             if (slideMotionTimer >= catMotion[(int)MotionType.Run].changeTime)
             {
@@ -3284,7 +3282,7 @@ public class CatManager : MonoBehaviour
 		if(SaveData.FeelingType.Disease == feelingType) {
             // Called every frame while sick. Re-entering the same motion restarts its timer, so
             // GiveUp never times out until the feeling changes.
-            ChangeMotion(CatManager.MotionType.GiveUp);
+            ChangeMotion(MotionType.GiveUp);
 		}
 	}
 
@@ -3304,7 +3302,7 @@ public class CatManager : MonoBehaviour
 
 	// きぶんが大好物だった場合　経験値、コインがもらえる処理
 	// ここでほんとに大好物が出るか判定
-	private void CheckFeelingExp(SaveData.FeelingType feelingType)
+	private void CheckFeelingExp(SaveData.FeelingType favouriteType)
 	{
         // Pays nothing during visits or in the dress-up scene.
         if(VisitManager.VisitMode) {
@@ -3315,7 +3313,7 @@ public class CatManager : MonoBehaviour
             return;
         }
 
-        if(GetFeelingType() == feelingType) {
+        if(GetFeelingType() == favouriteType) {
 			// The coin and experience pop-ups sit side by side only when both are paid; a lone
 			// reward is centred. The feeling is then reset, so one favourite pays once.
 			DiamondShop.ExpAndCoin expAndCoin = DiamondShop.FeelingExpAndCoin;
