@@ -75,7 +75,7 @@ public class CageManager : MonoBehaviour
     float catScaleHalf;
 
     public UISprite finger; //! ゆびさし
-    private int fingerIndex = -1;
+    private int fingerIndex = (int)FingerIndex.Default;
 
     public GameObject tutorialMessage;
     public UILabel tutorialLabel;
@@ -234,7 +234,7 @@ public class CageManager : MonoBehaviour
 		// null until here, and CheckWindowOpen reports false before that.
 		messageWindowList = Resources.FindObjectsOfTypeAll(typeof(MessageWindow)) as MessageWindow[];
 
-        MainManager.instance.OpenInformationDialog(5);
+        MainManager.instance.OpenInformationDialog((int)MainManager.IncentiveParamsType.TrainingLevelUp);
 		
         InitDressUpScene();
 
@@ -867,7 +867,7 @@ public class CageManager : MonoBehaviour
             finger.gameObject.SetActive(!nameInputMessageWindowPanel.gameObject.activeInHierarchy);
 
             // At StrokeCat the finger follows the first slot's animal, 70 units above it.
-            if (fingerIndex == 9)
+            if (fingerIndex == (int)FingerIndex.StrokeCat)
             {
                 //猫を撫でる指示に変わったら猫の所に移動させる
                 if (catList[0].gameObject.activeInHierarchy)
@@ -876,7 +876,7 @@ public class CageManager : MonoBehaviour
                 }
                 else
                 {
-                    SetFinger(1);
+                    SetFinger((int)FingerIndex.SelectCat);
                 }
             }
 
@@ -892,7 +892,7 @@ public class CageManager : MonoBehaviour
                 tutorialMessage.transform.localPosition = new Vector3(0, 200, tutorialMessage.transform.localPosition.z);
             }
 
-            if (tutorialMessageList.Count > 0 && fingerIndex != -1)
+            if (tutorialMessageList.Count > 0 && fingerIndex != (int)FingerIndex.Default)
             {
                 if (tutorialMessageList[fingerIndex].Length > 0)
                 {
@@ -906,7 +906,7 @@ public class CageManager : MonoBehaviour
 
             // At ClickDust the finger tracks the first dust left. When none remains, the cat
             // tutorial ends.
-            if (fingerIndex == 10)
+            if (fingerIndex == (int)FingerIndex.ClickDust)
             {
                 DustManager dust = CheckActiveDust();
                 if (dust)
@@ -922,7 +922,7 @@ public class CageManager : MonoBehaviour
             }
 
             // While the level, help or name window is open, both finger and message are hidden.
-            if (fingerIndex > -1 && tutorialMessageList[fingerIndex].Length > 0)
+            if (fingerIndex > (int)FingerIndex.Default && tutorialMessageList[fingerIndex].Length > 0)
             {
                 if (trainingLevelWindow.activeSelf || catHelpManager.helpPaper.activeSelf || nameInputMessageWindowPanel.gameObject.activeSelf)
                 {
@@ -948,7 +948,7 @@ public class CageManager : MonoBehaviour
             tutorialMessage.SetActive(true);
 
             // use_flag 0 leads to the bowl steps. Any other value leads to OpenCatSelect.
-            if (firstCat.use_flag == 0)     //かごに猫がいなければ
+            if (firstCat.use_flag == (int)ORMAccess.UseFlagType.Cage1)     //かごに猫がいなければ
             {
                 if (bowl.gameObject.activeInHierarchy)  //ごはん箱がおいてあれば
                 {
