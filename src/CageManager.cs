@@ -310,7 +310,7 @@ public class CageManager : MonoBehaviour
 
         for (int i = 0; i < CreateCatMax; i++)
         {
-            cat = Instantiate(catBase) as CatManager;
+            cat = Instantiate(catBase);
 
             if (VisitManager.VisitMode)
             {
@@ -328,7 +328,7 @@ public class CageManager : MonoBehaviour
                     {
                         // Scale is stored in percent: s = 150 gives 1.5. Zero or less keeps the
                         // clone's scale.
-                        cat.scale = (float)VisitManager.userOuchiInfo.cats[catCount].s / 100f;
+                        cat.scale = VisitManager.userOuchiInfo.cats[catCount].s / 100f;
                     }
 
                     catSearchFlag = true;
@@ -357,7 +357,7 @@ public class CageManager : MonoBehaviour
 
                     if (tblList[catCount].state04 > 0)
                     {
-                        cat.scale = (float)tblList[catCount].state04 / 100f;
+                        cat.scale = tblList[catCount].state04 / 100f;
                     }
 
                     catSearchFlag = true;
@@ -880,10 +880,9 @@ public class CageManager : MonoBehaviour
                 }
             }
 
-            Vector3 fingerPos = finger.transform.localPosition;
             // The message box sits in the half opposite the finger. A finger at y 0 or above puts
             // it at -200, otherwise at 200.
-            if (fingerPos.y >= 0)
+            if (finger.transform.localPosition.y >= 0)
             {
                 tutorialMessage.transform.localPosition = new Vector3(0, -200, tutorialMessage.transform.localPosition.z);
             }
@@ -1824,7 +1823,7 @@ public class CageManager : MonoBehaviour
                         return;
                     }
 
-                    DustManager dust = Instantiate(dustManagerBase) as DustManager;
+                    DustManager dust = Instantiate(dustManagerBase);
                     dust.transform.parent = dustManagerBase.transform.parent;
                     dust.transform.localScale = Vector3.one;
 
@@ -1866,8 +1865,7 @@ public class CageManager : MonoBehaviour
                         lastDust2 = dust;
                     }
 
-                    var boxSize = dust.boxCollider.size;
-                    var halfW = boxSize.x / 2f;
+                    var halfW = dust.boxCollider.size.x / 2f;
                     var halfH = dust.boxCollider.size.y / 2f;
 
                     // The clamp keeps the whole collider inside ±240 by ±200. A box 40 wide keeps
@@ -2466,8 +2464,6 @@ public class CageManager : MonoBehaviour
                 }
             }
 
-            bool active = true;
-
             // Step 0 with gachaFree 1 goes to 7 when a dress is in use. Otherwise it restores the
             // finger's parent and goes to 4.
             if (index == 0)
@@ -2676,7 +2672,7 @@ public class CageManager : MonoBehaviour
             // Saved so the tutorial resumes at this step. Redirected calls return before reaching
             // this.
             DressUpTutorialFlag = index;
-            dressFinger.gameObject.SetActive(active);
+            dressFinger.SetActive(true);
         }
     }
 
