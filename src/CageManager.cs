@@ -267,12 +267,12 @@ public class CageManager : MonoBehaviour
     public void DoubleTouch(Vector3 touchPos)
     {
         List<CatManager> orgCatList = new List<CatManager>();
-        List<CatManager> catList = GetCatManagerList();
-        for (int i = 0; i < catList.Count; i++)
+        List<CatManager> cats = GetCatManagerList();
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].CheckDoubleTouchCome())
+            if (cats[i].gameObject.activeInHierarchy && cats[i].CheckDoubleTouchCome())
             {
-                orgCatList.Add(catList[i]);
+                orgCatList.Add(cats[i]);
             }
         }
 
@@ -1313,39 +1313,39 @@ public class CageManager : MonoBehaviour
 
     private void CatchBed(Vector3 movePos)
     {
-        List<CatManager> catList = GetCatManagerList();
+        List<CatManager> cats = GetCatManagerList();
 
-        for (int i = 0; i < catList.Count; i++)
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].bedSleepFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].bedSleepFlag)
             {
-                catList[i].SetItemPos(movePos);
+                cats[i].SetItemPos(movePos);
             }
         }
     }
 
     private void CatchWheel(Vector3 movePos)
     {
-        List<CatManager> catList = GetCatManagerList();
+        List<CatManager> cats = GetCatManagerList();
 
-        for (int i = 0; i < catList.Count; i++)
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].wheelFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].wheelFlag)
             {
-                catList[i].SetItemPos(movePos);
+                cats[i].SetItemPos(movePos);
             }
         }
     }
 
     private void CatchSwing(Vector3 movePos)
     {
-        List<CatManager> catList = GetCatManagerList();
+        List<CatManager> cats = GetCatManagerList();
 
-        for (int i = 0; i < catList.Count; i++)
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].swingFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].swingFlag)
             {
-                catList[i].SetItemPos(movePos);
+                cats[i].SetItemPos(movePos);
             }
         }
     }
@@ -1358,19 +1358,19 @@ public class CageManager : MonoBehaviour
         if (seeCat == null)
         {
             //玩具が見えていない猫から一番近い猫
-            List<CatManager> catList = GetCatManagerList();
+            List<CatManager> cats = GetCatManagerList();
             float lastMostNear = 99999f;
             float catToyDir = 99999f;
-            for (int i = 0; i < catList.Count; i++)
+            for (int i = 0; i < cats.Count; i++)
             {
-                if (catList[i].gameObject.activeInHierarchy && catList[i].CheckDoubleTouchCome())
+                if (cats[i].gameObject.activeInHierarchy && cats[i].CheckDoubleTouchCome())
                 {
-                    catToyDir = Vector2.Distance(catList[i].gameObject.transform.localPosition, toyPos);
+                    catToyDir = Vector2.Distance(cats[i].gameObject.transform.localPosition, toyPos);
 
                     if (lastMostNear > catToyDir)
                     {
                         lastMostNear = catToyDir;
-                        seeCat = catList[i];
+                        seeCat = cats[i];
                     }
                 }
             }
@@ -1384,13 +1384,13 @@ public class CageManager : MonoBehaviour
 
     private void ThrowToy(Vector3 toyPos)
     {
-        List<CatManager> catList = GetCatManagerList();
+        List<CatManager> cats = GetCatManagerList();
 
-        for (int i = 0; i < catList.Count; i++)
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].toySeeFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].toySeeFlag)
             {
-                catList[i].SetTouchVelocityToy(toyPos);
+                cats[i].SetTouchVelocityToy(toyPos);
             }
         }
 
@@ -1923,15 +1923,15 @@ public class CageManager : MonoBehaviour
 
     public bool CheckBedSleepCat()
     {
-        List<CatManager> catList = GetCatManagerList();
-        for (int i = 0, l = catList.Count; i < l; i++)
+        List<CatManager> cats = GetCatManagerList();
+        for (int i = 0, l = cats.Count; i < l; i++)
         {
-            if (catList[i] == null)
+            if (cats[i] == null)
             {
                 continue;
             }
 
-            if (catList[i].gameObject.activeInHierarchy && catList[i].bedSleepFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].bedSleepFlag)
             {
                 return true;
             }
@@ -1942,15 +1942,15 @@ public class CageManager : MonoBehaviour
 
     public bool CheckHurdleCat()
     {
-        List<CatManager> catList = GetCatManagerList();
-        for (int i = 0, l = catList.Count; i < l; i++)
+        List<CatManager> cats = GetCatManagerList();
+        for (int i = 0, l = cats.Count; i < l; i++)
         {
-            if (catList[i] == null)
+            if (cats[i] == null)
             {
                 continue;
             }
 
-            if (catList[i].gameObject.activeInHierarchy && catList[i].hurdleFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].hurdleFlag)
             {
                 return true;
             }
@@ -1961,15 +1961,15 @@ public class CageManager : MonoBehaviour
 
     public bool CheckSwingCat()
     {
-        List<CatManager> catList = GetCatManagerList();
-        for (int i = 0, l = catList.Count; i < l; i++)
+        List<CatManager> cats = GetCatManagerList();
+        for (int i = 0, l = cats.Count; i < l; i++)
         {
-            if (catList[i] == null)
+            if (cats[i] == null)
             {
                 continue;
             }
 
-            if (catList[i].gameObject.activeInHierarchy && catList[i].swingFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].swingFlag)
             {
                 return true;
             }
