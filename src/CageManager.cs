@@ -266,19 +266,19 @@ public class CageManager : MonoBehaviour
     /// </summary>
     public void DoubleTouch(Vector3 touchPos)
     {
-        List<CatManager> orgCatList = new List<CatManager>();
+        List<CatManager> comingCats = new List<CatManager>();
         List<CatManager> cats = GetCatManagerList();
         for (int i = 0; i < cats.Count; i++)
         {
             if (cats[i].gameObject.activeInHierarchy && cats[i].CheckDoubleTouchCome())
             {
-                orgCatList.Add(cats[i]);
+                comingCats.Add(cats[i]);
             }
         }
 
-        if (orgCatList.Count > 0)
+        if (comingCats.Count > 0)
         {
-            orgCatList[Random.Range(0, orgCatList.Count)].SetTouchVelocity(touchPos, true);
+            comingCats[Random.Range(0, comingCats.Count)].SetTouchVelocity(touchPos, true);
         }
     }
 
@@ -462,7 +462,7 @@ public class CageManager : MonoBehaviour
             }
         }
 
-        List<Tbl_User_Item> orgList = new List<Tbl_User_Item>();
+        List<Tbl_User_Item> shuffled = new List<Tbl_User_Item>();
         int random = 0;
         // Each pass takes one random remaining row and removes it, so the number of passes equals
         // the starting count.
@@ -474,11 +474,11 @@ public class CageManager : MonoBehaviour
                 continue;
             }
 
-            orgList.Add(tblList[random]);
+            shuffled.Add(tblList[random]);
             tblList.RemoveAt(random);
         }
 
-        return orgList;
+        return shuffled;
     }
 
     /// <summary>
@@ -1472,7 +1472,7 @@ public class CageManager : MonoBehaviour
     /// </summary>
     private void UpdateCatDepth()
     {
-        List<CatManager> orgCatList = new List<CatManager>();
+        List<CatManager> activeCats = new List<CatManager>();
         List<CatObject> catObjList = new List<CatObject>();
 
         for (int i = 0, l = catList.Count; i < l; i++)
@@ -1482,7 +1482,7 @@ public class CageManager : MonoBehaviour
                 continue;
             }
 
-            orgCatList.Add(catList[i]);
+            activeCats.Add(catList[i]);
 
             catObjList.Add(new CatObject(catList[i].transform.localPosition,
                                          catList[i].panel));
@@ -1534,7 +1534,7 @@ public class CageManager : MonoBehaviour
             catObjList.Add(new CatObject(animalsAnimation.transform.localPosition,
                                          animalsAnimation.panel));
 
-            orgCatList.Add(animalsAnimation);
+            activeCats.Add(animalsAnimation);
         }
 
         // Higher y sorts first and gets a lower panel depth, so objects nearer the bottom of the
@@ -1553,37 +1553,37 @@ public class CageManager : MonoBehaviour
             catObjList[i].panel.depth = i;
         }
 
-        for (int i = 0, l = orgCatList.Count; i < l; i++)
+        for (int i = 0, l = activeCats.Count; i < l; i++)
         {
-            if (orgCatList[i] == null)
+            if (activeCats[i] == null)
             {
                 continue;
             }
 
             // An animal on the slide draws one above the slide's panel.
-            if (orgCatList[i].slideFlag)
+            if (activeCats[i].slideFlag)
             {
-                orgCatList[i].panel.depth = slide.panel.depth + 1;
+                activeCats[i].panel.depth = slide.panel.depth + 1;
             }
         }
 
-        for (int i = 0, l = orgCatList.Count; i < l; i++)
+        for (int i = 0, l = activeCats.Count; i < l; i++)
         {
-            if (orgCatList[i] == null)
+            if (activeCats[i] == null)
             {
                 continue;
             }
 
             // Drinking puts the animal one above the pool. The dress-up window case runs after it
             // and wins with a fixed depth of 3.
-            if (orgCatList[i].drinkWaterFlag)
+            if (activeCats[i].drinkWaterFlag)
             {
-                orgCatList[i].panel.depth = pool.panel.depth + 1;
+                activeCats[i].panel.depth = pool.panel.depth + 1;
             }
 
-            if (orgCatList[i].dressupWindowFlag)
+            if (activeCats[i].dressupWindowFlag)
             {
-                orgCatList[i].panel.depth = 3;
+                activeCats[i].panel.depth = 3;
             }
         }
 
@@ -1592,34 +1592,34 @@ public class CageManager : MonoBehaviour
         // animal's body 15.
         int defaultDepth = catObjList.Count * 2;
 
-        for (int i = 0, l = orgCatList.Count; i < l; i++)
+        for (int i = 0, l = activeCats.Count; i < l; i++)
         {
-            if (orgCatList[i] == null)
+            if (activeCats[i] == null)
             {
                 continue;
             }
 
-            if (orgCatList[i].catchFlag)
+            if (activeCats[i].catchFlag)
             {
-                orgCatList[i].catSprite.depth = defaultDepth + 3;
+                activeCats[i].catSprite.depth = defaultDepth + 3;
             }
 
-            orgCatList[i].heartSprite.depth = defaultDepth + 2;
-            orgCatList[i].exclamationSprite.depth = defaultDepth + 2;
+            activeCats[i].heartSprite.depth = defaultDepth + 2;
+            activeCats[i].exclamationSprite.depth = defaultDepth + 2;
 
-            if (orgCatList[i].fukidasiSprite != null)
+            if (activeCats[i].fukidasiSprite != null)
             {
-                orgCatList[i].fukidasiSprite.depth = defaultDepth;
+                activeCats[i].fukidasiSprite.depth = defaultDepth;
             }
 
-            if (orgCatList[i].feelingSprite != null)
+            if (activeCats[i].feelingSprite != null)
             {
-                orgCatList[i].feelingSprite.depth = defaultDepth + 1;
+                activeCats[i].feelingSprite.depth = defaultDepth + 1;
             }
         }
 
         catObjList.Clear(); catObjList = null;
-        orgCatList.Clear(); orgCatList = null;
+        activeCats.Clear(); activeCats = null;
 
         ChangeItemDepth(toy);
         ChangeItemDepth(hurdle);
@@ -2361,7 +2361,7 @@ public class CageManager : MonoBehaviour
                 // flag unchanged.
                 for (int i = 0, l = 3; i < l; i++)
                 {
-                    List<int> orgList = new List<int>();
+                    List<int> dressList = new List<int>();
 
                     switch (i)
                     {
@@ -2371,21 +2371,21 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.headDressList;
+                            dressList = SaveData.instance.headDressList;
                             break;
                         case 1:
                             if(SaveData.instance.clothesDressList == null)
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.clothesDressList;
+                            dressList = SaveData.instance.clothesDressList;
                             break;
                         case 2:
                             if (SaveData.instance.faceDressList == null)
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.faceDressList;
+                            dressList = SaveData.instance.faceDressList;
                             break;
 
                         default:
@@ -2393,10 +2393,10 @@ public class CageManager : MonoBehaviour
                     }
 
                     bool skipFlag = false;
-                    for (int no = 0, allLength = orgList.Count; no < allLength; no++)
+                    for (int no = 0, allLength = dressList.Count; no < allLength; no++)
                     {
                         // Any negative entry ends the dress tutorial for good.
-                        if(orgList[no] < 0)
+                        if(dressList[no] < 0)
                         {
                             skipFlag = true;
                             break;
@@ -2524,7 +2524,7 @@ public class CageManager : MonoBehaviour
 
                 for (int i = 0, l = 3; i < l; i++)
                 {
-                    List<int> orgList = new List<int>();
+                    List<int> dressList = new List<int>();
                     switch (i)
                     {
                         case 0:
@@ -2532,7 +2532,7 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.headDressList;
+                            dressList = SaveData.instance.headDressList;
                             dressUpTabOffsetX = 110f;
                             break;
                         case 1:
@@ -2540,7 +2540,7 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.clothesDressList;
+                            dressList = SaveData.instance.clothesDressList;
                             dressUpTabOffsetX = -130f;
                             break;
                         case 2:
@@ -2548,7 +2548,7 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.faceDressList;
+                            dressList = SaveData.instance.faceDressList;
                             dressUpTabOffsetX = 0;
                             break;
 
@@ -2556,9 +2556,9 @@ public class CageManager : MonoBehaviour
                             break;
                     }
 
-                    for (no = 0, allLength = orgList.Count; no < allLength; no++)
+                    for (no = 0, allLength = dressList.Count; no < allLength; no++)
                     {
-                        if (Mathf.Abs(orgList[no]) > 0)
+                        if (Mathf.Abs(dressList[no]) > 0)
                         {
                             dressUpTabNo = i;
                             dressUpItemNo = no;
@@ -2596,7 +2596,7 @@ public class CageManager : MonoBehaviour
                   
                 for (int i = 0, l = 3; i < l; i++)
                 {
-                    List<int> orgList = new List<int>();
+                    List<int> dressList = new List<int>();
                     switch (i)
                     {
                         case 0:
@@ -2604,30 +2604,30 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.headDressList;
+                            dressList = SaveData.instance.headDressList;
                             break;
                         case 1:
                             if (SaveData.instance.clothesDressList == null)
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.clothesDressList;
+                            dressList = SaveData.instance.clothesDressList;
                             break;
                         case 2:
                             if (SaveData.instance.faceDressList == null)
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.faceDressList;
+                            dressList = SaveData.instance.faceDressList;
                             break;
 
                         default:
                             break;
                     }
 
-                    for (int no = 0, allLength = orgList.Count; no < allLength; no++)
+                    for (int no = 0, allLength = dressList.Count; no < allLength; no++)
                     {
-                        if (Mathf.Abs(orgList[no]) > 0)
+                        if (Mathf.Abs(dressList[no]) > 0)
                         {                
                             skipFlag = true;
                             break;
