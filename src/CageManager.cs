@@ -621,8 +621,8 @@ public class CageManager : MonoBehaviour
     {
         // Acts as a toggle: an animal already in the room is taken out, otherwise it is put in.
         // Returns false when its icon is missing or the room is full.
-        CatIcon select = catSelectWindow.GetCatIcon(catNo, identityNo);
-        if (select == null)
+        CatIcon catIcon = catSelectWindow.GetCatIcon(catNo, identityNo);
+        if (catIcon == null)
         {
             return false;
         }
@@ -638,7 +638,7 @@ public class CageManager : MonoBehaviour
                 // Rotation is reset on removal so the slot starts upright when reused.
                 catList[i].gameObject.transform.localEulerAngles = Vector3.zero;
 
-                select.checkSprite.gameObject.SetActive(false);
+                catIcon.checkSprite.gameObject.SetActive(false);
                 catNum--;
 
                 // The use flag goes back to Get, which moves the animal out of every room for
@@ -674,10 +674,10 @@ public class CageManager : MonoBehaviour
                     catList[i].ChangeMotion(CatManager.MotionType.None);
 
                     Tbl_User_Item item = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, catNo, identityNo);
-                    Mst_Cat work = SaveData.instance.SearchCat(item.item_id);
-                    catList[i].ChangeInfo(item.state01, item.state02, work.need_stroke, work.need_eat);
+                    Mst_Cat catData = SaveData.instance.SearchCat(item.item_id);
+                    catList[i].ChangeInfo(item.state01, item.state02, catData.need_stroke, catData.need_eat);
 
-                    select.checkSprite.gameObject.SetActive(true);
+                    catIcon.checkSprite.gameObject.SetActive(true);
                     catNum++;
 
                     // The cage number is written as the use flag, which is what GetCageCats
@@ -1269,19 +1269,19 @@ public class CageManager : MonoBehaviour
     /// </summary>
     public void OpenCatStatusWindow(int catNo, int identityNo, float scale)
     {
-        CatIcon select = catSelectWindow.GetCatIcon(catNo, identityNo);
-        if (select == null)
+        CatIcon catIcon = catSelectWindow.GetCatIcon(catNo, identityNo);
+        if (catIcon == null)
         {
             return;
         }
 
         // Locked animals open no status window.
-        if (!select.lockSprite.gameObject.activeSelf)
+        if (!catIcon.lockSprite.gameObject.activeSelf)
         {
             //猫のセレクトウィンドウの説明文を戻す
             catSelectWindow.SetDesLabel(); 
 
-            catStatusWindow.Open(catNo, identityNo, scale, select);
+            catStatusWindow.Open(catNo, identityNo, scale, catIcon);
         }
     }
 
@@ -1359,17 +1359,17 @@ public class CageManager : MonoBehaviour
         {
             //玩具が見えていない猫から一番近い猫
             List<CatManager> cats = GetCatManagerList();
-            float lastMostNear = 99999f;
-            float catToyDir = 99999f;
+            float nearestDistance = 99999f;
+            float catToyDistance = 99999f;
             for (int i = 0; i < cats.Count; i++)
             {
                 if (cats[i].gameObject.activeInHierarchy && cats[i].CheckDoubleTouchCome())
                 {
-                    catToyDir = Vector2.Distance(cats[i].gameObject.transform.localPosition, toyPos);
+                    catToyDistance = Vector2.Distance(cats[i].gameObject.transform.localPosition, toyPos);
 
-                    if (lastMostNear > catToyDir)
+                    if (nearestDistance > catToyDistance)
                     {
-                        lastMostNear = catToyDir;
+                        nearestDistance = catToyDistance;
                         seeCat = cats[i];
                     }
                 }
@@ -1744,13 +1744,13 @@ public class CageManager : MonoBehaviour
                 strokeNumDispTimer = 0;
             }
 
-            float a = 0;
+            float alpha = 0;
 
             // Fades in over the first 0.5 s, while at least 2 s remain.
             if (strokeNumStartClearDsipTimer < StrokeNumStartClearlyDispTime && strokeNumDispTimer >= StrokeNumClearlyDispTime)
             {
                 strokeNumStartClearDsipTimer += Time.deltaTime;
-                a = strokeNumStartClearDsipTimer / StrokeNumStartClearlyDispTime;
+                alpha = strokeNumStartClearDsipTimer / StrokeNumStartClearlyDispTime;
             }
             else
             {
@@ -1763,11 +1763,11 @@ public class CageManager : MonoBehaviour
                 // After the fade-in, alpha is time left / 0.5. 1.0 s left gives 2 and 0.25 s gives
                 // 0.5, so the fade-out covers the last 0.5 s. Setting the fade-in timer from alpha
                 // lets a restart during fade-out continue from the current level.
-                a = strokeNumDispTimer / disp;
-                strokeNumStartClearDsipTimer = a * StrokeNumStartClearlyDispTime;
+                alpha = strokeNumDispTimer / disp;
+                strokeNumStartClearDsipTimer = alpha * StrokeNumStartClearlyDispTime;
             }
 
-            strokeNumSprite.alpha = a;
+            strokeNumSprite.alpha = alpha;
             strokeNumLabel.text = CatManager.StrokeNum + string.Empty;
         }
         else
@@ -2198,12 +2198,12 @@ public class CageManager : MonoBehaviour
             return;
         }
 
-        bool trigger = CheckHurdleCat();
+        bool inUse = CheckHurdleCat();
 
         if (hurdle.itemSprite != null)
         {
             // Hidden while an animal uses it.
-            hurdle.itemSprite.alpha = !trigger ? 1 : 0;
+            hurdle.itemSprite.alpha = !inUse ? 1 : 0;
         }
     }
 
@@ -2214,18 +2214,18 @@ public class CageManager : MonoBehaviour
             return;
         }
         
-        bool trigger = CheckSwingCat();
+        bool inUse = CheckSwingCat();
         if (swing.useHideSprite != null)
         {
-            swing.useHideSprite.alpha = !trigger ? 1 : 0; 
+            swing.useHideSprite.alpha = !inUse ? 1 : 0; 
         }
         if (swing.itemSprite != null)
         {
-            swing.itemSprite.alpha = !trigger ? 1 : 0;
+            swing.itemSprite.alpha = !inUse ? 1 : 0;
         }
         if (swing.roof != null)
         {
-            swing.roof.alpha = !trigger ? 1 : 0;
+            swing.roof.alpha = !inUse ? 1 : 0;
         }
     }
 
@@ -2518,7 +2518,7 @@ public class CageManager : MonoBehaviour
                 // Step 5 finds the first nonzero entry across head, clothes and face, records its
                 // tab and index, and points at that tab at x 110, -130 or 0, y -5. With none it
                 // goes to 7.
-                bool skipFlag = false;
+                bool found = false;
                 int no = 0;
                 int allLength = 0;
 
@@ -2562,18 +2562,18 @@ public class CageManager : MonoBehaviour
                         {
                             dressUpTabNo = i;
                             dressUpItemNo = no;
-                            skipFlag = true;
+                            found = true;
                             break;
                         }
                     }
 
-                    if (skipFlag)
+                    if (found)
                     {
                         break;
                     }
                 }
 
-                if (!skipFlag)
+                if (!found)
                 {
                     SetDressFinger(7);
                     return;
@@ -2592,7 +2592,7 @@ public class CageManager : MonoBehaviour
             else if (index == 6)
             {
                 // Step 6 needs some nonzero entry, otherwise it goes to 7.
-                bool skipFlag = false;
+                bool found = false;
                   
                 for (int i = 0, l = 3; i < l; i++)
                 {
@@ -2629,13 +2629,13 @@ public class CageManager : MonoBehaviour
                     {
                         if (Mathf.Abs(dressList[no]) > 0)
                         {                
-                            skipFlag = true;
+                            found = true;
                             break;
                         }
                     }
                 }
 
-                if (!skipFlag)
+                if (!found)
                 {
                     SetDressFinger(7);
                     return;
