@@ -2331,7 +2331,7 @@ public class CageManager : MonoBehaviour
     /// <summary>
     /// Static flag that allows dress finger moves during this run.
     /// </summary>
-    private static bool DressTutorialFinishFlag;
+    private static bool DressTutorialActiveFlag;
 
     private int dressUpTabNo;
     private int dressUpItemNo;
@@ -2352,7 +2352,7 @@ public class CageManager : MonoBehaviour
             // gachaFree 0 starts at step 0.
             if(SaveData.instance.data.gachaFree == 0)
             {
-                DressTutorialFinishFlag = true;
+                DressTutorialActiveFlag = true;
                 SetDressFinger(0);
             }
             else
@@ -2406,7 +2406,7 @@ public class CageManager : MonoBehaviour
                     if (skipFlag)
                     {
                         DressUpTutorialFlag = -1;
-                        DressTutorialFinishFlag = false;
+                        DressTutorialActiveFlag = false;
                         return;
                     }
                 }
@@ -2414,19 +2414,19 @@ public class CageManager : MonoBehaviour
                 // Step 4 in the dress scene, step 3 in the normal room.
                 if (DressUpScene)
                 {
-                    DressTutorialFinishFlag = true;
+                    DressTutorialActiveFlag = true;
                     SetDressFinger(4);
                 }
                 else
                 {
-                    DressTutorialFinishFlag = true;
+                    DressTutorialActiveFlag = true;
                     SetDressFinger(3);
                 }
             }
         }
         else
         {
-            DressTutorialFinishFlag = false;
+            DressTutorialActiveFlag = false;
         }
     }
 
@@ -2437,7 +2437,7 @@ public class CageManager : MonoBehaviour
 
     public void SetDressFinger(int index)
     {
-        if (index < 0 || !DressTutorialFinishFlag || DressUpTutorialFlag < 0 || !CatTutorialFlag)
+        if (index < 0 || !DressTutorialActiveFlag || DressUpTutorialFlag < 0 || !CatTutorialFlag)
         {
             return;
         }
@@ -2680,7 +2680,7 @@ public class CageManager : MonoBehaviour
 
     public void EndDressTutorial(int no)
     {
-        if (!DressTutorialFinishFlag || !CatTutorialFlag)
+        if (!DressTutorialActiveFlag || !CatTutorialFlag)
         {
             return;
         }
@@ -2703,7 +2703,7 @@ public class CageManager : MonoBehaviour
     public void SetDressFingerTransform(int index)
     {
         // Acts only once the step flag is -1. Step 3 here ends further dress finger moves.
-        if (DressUpTutorialFlag != -1 || !DressTutorialFinishFlag)
+        if (DressUpTutorialFlag != -1 || !DressTutorialActiveFlag)
         {
             return;
         }
@@ -2730,7 +2730,7 @@ public class CageManager : MonoBehaviour
 
         if (index == 3)
         {
-            DressTutorialFinishFlag = false;
+            DressTutorialActiveFlag = false;
         }
     }
 
