@@ -75,7 +75,7 @@ public class CageManager : MonoBehaviour
     float catScaleHalf;
 
     public UISprite finger; //! ゆびさし
-    private int fingerIndex = -1;
+    private int fingerIndex = (int)FingerIndex.Default;
 
     public GameObject tutorialMessage;
     public UILabel tutorialLabel;
@@ -234,7 +234,7 @@ public class CageManager : MonoBehaviour
 		// null until here, and CheckWindowOpen reports false before that.
 		messageWindowList = Resources.FindObjectsOfTypeAll(typeof(MessageWindow)) as MessageWindow[];
 
-        MainManager.instance.OpenInformationDialog(5);
+        MainManager.instance.OpenInformationDialog((int)MainManager.IncentiveParamsType.TrainingLevelUp);
 		
         InitDressUpScene();
 
@@ -266,19 +266,19 @@ public class CageManager : MonoBehaviour
     /// </summary>
     public void DoubleTouch(Vector3 touchPos)
     {
-        List<CatManager> orgCatList = new List<CatManager>();
-        List<CatManager> catList = GetCatManagerList();
-        for (int i = 0; i < catList.Count; i++)
+        List<CatManager> comingCats = new List<CatManager>();
+        List<CatManager> cats = GetCatManagerList();
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].CheckDoubleTouchCome())
+            if (cats[i].gameObject.activeInHierarchy && cats[i].CheckDoubleTouchCome())
             {
-                orgCatList.Add(catList[i]);
+                comingCats.Add(cats[i]);
             }
         }
 
-        if (orgCatList.Count > 0)
+        if (comingCats.Count > 0)
         {
-            orgCatList[Random.Range(0, orgCatList.Count)].SetTouchVelocity(touchPos, true);
+            comingCats[Random.Range(0, comingCats.Count)].SetTouchVelocity(touchPos, true);
         }
     }
 
@@ -310,7 +310,7 @@ public class CageManager : MonoBehaviour
 
         for (int i = 0; i < CreateCatMax; i++)
         {
-            cat = Instantiate(catBase) as CatManager;
+            cat = Instantiate(catBase);
 
             if (VisitManager.VisitMode)
             {
@@ -328,7 +328,7 @@ public class CageManager : MonoBehaviour
                     {
                         // Scale is stored in percent: s = 150 gives 1.5. Zero or less keeps the
                         // clone's scale.
-                        cat.scale = (float)VisitManager.userOuchiInfo.cats[catCount].s / 100f;
+                        cat.scale = VisitManager.userOuchiInfo.cats[catCount].s / 100f;
                     }
 
                     catSearchFlag = true;
@@ -357,7 +357,7 @@ public class CageManager : MonoBehaviour
 
                     if (tblList[catCount].state04 > 0)
                     {
-                        cat.scale = (float)tblList[catCount].state04 / 100f;
+                        cat.scale = tblList[catCount].state04 / 100f;
                     }
 
                     catSearchFlag = true;
@@ -462,7 +462,7 @@ public class CageManager : MonoBehaviour
             }
         }
 
-        List<Tbl_User_Item> orgList = new List<Tbl_User_Item>();
+        List<Tbl_User_Item> shuffled = new List<Tbl_User_Item>();
         int random = 0;
         // Each pass takes one random remaining row and removes it, so the number of passes equals
         // the starting count.
@@ -474,11 +474,11 @@ public class CageManager : MonoBehaviour
                 continue;
             }
 
-            orgList.Add(tblList[random]);
+            shuffled.Add(tblList[random]);
             tblList.RemoveAt(random);
         }
 
-        return orgList;
+        return shuffled;
     }
 
     /// <summary>
@@ -621,8 +621,8 @@ public class CageManager : MonoBehaviour
     {
         // Acts as a toggle: an animal already in the room is taken out, otherwise it is put in.
         // Returns false when its icon is missing or the room is full.
-        CatIcon select = catSelectWindow.GetCatIcon(catNo, identityNo);
-        if (select == null)
+        CatIcon catIcon = catSelectWindow.GetCatIcon(catNo, identityNo);
+        if (catIcon == null)
         {
             return false;
         }
@@ -638,7 +638,7 @@ public class CageManager : MonoBehaviour
                 // Rotation is reset on removal so the slot starts upright when reused.
                 catList[i].gameObject.transform.localEulerAngles = Vector3.zero;
 
-                select.checkSprite.gameObject.SetActive(false);
+                catIcon.checkSprite.gameObject.SetActive(false);
                 catNum--;
 
                 // The use flag goes back to Get, which moves the animal out of every room for
@@ -674,10 +674,10 @@ public class CageManager : MonoBehaviour
                     catList[i].ChangeMotion(CatManager.MotionType.None);
 
                     Tbl_User_Item item = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, catNo, identityNo);
-                    Mst_Cat work = SaveData.instance.SearchCat(item.item_id);
-                    catList[i].ChangeInfo(item.state01, item.state02, work.need_stroke, work.need_eat);
+                    Mst_Cat catData = SaveData.instance.SearchCat(item.item_id);
+                    catList[i].ChangeInfo(item.state01, item.state02, catData.need_stroke, catData.need_eat);
 
-                    select.checkSprite.gameObject.SetActive(true);
+                    catIcon.checkSprite.gameObject.SetActive(true);
                     catNum++;
 
                     // The cage number is written as the use flag, which is what GetCageCats
@@ -867,7 +867,7 @@ public class CageManager : MonoBehaviour
             finger.gameObject.SetActive(!nameInputMessageWindowPanel.gameObject.activeInHierarchy);
 
             // At StrokeCat the finger follows the first slot's animal, 70 units above it.
-            if (fingerIndex == 9)
+            if (fingerIndex == (int)FingerIndex.StrokeCat)
             {
                 //猫を撫でる指示に変わったら猫の所に移動させる
                 if (catList[0].gameObject.activeInHierarchy)
@@ -876,14 +876,13 @@ public class CageManager : MonoBehaviour
                 }
                 else
                 {
-                    SetFinger(1);
+                    SetFinger((int)FingerIndex.SelectCat);
                 }
             }
 
-            Vector3 fingerPos = finger.transform.localPosition;
             // The message box sits in the half opposite the finger. A finger at y 0 or above puts
             // it at -200, otherwise at 200.
-            if (fingerPos.y >= 0)
+            if (finger.transform.localPosition.y >= 0)
             {
                 tutorialMessage.transform.localPosition = new Vector3(0, -200, tutorialMessage.transform.localPosition.z);
             }
@@ -892,7 +891,7 @@ public class CageManager : MonoBehaviour
                 tutorialMessage.transform.localPosition = new Vector3(0, 200, tutorialMessage.transform.localPosition.z);
             }
 
-            if (tutorialMessageList.Count > 0 && fingerIndex != -1)
+            if (tutorialMessageList.Count > 0 && fingerIndex != (int)FingerIndex.Default)
             {
                 if (tutorialMessageList[fingerIndex].Length > 0)
                 {
@@ -906,7 +905,7 @@ public class CageManager : MonoBehaviour
 
             // At ClickDust the finger tracks the first dust left. When none remains, the cat
             // tutorial ends.
-            if (fingerIndex == 10)
+            if (fingerIndex == (int)FingerIndex.ClickDust)
             {
                 DustManager dust = CheckActiveDust();
                 if (dust)
@@ -922,7 +921,7 @@ public class CageManager : MonoBehaviour
             }
 
             // While the level, help or name window is open, both finger and message are hidden.
-            if (fingerIndex > -1 && tutorialMessageList[fingerIndex].Length > 0)
+            if (fingerIndex > (int)FingerIndex.Default && tutorialMessageList[fingerIndex].Length > 0)
             {
                 if (trainingLevelWindow.activeSelf || catHelpManager.helpPaper.activeSelf || nameInputMessageWindowPanel.gameObject.activeSelf)
                 {
@@ -948,7 +947,7 @@ public class CageManager : MonoBehaviour
             tutorialMessage.SetActive(true);
 
             // use_flag 0 leads to the bowl steps. Any other value leads to OpenCatSelect.
-            if (firstCat.use_flag == 0)     //かごに猫がいなければ
+            if (firstCat.use_flag == (int)ORMAccess.UseFlagType.Cage1)     //かごに猫がいなければ
             {
                 if (bowl.gameObject.activeInHierarchy)  //ごはん箱がおいてあれば
                 {
@@ -1270,19 +1269,19 @@ public class CageManager : MonoBehaviour
     /// </summary>
     public void OpenCatStatusWindow(int catNo, int identityNo, float scale)
     {
-        CatIcon select = catSelectWindow.GetCatIcon(catNo, identityNo);
-        if (select == null)
+        CatIcon catIcon = catSelectWindow.GetCatIcon(catNo, identityNo);
+        if (catIcon == null)
         {
             return;
         }
 
         // Locked animals open no status window.
-        if (!select.lockSprite.gameObject.activeSelf)
+        if (!catIcon.lockSprite.gameObject.activeSelf)
         {
             //猫のセレクトウィンドウの説明文を戻す
             catSelectWindow.SetDesLabel(); 
 
-            catStatusWindow.Open(catNo, identityNo, scale, select);
+            catStatusWindow.Open(catNo, identityNo, scale, catIcon);
         }
     }
 
@@ -1314,39 +1313,39 @@ public class CageManager : MonoBehaviour
 
     private void CatchBed(Vector3 movePos)
     {
-        List<CatManager> catList = GetCatManagerList();
+        List<CatManager> cats = GetCatManagerList();
 
-        for (int i = 0; i < catList.Count; i++)
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].bedSleepFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].bedSleepFlag)
             {
-                catList[i].SetItemPos(movePos);
+                cats[i].SetItemPos(movePos);
             }
         }
     }
 
     private void CatchWheel(Vector3 movePos)
     {
-        List<CatManager> catList = GetCatManagerList();
+        List<CatManager> cats = GetCatManagerList();
 
-        for (int i = 0; i < catList.Count; i++)
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].wheelFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].wheelFlag)
             {
-                catList[i].SetItemPos(movePos);
+                cats[i].SetItemPos(movePos);
             }
         }
     }
 
     private void CatchSwing(Vector3 movePos)
     {
-        List<CatManager> catList = GetCatManagerList();
+        List<CatManager> cats = GetCatManagerList();
 
-        for (int i = 0; i < catList.Count; i++)
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].swingFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].swingFlag)
             {
-                catList[i].SetItemPos(movePos);
+                cats[i].SetItemPos(movePos);
             }
         }
     }
@@ -1359,19 +1358,19 @@ public class CageManager : MonoBehaviour
         if (seeCat == null)
         {
             //玩具が見えていない猫から一番近い猫
-            List<CatManager> catList = GetCatManagerList();
-            float lastMostNear = 99999f;
-            float catToyDir = 99999f;
-            for (int i = 0; i < catList.Count; i++)
+            List<CatManager> cats = GetCatManagerList();
+            float nearestDistance = 99999f;
+            float catToyDistance = 99999f;
+            for (int i = 0; i < cats.Count; i++)
             {
-                if (catList[i].gameObject.activeInHierarchy && catList[i].CheckDoubleTouchCome())
+                if (cats[i].gameObject.activeInHierarchy && cats[i].CheckDoubleTouchCome())
                 {
-                    catToyDir = Vector2.Distance(catList[i].gameObject.transform.localPosition, toyPos);
+                    catToyDistance = Vector2.Distance(cats[i].gameObject.transform.localPosition, toyPos);
 
-                    if (lastMostNear > catToyDir)
+                    if (nearestDistance > catToyDistance)
                     {
-                        lastMostNear = catToyDir;
-                        seeCat = catList[i];
+                        nearestDistance = catToyDistance;
+                        seeCat = cats[i];
                     }
                 }
             }
@@ -1385,13 +1384,13 @@ public class CageManager : MonoBehaviour
 
     private void ThrowToy(Vector3 toyPos)
     {
-        List<CatManager> catList = GetCatManagerList();
+        List<CatManager> cats = GetCatManagerList();
 
-        for (int i = 0; i < catList.Count; i++)
+        for (int i = 0; i < cats.Count; i++)
         {
-            if (catList[i].gameObject.activeInHierarchy && catList[i].toySeeFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].toySeeFlag)
             {
-                catList[i].SetTouchVelocityToy(toyPos);
+                cats[i].SetTouchVelocityToy(toyPos);
             }
         }
 
@@ -1473,7 +1472,7 @@ public class CageManager : MonoBehaviour
     /// </summary>
     private void UpdateCatDepth()
     {
-        List<CatManager> orgCatList = new List<CatManager>();
+        List<CatManager> activeCats = new List<CatManager>();
         List<CatObject> catObjList = new List<CatObject>();
 
         for (int i = 0, l = catList.Count; i < l; i++)
@@ -1483,7 +1482,7 @@ public class CageManager : MonoBehaviour
                 continue;
             }
 
-            orgCatList.Add(catList[i]);
+            activeCats.Add(catList[i]);
 
             catObjList.Add(new CatObject(catList[i].transform.localPosition,
                                          catList[i].panel));
@@ -1535,7 +1534,7 @@ public class CageManager : MonoBehaviour
             catObjList.Add(new CatObject(animalsAnimation.transform.localPosition,
                                          animalsAnimation.panel));
 
-            orgCatList.Add(animalsAnimation);
+            activeCats.Add(animalsAnimation);
         }
 
         // Higher y sorts first and gets a lower panel depth, so objects nearer the bottom of the
@@ -1554,37 +1553,37 @@ public class CageManager : MonoBehaviour
             catObjList[i].panel.depth = i;
         }
 
-        for (int i = 0, l = orgCatList.Count; i < l; i++)
+        for (int i = 0, l = activeCats.Count; i < l; i++)
         {
-            if (orgCatList[i] == null)
+            if (activeCats[i] == null)
             {
                 continue;
             }
 
             // An animal on the slide draws one above the slide's panel.
-            if (orgCatList[i].slideFlag)
+            if (activeCats[i].slideFlag)
             {
-                orgCatList[i].panel.depth = slide.panel.depth + 1;
+                activeCats[i].panel.depth = slide.panel.depth + 1;
             }
         }
 
-        for (int i = 0, l = orgCatList.Count; i < l; i++)
+        for (int i = 0, l = activeCats.Count; i < l; i++)
         {
-            if (orgCatList[i] == null)
+            if (activeCats[i] == null)
             {
                 continue;
             }
 
             // Drinking puts the animal one above the pool. The dress-up window case runs after it
             // and wins with a fixed depth of 3.
-            if (orgCatList[i].drinkWaterFlag)
+            if (activeCats[i].drinkWaterFlag)
             {
-                orgCatList[i].panel.depth = pool.panel.depth + 1;
+                activeCats[i].panel.depth = pool.panel.depth + 1;
             }
 
-            if (orgCatList[i].dressupWindowFlag)
+            if (activeCats[i].dressupWindowFlag)
             {
-                orgCatList[i].panel.depth = 3;
+                activeCats[i].panel.depth = 3;
             }
         }
 
@@ -1593,34 +1592,34 @@ public class CageManager : MonoBehaviour
         // animal's body 15.
         int defaultDepth = catObjList.Count * 2;
 
-        for (int i = 0, l = orgCatList.Count; i < l; i++)
+        for (int i = 0, l = activeCats.Count; i < l; i++)
         {
-            if (orgCatList[i] == null)
+            if (activeCats[i] == null)
             {
                 continue;
             }
 
-            if (orgCatList[i].catchFlag)
+            if (activeCats[i].catchFlag)
             {
-                orgCatList[i].catSprite.depth = defaultDepth + 3;
+                activeCats[i].catSprite.depth = defaultDepth + 3;
             }
 
-            orgCatList[i].heartSprite.depth = defaultDepth + 2;
-            orgCatList[i].exclamationSprite.depth = defaultDepth + 2;
+            activeCats[i].heartSprite.depth = defaultDepth + 2;
+            activeCats[i].exclamationSprite.depth = defaultDepth + 2;
 
-            if (orgCatList[i].fukidasiSprite != null)
+            if (activeCats[i].fukidasiSprite != null)
             {
-                orgCatList[i].fukidasiSprite.depth = defaultDepth;
+                activeCats[i].fukidasiSprite.depth = defaultDepth;
             }
 
-            if (orgCatList[i].feelingSprite != null)
+            if (activeCats[i].feelingSprite != null)
             {
-                orgCatList[i].feelingSprite.depth = defaultDepth + 1;
+                activeCats[i].feelingSprite.depth = defaultDepth + 1;
             }
         }
 
         catObjList.Clear(); catObjList = null;
-        orgCatList.Clear(); orgCatList = null;
+        activeCats.Clear(); activeCats = null;
 
         ChangeItemDepth(toy);
         ChangeItemDepth(hurdle);
@@ -1745,13 +1744,13 @@ public class CageManager : MonoBehaviour
                 strokeNumDispTimer = 0;
             }
 
-            float a = 0;
+            float alpha = 0;
 
             // Fades in over the first 0.5 s, while at least 2 s remain.
             if (strokeNumStartClearDsipTimer < StrokeNumStartClearlyDispTime && strokeNumDispTimer >= StrokeNumClearlyDispTime)
             {
                 strokeNumStartClearDsipTimer += Time.deltaTime;
-                a = strokeNumStartClearDsipTimer / StrokeNumStartClearlyDispTime;
+                alpha = strokeNumStartClearDsipTimer / StrokeNumStartClearlyDispTime;
             }
             else
             {
@@ -1764,11 +1763,11 @@ public class CageManager : MonoBehaviour
                 // After the fade-in, alpha is time left / 0.5. 1.0 s left gives 2 and 0.25 s gives
                 // 0.5, so the fade-out covers the last 0.5 s. Setting the fade-in timer from alpha
                 // lets a restart during fade-out continue from the current level.
-                a = strokeNumDispTimer / disp;
-                strokeNumStartClearDsipTimer = a * StrokeNumStartClearlyDispTime;
+                alpha = strokeNumDispTimer / disp;
+                strokeNumStartClearDsipTimer = alpha * StrokeNumStartClearlyDispTime;
             }
 
-            strokeNumSprite.alpha = a;
+            strokeNumSprite.alpha = alpha;
             strokeNumLabel.text = CatManager.StrokeNum + string.Empty;
         }
         else
@@ -1824,7 +1823,7 @@ public class CageManager : MonoBehaviour
                         return;
                     }
 
-                    DustManager dust = Instantiate(dustManagerBase) as DustManager;
+                    DustManager dust = Instantiate(dustManagerBase);
                     dust.transform.parent = dustManagerBase.transform.parent;
                     dust.transform.localScale = Vector3.one;
 
@@ -1866,8 +1865,7 @@ public class CageManager : MonoBehaviour
                         lastDust2 = dust;
                     }
 
-                    var boxSize = dust.boxCollider.size;
-                    var halfW = boxSize.x / 2f;
+                    var halfW = dust.boxCollider.size.x / 2f;
                     var halfH = dust.boxCollider.size.y / 2f;
 
                     // The clamp keeps the whole collider inside ±240 by ±200. A box 40 wide keeps
@@ -1925,15 +1923,15 @@ public class CageManager : MonoBehaviour
 
     public bool CheckBedSleepCat()
     {
-        List<CatManager> catList = GetCatManagerList();
-        for (int i = 0, l = catList.Count; i < l; i++)
+        List<CatManager> cats = GetCatManagerList();
+        for (int i = 0, l = cats.Count; i < l; i++)
         {
-            if (catList[i] == null)
+            if (cats[i] == null)
             {
                 continue;
             }
 
-            if (catList[i].gameObject.activeInHierarchy && catList[i].bedSleepFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].bedSleepFlag)
             {
                 return true;
             }
@@ -1944,15 +1942,15 @@ public class CageManager : MonoBehaviour
 
     public bool CheckHurdleCat()
     {
-        List<CatManager> catList = GetCatManagerList();
-        for (int i = 0, l = catList.Count; i < l; i++)
+        List<CatManager> cats = GetCatManagerList();
+        for (int i = 0, l = cats.Count; i < l; i++)
         {
-            if (catList[i] == null)
+            if (cats[i] == null)
             {
                 continue;
             }
 
-            if (catList[i].gameObject.activeInHierarchy && catList[i].hurdleFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].hurdleFlag)
             {
                 return true;
             }
@@ -1963,15 +1961,15 @@ public class CageManager : MonoBehaviour
 
     public bool CheckSwingCat()
     {
-        List<CatManager> catList = GetCatManagerList();
-        for (int i = 0, l = catList.Count; i < l; i++)
+        List<CatManager> cats = GetCatManagerList();
+        for (int i = 0, l = cats.Count; i < l; i++)
         {
-            if (catList[i] == null)
+            if (cats[i] == null)
             {
                 continue;
             }
 
-            if (catList[i].gameObject.activeInHierarchy && catList[i].swingFlag)
+            if (cats[i].gameObject.activeInHierarchy && cats[i].swingFlag)
             {
                 return true;
             }
@@ -2200,12 +2198,12 @@ public class CageManager : MonoBehaviour
             return;
         }
 
-        bool trigger = CheckHurdleCat();
+        bool inUse = CheckHurdleCat();
 
         if (hurdle.itemSprite != null)
         {
             // Hidden while an animal uses it.
-            hurdle.itemSprite.alpha = !trigger ? 1 : 0;
+            hurdle.itemSprite.alpha = !inUse ? 1 : 0;
         }
     }
 
@@ -2216,18 +2214,18 @@ public class CageManager : MonoBehaviour
             return;
         }
         
-        bool trigger = CheckSwingCat();
+        bool inUse = CheckSwingCat();
         if (swing.useHideSprite != null)
         {
-            swing.useHideSprite.alpha = !trigger ? 1 : 0; 
+            swing.useHideSprite.alpha = !inUse ? 1 : 0; 
         }
         if (swing.itemSprite != null)
         {
-            swing.itemSprite.alpha = !trigger ? 1 : 0;
+            swing.itemSprite.alpha = !inUse ? 1 : 0;
         }
         if (swing.roof != null)
         {
-            swing.roof.alpha = !trigger ? 1 : 0;
+            swing.roof.alpha = !inUse ? 1 : 0;
         }
     }
 
@@ -2333,7 +2331,7 @@ public class CageManager : MonoBehaviour
     /// <summary>
     /// Static flag that allows dress finger moves during this run.
     /// </summary>
-    private static bool DressTutorialFinishFlag;
+    private static bool DressTutorialActiveFlag;
 
     private int dressUpTabNo;
     private int dressUpItemNo;
@@ -2354,7 +2352,7 @@ public class CageManager : MonoBehaviour
             // gachaFree 0 starts at step 0.
             if(SaveData.instance.data.gachaFree == 0)
             {
-                DressTutorialFinishFlag = true;
+                DressTutorialActiveFlag = true;
                 SetDressFinger(0);
             }
             else
@@ -2363,7 +2361,7 @@ public class CageManager : MonoBehaviour
                 // flag unchanged.
                 for (int i = 0, l = 3; i < l; i++)
                 {
-                    List<int> orgList = new List<int>();
+                    List<int> dressList = new List<int>();
 
                     switch (i)
                     {
@@ -2373,21 +2371,21 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.headDressList;
+                            dressList = SaveData.instance.headDressList;
                             break;
                         case 1:
                             if(SaveData.instance.clothesDressList == null)
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.clothesDressList;
+                            dressList = SaveData.instance.clothesDressList;
                             break;
                         case 2:
                             if (SaveData.instance.faceDressList == null)
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.faceDressList;
+                            dressList = SaveData.instance.faceDressList;
                             break;
 
                         default:
@@ -2395,10 +2393,10 @@ public class CageManager : MonoBehaviour
                     }
 
                     bool skipFlag = false;
-                    for (int no = 0, allLength = orgList.Count; no < allLength; no++)
+                    for (int no = 0, allLength = dressList.Count; no < allLength; no++)
                     {
                         // Any negative entry ends the dress tutorial for good.
-                        if(orgList[no] < 0)
+                        if(dressList[no] < 0)
                         {
                             skipFlag = true;
                             break;
@@ -2408,7 +2406,7 @@ public class CageManager : MonoBehaviour
                     if (skipFlag)
                     {
                         DressUpTutorialFlag = -1;
-                        DressTutorialFinishFlag = false;
+                        DressTutorialActiveFlag = false;
                         return;
                     }
                 }
@@ -2416,19 +2414,19 @@ public class CageManager : MonoBehaviour
                 // Step 4 in the dress scene, step 3 in the normal room.
                 if (DressUpScene)
                 {
-                    DressTutorialFinishFlag = true;
+                    DressTutorialActiveFlag = true;
                     SetDressFinger(4);
                 }
                 else
                 {
-                    DressTutorialFinishFlag = true;
+                    DressTutorialActiveFlag = true;
                     SetDressFinger(3);
                 }
             }
         }
         else
         {
-            DressTutorialFinishFlag = false;
+            DressTutorialActiveFlag = false;
         }
     }
 
@@ -2439,7 +2437,7 @@ public class CageManager : MonoBehaviour
 
     public void SetDressFinger(int index)
     {
-        if (index < 0 || !DressTutorialFinishFlag || DressUpTutorialFlag < 0 || !CatTutorialFlag)
+        if (index < 0 || !DressTutorialActiveFlag || DressUpTutorialFlag < 0 || !CatTutorialFlag)
         {
             return;
         }
@@ -2465,8 +2463,6 @@ public class CageManager : MonoBehaviour
                     dressFinger.transform.localPosition += bannerAdBalance.differencePos;
                 }
             }
-
-            bool active = true;
 
             // Step 0 with gachaFree 1 goes to 7 when a dress is in use. Otherwise it restores the
             // finger's parent and goes to 4.
@@ -2522,13 +2518,13 @@ public class CageManager : MonoBehaviour
                 // Step 5 finds the first nonzero entry across head, clothes and face, records its
                 // tab and index, and points at that tab at x 110, -130 or 0, y -5. With none it
                 // goes to 7.
-                bool skipFlag = false;
+                bool found = false;
                 int no = 0;
                 int allLength = 0;
 
                 for (int i = 0, l = 3; i < l; i++)
                 {
-                    List<int> orgList = new List<int>();
+                    List<int> dressList = new List<int>();
                     switch (i)
                     {
                         case 0:
@@ -2536,7 +2532,7 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.headDressList;
+                            dressList = SaveData.instance.headDressList;
                             dressUpTabOffsetX = 110f;
                             break;
                         case 1:
@@ -2544,7 +2540,7 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.clothesDressList;
+                            dressList = SaveData.instance.clothesDressList;
                             dressUpTabOffsetX = -130f;
                             break;
                         case 2:
@@ -2552,7 +2548,7 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.faceDressList;
+                            dressList = SaveData.instance.faceDressList;
                             dressUpTabOffsetX = 0;
                             break;
 
@@ -2560,24 +2556,24 @@ public class CageManager : MonoBehaviour
                             break;
                     }
 
-                    for (no = 0, allLength = orgList.Count; no < allLength; no++)
+                    for (no = 0, allLength = dressList.Count; no < allLength; no++)
                     {
-                        if (Mathf.Abs(orgList[no]) > 0)
+                        if (Mathf.Abs(dressList[no]) > 0)
                         {
                             dressUpTabNo = i;
                             dressUpItemNo = no;
-                            skipFlag = true;
+                            found = true;
                             break;
                         }
                     }
 
-                    if (skipFlag)
+                    if (found)
                     {
                         break;
                     }
                 }
 
-                if (!skipFlag)
+                if (!found)
                 {
                     SetDressFinger(7);
                     return;
@@ -2596,11 +2592,11 @@ public class CageManager : MonoBehaviour
             else if (index == 6)
             {
                 // Step 6 needs some nonzero entry, otherwise it goes to 7.
-                bool skipFlag = false;
+                bool found = false;
                   
                 for (int i = 0, l = 3; i < l; i++)
                 {
-                    List<int> orgList = new List<int>();
+                    List<int> dressList = new List<int>();
                     switch (i)
                     {
                         case 0:
@@ -2608,38 +2604,38 @@ public class CageManager : MonoBehaviour
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.headDressList;
+                            dressList = SaveData.instance.headDressList;
                             break;
                         case 1:
                             if (SaveData.instance.clothesDressList == null)
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.clothesDressList;
+                            dressList = SaveData.instance.clothesDressList;
                             break;
                         case 2:
                             if (SaveData.instance.faceDressList == null)
                             {
                                 return;
                             }
-                            orgList = SaveData.instance.faceDressList;
+                            dressList = SaveData.instance.faceDressList;
                             break;
 
                         default:
                             break;
                     }
 
-                    for (int no = 0, allLength = orgList.Count; no < allLength; no++)
+                    for (int no = 0, allLength = dressList.Count; no < allLength; no++)
                     {
-                        if (Mathf.Abs(orgList[no]) > 0)
+                        if (Mathf.Abs(dressList[no]) > 0)
                         {                
-                            skipFlag = true;
+                            found = true;
                             break;
                         }
                     }
                 }
 
-                if (!skipFlag)
+                if (!found)
                 {
                     SetDressFinger(7);
                     return;
@@ -2676,7 +2672,7 @@ public class CageManager : MonoBehaviour
             // Saved so the tutorial resumes at this step. Redirected calls return before reaching
             // this.
             DressUpTutorialFlag = index;
-            dressFinger.gameObject.SetActive(active);
+            dressFinger.SetActive(true);
         }
     }
 
@@ -2684,7 +2680,7 @@ public class CageManager : MonoBehaviour
 
     public void EndDressTutorial(int no)
     {
-        if (!DressTutorialFinishFlag || !CatTutorialFlag)
+        if (!DressTutorialActiveFlag || !CatTutorialFlag)
         {
             return;
         }
@@ -2707,7 +2703,7 @@ public class CageManager : MonoBehaviour
     public void SetDressFingerTransform(int index)
     {
         // Acts only once the step flag is -1. Step 3 here ends further dress finger moves.
-        if (DressUpTutorialFlag != -1 || !DressTutorialFinishFlag)
+        if (DressUpTutorialFlag != -1 || !DressTutorialActiveFlag)
         {
             return;
         }
@@ -2734,7 +2730,7 @@ public class CageManager : MonoBehaviour
 
         if (index == 3)
         {
-            DressTutorialFinishFlag = false;
+            DressTutorialActiveFlag = false;
         }
     }
 
