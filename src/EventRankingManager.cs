@@ -344,12 +344,12 @@ public class EventRankingManager : MonoBehaviour
             SetRankingData();
             return;
         }
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventUserRank", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataSuccess), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataFailure), null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString(), "type_id", "1" });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventUserRank", LoadWebDataSuccess, LoadWebDataFailure, null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString(), "type_id", "1" });
         job.Start();
         OpenMessageWindow("Loading...", true);
     }
 
-    private void LoadWebDataSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataSuccess(JsonOperation jo)
     {
         eventRankList = jo.GetJson<RankListEvent>();
         if (eventRankList == null)
@@ -397,7 +397,7 @@ public class EventRankingManager : MonoBehaviour
         CloseMessageWindow();
     }
 
-    private void LoadWebDataFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataFailure(JsonOperation jo)
     {
         touchFlag = false;
         CloseMessageWindow();
@@ -431,12 +431,12 @@ public class EventRankingManager : MonoBehaviour
 
     private void LoadWebDataInformation()
     {
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadCurrentEvent", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataInformationSuccess), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataInformationFailure), null, new string[] { "device_id", Global.deviceId });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadCurrentEvent", LoadWebDataInformationSuccess, LoadWebDataInformationFailure, null, new string[] { "device_id", Global.deviceId });
         job.Start();
         OpenMessageWindow("Loading...", true);
     }
 
-    private void LoadWebDataInformationSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataInformationSuccess(JsonOperation jo)
     {
         if (eventInfoCheck == null)
         {
@@ -478,7 +478,7 @@ public class EventRankingManager : MonoBehaviour
         }
     }
 
-    private void LoadWebDataInformationFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataInformationFailure(JsonOperation jo)
     {
         OpenMessageWindow("Network error", false);
         SwitchTab("HowTo");
@@ -505,12 +505,12 @@ public class EventRankingManager : MonoBehaviour
             UnityEngine.Object.Destroy(rewardIndexList[i].gameObject);
         }
         rewardIndexList.Clear();
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventRewards", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataRewardSuccess), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataRewardFailure), null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString() });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventRewards", LoadWebDataRewardSuccess, LoadWebDataRewardFailure, null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString() });
         job.Start();
         OpenMessageWindow("Loading...", true);
     }
 
-    private void LoadWebDataRewardSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataRewardSuccess(JsonOperation jo)
     {
         eventReward = jo.GetJson<EventReward>();
         if (eventReward == null)
@@ -531,7 +531,7 @@ public class EventRankingManager : MonoBehaviour
         }
     }
 
-    private void LoadWebDataRewardFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataRewardFailure(JsonOperation jo)
     {
         OpenMessageWindow("Network error", false);
         SwitchTab("Gift");
@@ -551,12 +551,12 @@ public class EventRankingManager : MonoBehaviour
             UnityEngine.Object.Destroy(rewardIndexList[i].gameObject);
         }
         rewardIndexList.Clear();
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventRewards", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataRewardSuccessOldMapEvent), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataRewardFailureOldMapEvent), null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString() });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventRewards", LoadWebDataRewardSuccessOldMapEvent, LoadWebDataRewardFailureOldMapEvent, null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString() });
         job.Start();
 
     }
 
-    private void LoadWebDataRewardSuccessOldMapEvent(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataRewardSuccessOldMapEvent(JsonOperation jo)
     {
         if (jo.GetJson<EventReward>() == null)
         {
@@ -602,7 +602,7 @@ public class EventRankingManager : MonoBehaviour
         }
     }
 
-    private void LoadWebDataRewardFailureOldMapEvent(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataRewardFailureOldMapEvent(JsonOperation jo)
     {
     }
 
@@ -844,11 +844,11 @@ public class EventRankingManager : MonoBehaviour
     private int eventBlockColorTotal = 5;
     public void CheckEvent()
     {
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadCurrentEvent", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(CheckEventSuccess), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(CheckEventFailure), null, new string[] { "device_id", Global.deviceId });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadCurrentEvent", CheckEventSuccess, CheckEventFailure, null, new string[] { "device_id", Global.deviceId });
         job.Start();
     }
 
-    private void CheckEventSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void CheckEventSuccess(JsonOperation jo)
     {
         eventInfoCheck = jo.GetJson<EventInformation>();
         if (eventInfoCheck == null)
@@ -985,7 +985,7 @@ public class EventRankingManager : MonoBehaviour
         }
     }
 
-    private void CheckEventFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void CheckEventFailure(JsonOperation jo)
     {
         if (jo != null)
         {
@@ -1023,12 +1023,12 @@ public class EventRankingManager : MonoBehaviour
             return;
         }
         SaveSuccess = false;
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/insertEventUserScore", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(SaveUserEventDataSuccess), new string[] { "device_id", Global.deviceId, "user_value01", score.ToString(), "user_value02", "0", "user_value03", "0", "user_value04", "0", "user_value05", "0", "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/insertEventUserScore", SaveUserEventDataSuccess, new string[] { "device_id", Global.deviceId, "user_value01", score.ToString(), "user_value02", "0", "user_value03", "0", "user_value04", "0", "user_value05", "0", "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
         job.Start();
         eventRankList = null;
     }
 
-    private static void SaveUserEventDataSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private static void SaveUserEventDataSuccess(JsonOperation jo)
     {
         SaveSuccess = true;
     }
@@ -1036,10 +1036,10 @@ public class EventRankingManager : MonoBehaviour
     public static void SaveUserOldEventStarsNum()
     {
         SaveSuccessOldMap = false;
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/insertEventUserScore", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(SaveUserOldEventStarsNumSuccess), new string[] { "device_id", Global.deviceId, "user_value01", WorldManager.getStageStarsNum(WorldManager.Mode.Event1).ToString(), "user_value02", WorldManager.GetStageStarsCount(WorldManager.Mode.Event1).ToString(), "user_value03", "0", "user_value04", "0", "user_value05", "0", "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/insertEventUserScore", SaveUserOldEventStarsNumSuccess, new string[] { "device_id", Global.deviceId, "user_value01", WorldManager.getStageStarsNum(WorldManager.Mode.Event1).ToString(), "user_value02", WorldManager.GetStageStarsCount(WorldManager.Mode.Event1).ToString(), "user_value03", "0", "user_value04", "0", "user_value05", "0", "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
         job.Start();
     }
-    private static void SaveUserOldEventStarsNumSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private static void SaveUserOldEventStarsNumSuccess(JsonOperation jo)
     {
         SaveSuccessOldMap = true;
     }
