@@ -217,11 +217,11 @@ public class EventRankingManager : MonoBehaviour
             {
                 continue;
             }
-            GameObject obj = UnityEngine.Object.Instantiate(indexOriginal.gameObject) as GameObject;
-            obj.transform.parent = indexOriginal.transform.parent;
-            obj.transform.localPosition = indexOriginal.transform.localPosition;
-            obj.transform.localScale = indexOriginal.transform.localScale;
-            indexList.Add(obj.GetComponent<RankingIndex>());
+            GameObject row = UnityEngine.Object.Instantiate(indexOriginal.gameObject) as GameObject;
+            row.transform.parent = indexOriginal.transform.parent;
+            row.transform.localPosition = indexOriginal.transform.localPosition;
+            row.transform.localScale = indexOriginal.transform.localScale;
+            indexList.Add(row.GetComponent<RankingIndex>());
             if (eventRankList.EventUserRankDtoList[i] != null)
             {
                 indexList[i].name = "Index_" + i;
@@ -365,8 +365,8 @@ public class EventRankingManager : MonoBehaviour
     {
         touchFlag = false;
         selfRank = eventRankList.SelfUserRankDto == null ? -1 : eventRankList.SelfUserRankDto.userRank;
-        int i = reloadTime / 60;
-        reloadLabel.text = MainManager.instance.GetLanguageIsJapanese() ? "※ランキングは" + i + "分毎に更新されます。" : "Updated every " + i + " minutes.";
+        int minutes = reloadTime / 60;
+        reloadLabel.text = MainManager.instance.GetLanguageIsJapanese() ? "※ランキングは" + minutes + "分毎に更新されます。" : "Updated every " + minutes + " minutes.";
         if (MainManager.instance.GetLanguageIsJapanese())
         {
             if (selfRank > 0)
@@ -711,7 +711,7 @@ public class EventRankingManager : MonoBehaviour
     private int topIndex;
     private Vector3 offset = new Vector3(0f, indexHeight, 0f);
     private Vector2 clipOffset;
-    private Vector3 oldPnaelPosition = new Vector3();
+    private Vector3 oldPanelPosition = new Vector3();
     private bool eventPlayLock = true;
 
     private void Switch()
@@ -720,8 +720,8 @@ public class EventRankingManager : MonoBehaviour
         {
             return;
         }
-        Vector3 move = panel.transform.localPosition - oldPnaelPosition;
-        oldPnaelPosition = panel.transform.localPosition;
+        Vector3 move = panel.transform.localPosition - oldPanelPosition;
+        oldPanelPosition = panel.transform.localPosition;
         if (move.y == 0f)
         {
             return;
@@ -815,7 +815,7 @@ public class EventRankingManager : MonoBehaviour
     public void InitPanel()
     {
         topIndex = 0;
-        oldPnaelPosition = new Vector3();
+        oldPanelPosition = new Vector3();
         panel.transform.localPosition = Vector3.zero;
         panel.clipOffset = clipOffset;
     }
@@ -878,11 +878,11 @@ public class EventRankingManager : MonoBehaviour
                     EventIdTemp = eventInfoDto.eventId;
                 }
                 EventId = eventInfoDto.eventId;
-                int tatolFlag = eventInfoCheck.isTtlStart;
+                int ttlStart = eventInfoCheck.isTtlStart;
                 eventButtonLockSprite.gameObject.SetActive(false);
                 eventButtonCollider.enabled = true;
                 MarketURL = eventInfoCheck.marketURL;
-                eventPlayLock = tatolFlag == 0;
+                eventPlayLock = ttlStart == 0;
                 playEventButtonLock.SetActive(eventPlayLock);
                 playEventButtonBreathMove.enabled = !eventPlayLock;
                 playEventButtonCollider.enabled = !eventPlayLock;
