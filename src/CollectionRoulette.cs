@@ -558,7 +558,7 @@ public class CollectionRoulette : MonoBehaviour
 
                 // カテゴリから作る
                 // リストに入っている回数参照
-                int newCategoryFlag = -1;
+                int existingIndex = -1;
 
                 bool useEquipFlag = SaveData.instance != null && SaveData.instance.collectionNumList != null;
 
@@ -594,19 +594,19 @@ public class CollectionRoulette : MonoBehaviour
                     // 持っている獣人なら外す
                     if (roulette_list[i].e_cat == (int)BuyDiamondWindow.Category.BEASTMAN)
                     {
-                        bool flag = false;
+                        bool owned = false;
                         for (int j = 0, jMax = SaveData.instance.tbl_user_catList.Count; j < jMax; j++)
                         {
                             if (SaveData.instance.tbl_user_catList[j] == null) continue;
 
                             if (SaveData.instance.tbl_user_catList[j].item_id == roulette_list[i].e_id)
                             {
-                                flag = true;
+                                owned = true;
                                 break;
                             }
                         }
 
-                        if (flag == true)
+                        if (owned == true)
                         {
                             continue;
                         }
@@ -615,7 +615,7 @@ public class CollectionRoulette : MonoBehaviour
 
                     // カテゴリはあるか
                     newCategory = new Category();
-                    newCategoryFlag = -1;
+                    existingIndex = -1;
 
                     for (int j = 0, jMax = categoryList.Count; j < jMax; j++)
                     {
@@ -623,14 +623,14 @@ public class CollectionRoulette : MonoBehaviour
 
                         if (roulette_list[i].piece_id == categoryList[j].p_id)
                         {
-                            newCategoryFlag = j;
+                            existingIndex = j;
                             break;
                         }
 
                     }
 
                     // カテゴリがなければ作る
-                    if (newCategoryFlag == -1)
+                    if (existingIndex == -1)
                     {
                         newCategory.id = roulette_list[i].id;
                         newCategory.r_id = roulette_list[i].gacca_id;
@@ -645,10 +645,10 @@ public class CollectionRoulette : MonoBehaviour
                     // すでにあればカテゴリを付け足す
                     else
                     {
-                        categoryList[newCategoryFlag].p_weight.Add(roulette_list[i].piece_weight);
-                        categoryList[newCategoryFlag].category.Add((BuyDiamondWindow.Category)roulette_list[i].e_cat);
-                        categoryList[newCategoryFlag].itemId.Add(roulette_list[i].e_id);
-                        categoryList[newCategoryFlag].itemNum.Add(roulette_list[i].e_vol);
+                        categoryList[existingIndex].p_weight.Add(roulette_list[i].piece_weight);
+                        categoryList[existingIndex].category.Add((BuyDiamondWindow.Category)roulette_list[i].e_cat);
+                        categoryList[existingIndex].itemId.Add(roulette_list[i].e_id);
+                        categoryList[existingIndex].itemNum.Add(roulette_list[i].e_vol);
                     }
                 }
             }
@@ -665,7 +665,7 @@ public class CollectionRoulette : MonoBehaviour
                 if (roulette_list[i].piece_id < 0)
                 {
                     // カテゴリはあるか
-                    bool flag = false;
+                    bool found = false;
 
                     for (int j = 0, jMax = categoryList.Count; j < jMax; j++)
                     {
@@ -673,12 +673,12 @@ public class CollectionRoulette : MonoBehaviour
 
                         if (-categoryList[j].p_id == roulette_list[i].piece_id)
                         {
-                            flag = true;
+                            found = true;
                         }
                     }
 
                     // カテゴリがなければ作る
-                    if (!flag)
+                    if (!found)
                     {
                         Category newCategory = new Category();
                         newCategory.id = roulette_list[i].id;
