@@ -477,7 +477,7 @@ public class CollectionRoulette : MonoBehaviour
             return;
         }
 
-        int saveFlag = BuyDiamondWindow.GetItem(categoryList[targetNo].category[pieceListNo], categoryList[targetNo].itemId[pieceListNo], categoryList[targetNo].itemNum[pieceListNo], 0, true);
+        int newTotal = BuyDiamondWindow.GetItem(categoryList[targetNo].category[pieceListNo], categoryList[targetNo].itemId[pieceListNo], categoryList[targetNo].itemNum[pieceListNo], 0, true);
 
         float totalCategory = 0;
         for (int i = 0, iMax = categoryList.Count; i < iMax; i++)
@@ -491,18 +491,18 @@ public class CollectionRoulette : MonoBehaviour
             total += categoryList[targetNo].p_weight[i];
         }
 
-        float p = 0;
+        float permille = 0;
         if (total <= 0)
         {
-            p = categoryList[targetNo].percentage / totalCategory * 1000f;
+            permille = categoryList[targetNo].percentage / totalCategory * 1000f;
         }
         else
         {
-            p = categoryList[targetNo].percentage / totalCategory * (categoryList[targetNo].p_weight[pieceListNo] / (float)total) * 1000f;
+            permille = categoryList[targetNo].percentage / totalCategory * (categoryList[targetNo].p_weight[pieceListNo] / total) * 1000f;
         }
 
         // 取得記録
-        BuyDiamondWindow.SendUserItemsData((int)categoryList[targetNo].category[pieceListNo], 5, categoryList[targetNo].itemId[pieceListNo], categoryList[targetNo].itemNum[pieceListNo], saveFlag, CollectionRoulette.PayItem, categoryList[targetNo].id + pieceListNo, (int)p, CollectionRoulette.RoulettePrice);
+        BuyDiamondWindow.SendUserItemsData((int)categoryList[targetNo].category[pieceListNo], (int)BuyDiamondWindow.ItemId.CollectionRoulette, categoryList[targetNo].itemId[pieceListNo], categoryList[targetNo].itemNum[pieceListNo], newTotal, CollectionRoulette.PayItem, categoryList[targetNo].id + pieceListNo, (int)permille, CollectionRoulette.RoulettePrice);
     }
 
     // 切り捨て
