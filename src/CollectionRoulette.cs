@@ -199,7 +199,7 @@ public class CollectionRoulette : MonoBehaviour
     #region 全型
 
     public static int RoulettePrice = DefaultRoulettePrice;   // 01ルーレット価格
-    private CollectionRoulette.LoadRouletteList loadRouletteList; // ルーレット情報
+    private LoadRouletteList loadRouletteList; // ルーレット情報
     public static int PayItem = 1;            // コレクションで使用している通貨(1:ポイント)
 
     private static bool UnityAdsOK = false;          // 広告見たかどうか
@@ -208,7 +208,6 @@ public class CollectionRoulette : MonoBehaviour
     public UISprite payItemSprite;                   // 通貨画像 
 
     private bool LoadGachaPriceFlag = false;                 // 価格をロードしたか
-    private static Comparison<Category> rg;               // ラムダ
     #endregion
 
 
@@ -325,7 +324,7 @@ public class CollectionRoulette : MonoBehaviour
             }
             else
             {
-                endPercentage += categoryList[i].percentage / 100.0f; ;
+                endPercentage += categoryList[i].percentage / 100.0f;
             }
 
             if (i == iMax - 1)
@@ -508,10 +507,10 @@ public class CollectionRoulette : MonoBehaviour
     // 切り捨て
     public static double ToRoundDown(double dValue, int iDigits)
     {
-        double dCoef = System.Math.Pow(10, iDigits);
+        double dCoef = Math.Pow(10, iDigits);
 
-        return dValue > 0 ? System.Math.Floor(dValue * dCoef) / dCoef :
-                            System.Math.Ceiling(dValue * dCoef) / dCoef;
+        return dValue > 0 ? Math.Floor(dValue * dCoef) / dCoef :
+                            Math.Ceiling(dValue * dCoef) / dCoef;
     }
 
     // 背景ロードで閉じる
@@ -722,7 +721,7 @@ public class CollectionRoulette : MonoBehaviour
                 }
                 else
                 {
-                    percentage += categoryList[i].percentage / 100.0f; ;
+                    percentage += categoryList[i].percentage / 100.0f;
                 }
 
                 if (i == iMax - 1)
@@ -741,9 +740,9 @@ public class CollectionRoulette : MonoBehaviour
 
                 rouletteTarget.itemNum.text = categoryList[i].itemNum[0] <= 0 ? "" : "x" + categoryList[i].itemNum[0];
 
-                nowRad = System.Math.PI * (360f * (nowPercentage + ((percentage - nowPercentage) / 2f)) + 90) / 180.0f;
-                pos.x = (float)System.Math.Cos(nowRad) * distance;
-                pos.y = (float)System.Math.Sin(nowRad) * distance;
+                nowRad = Math.PI * (360f * (nowPercentage + ((percentage - nowPercentage) / 2f)) + 90) / 180.0f;
+                pos.x = (float)Math.Cos(nowRad) * distance;
+                pos.y = (float)Math.Sin(nowRad) * distance;
                 pos.z = 0;
                 rouletteTarget.itemObject.gameObject.transform.localPosition = pos;
                 rouletteTarget.gameObject.SetActive(true);
@@ -947,7 +946,7 @@ public class CollectionRoulette : MonoBehaviour
     }
     void LoadCollectionRouletteSuccess(JsonOperation jo)
     {
-        this.loadRouletteList = jo.GetJson<CollectionRoulette.LoadRouletteList>();
+        this.loadRouletteList = jo.GetJson<LoadRouletteList>();
         if (this.loadRouletteList == null || this.loadRouletteList.gacca_list == null)
         {
             LoadCollectionRouletteFailure(jo);
