@@ -1264,59 +1264,59 @@ public class BuyDiamondWindow : MonoBehaviour
     /// </summary>
     public static int GetItem(Category category, int itemId, int itemNum, int scale = 0, bool reloadScene = true)
     {
-        int num = 0;
+        int newTotal = 0;
         switch (category)
         {
             case Category.ContinueTicket:
                 SaveData.instance.data.continuePoint += itemNum;
-                num = SaveData.instance.data.continuePoint;
+                newTotal = SaveData.instance.data.continuePoint;
                 break;
             case Category.EventContinueTicket:
                 SaveData.instance.data.eventContinueTicket += itemNum;
-                num = SaveData.instance.data.eventContinueTicket;
+                newTotal = SaveData.instance.data.eventContinueTicket;
                 break;
             case Category.LifeUp:
                 SaveData.instance.data.chancePoint += itemNum;
-                num = SaveData.instance.data.chancePoint;
+                newTotal = SaveData.instance.data.chancePoint;
                 break;
             case Category.Hammer:
                 SaveData.instance.data.hammerPoint += itemNum;
-                num = SaveData.instance.data.hammerPoint;
+                newTotal = SaveData.instance.data.hammerPoint;
                 break;
             case Category.Rainbow:
                 SaveData.instance.data.rainbowPoint += itemNum;
-                num = SaveData.instance.data.rainbowPoint;
+                newTotal = SaveData.instance.data.rainbowPoint;
                 break;
             // Raises the life limit and the current chancePoint by the same amount, and returns
             // the new limit rather than the life count.
             case Category.LifeLimitPlus:
                 SaveData.instance.data.addChance += itemNum;
                 SaveData.instance.data.chancePoint += itemNum;
-                num = SaveData.instance.data.addChance;
+                newTotal = SaveData.instance.data.addChance;
                 break;
             case Category.Bomb:
                 SaveData.instance.data.bombPoint += itemNum;
-                num = SaveData.instance.data.bombPoint;
+                newTotal = SaveData.instance.data.bombPoint;
                 break;
             case Category.Cross:
                 SaveData.instance.data.crossPoint += itemNum;
-                num = SaveData.instance.data.crossPoint;
+                newTotal = SaveData.instance.data.crossPoint;
                 break;
             case Category.MovePlus:
                 SaveData.instance.data.movePlus += itemNum;
-                num = SaveData.instance.data.movePlus;
+                newTotal = SaveData.instance.data.movePlus;
                 break;
             case Category.Shuffle:
                 SaveData.instance.data.shuffleNum += itemNum;
-                num = SaveData.instance.data.shuffleNum;
+                newTotal = SaveData.instance.data.shuffleNum;
                 break;
             case Category.Diamond:
                 SaveData.instance.data.diamondPoint += itemNum;
-                num = SaveData.instance.data.diamondPoint;
+                newTotal = SaveData.instance.data.diamondPoint;
                 break;
             case Category.Coin:
                 SaveData.instance.data.coinNum += itemNum;
-                num = SaveData.instance.data.coinNum;
+                newTotal = SaveData.instance.data.coinNum;
                 break;
             // itemId is used as a star count and itemNum as the number of stages from the first.
             // Existing stars are never lowered. With stageStars [3], itemId 1 and itemNum 3 the
@@ -1411,7 +1411,7 @@ public class BuyDiamondWindow : MonoBehaviour
                 // itemId is read as a DressUp.Type, and the returned count comes from GetDress.
                 // gachaFree is set to 1 on every grant.
                 SaveData.instance.GetDressItem((DressUp.Type)itemId, itemNum);
-                num = SaveData.instance.GetDress((DressUp.Type)itemId, itemNum);
+                newTotal = SaveData.instance.GetDress((DressUp.Type)itemId, itemNum);
                 SaveData.instance.data.gachaFree = 1;
                 break;
             case Category.StageFree:
@@ -1428,15 +1428,15 @@ public class BuyDiamondWindow : MonoBehaviour
                 break;
             case Category.WheelGameReStartOne:
                 SaveData.instance.data.wheelGameReStartOne += itemNum;
-                num = SaveData.instance.data.wheelGameReStartOne;
+                newTotal = SaveData.instance.data.wheelGameReStartOne;
                 break;
             case Category.WheelGameSlow:
                 SaveData.instance.data.wheelGameSlow += itemNum;
-                num = SaveData.instance.data.wheelGameSlow;
+                newTotal = SaveData.instance.data.wheelGameSlow;
                 break;
             case Category.DressCapacity:
                 SaveData.instance.data.dressCapacity += itemNum;
-                num = SaveData.instance.data.dressCapacity;
+                newTotal = SaveData.instance.data.dressCapacity;
                 break;
             // These two categories change nothing here, but they still reach the save below and
             // return 0.
@@ -1449,7 +1449,7 @@ public class BuyDiamondWindow : MonoBehaviour
         // Saves after every call, including categories that change nothing, so callers need not
         // save after granting.
         SaveData.instance.Save();
-        return num;
+        return newTotal;
     }
 
     void OnEnable()
