@@ -75,9 +75,7 @@ public class BuyDiamondWindow : MonoBehaviour
     public const int SwingMax = 5;
 
     /// <summary>
-    /// Data capacity for each category. GetItemDataNum returns the same figures, partly through
-    /// these constants and partly as literals, so changing a value here does not change every case
-    /// there.
+    /// Data capacity for each category, as GetItemDataNum returns it.
     /// </summary>
     public const int BuyCatDataMax = 8;
     public const int BedDataMax = 30;
@@ -863,33 +861,33 @@ public class BuyDiamondWindow : MonoBehaviour
         switch (category)
         {
             case Category.Cat:
-                return 8;
+                return BuyCatDataMax;
             case Category.Bed:
-                return 30;
+                return BedDataMax;
             case Category.Bowl:
-                return 20;
+                return BowlDataMax;
             case Category.Pool:
-                return 20;
+                return PoolDataMax;
             case Category.Ground:
-                return 20;
+                return GroundDataMax;
             case Category.Food:
                 return FoodDataMax;
             case Category.BackGround:
-                return 20;
+                return BackGroundDataMax;
             case Category.Fence:
-                return 20;
+                return FenceDataMax;
             case Category.Hurdle:
-                return 20;
+                return HurdleDataMax;
             case Category.Toy:
-                return 20;
+                return ToyDataMax;
             case Category.Decoration:
                 return DecorationDataMax;
             case Category.Wheel:
-                return 30;
+                return WheelDataMax;
             case Category.Slide:
-                return 20;
+                return SlideDataMax;
             case Category.Swing:
-                return 30;
+                return SwingDataMax;
         }
         return 0;
     }
