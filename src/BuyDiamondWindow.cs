@@ -634,8 +634,7 @@ public class BuyDiamondWindow : MonoBehaviour
     /// </summary>
     public static void SendUserItemsData(int itemCategory, int itemId, int stageNumber, int itemNum, int itemBefore, int itemAfter, int diamondValue, int diamondBefore, int diamondAfter)
 	{
-		JsonOperation jop = null;
-		jop = JsonManager.Create(	"http://203.0.113.10:8080/ForestLife_2Web/rest/history/insertUserItems",
+		JsonOperation jop = JsonManager.Create(	"http://203.0.113.10:8080/ForestLife_2Web/rest/history/insertUserItems",
 		                         new string[] { "device_id",	Global.deviceId,		//端末ユニークid
 			"item_category",	itemCategory.ToString(),
 			"item_id",	itemId.ToString(),
