@@ -228,7 +228,7 @@ public class EventRankingManager : MonoBehaviour
                 indexList[i].playerName.text = eventRankList.EventUserRankDtoList[i].userName;
                 indexList[i].rank.text = (i + 1).ToString() + "th";
                 indexList[i].date.text = eventRankList.EventUserRankDtoList[i].updateDatetime;
-                indexList[i].point.text = eventRankList.EventUserRankDtoList[i].userValue.ToString() + string.Empty;
+                indexList[i].point.text = eventRankList.EventUserRankDtoList[i].userValue.ToString();
                 indexList[i].country.text = eventRankList.EventUserRankDtoList[i].countryCode;
                 indexList[i].countrySprite.spriteName = eventRankList.EventUserRankDtoList[i].countryCode.ToUpper();
             }
@@ -241,7 +241,7 @@ public class EventRankingManager : MonoBehaviour
             indexSelf.playerName.text = eventRankList.SelfUserRankDto.userName;
             indexSelf.rank.text = eventRankList.SelfUserRankDto.userRank <= 0 ? string.Empty : eventRankList.SelfUserRankDto.userRank + "th";
             indexSelf.date.text = eventRankList.SelfUserRankDto.updateDatetime;
-            indexSelf.point.text = eventRankList.SelfUserRankDto.userValue.ToString() + string.Empty;
+            indexSelf.point.text = eventRankList.SelfUserRankDto.userValue.ToString();
             indexSelf.country.text = eventRankList.SelfUserRankDto.countryCode;
             indexSelf.countrySprite.spriteName = eventRankList.SelfUserRankDto.countryCode.ToUpper();
             indexSelf.gameObject.SetActive(false);
@@ -804,7 +804,7 @@ public class EventRankingManager : MonoBehaviour
                 sorted[i].playerName.text = eventRankList.EventUserRankDtoList[rank].userName;
                 sorted[i].rank.text = (rank + 1).ToString() + "th";
                 sorted[i].date.text = eventRankList.EventUserRankDtoList[rank].updateDatetime;
-                sorted[i].point.text = eventRankList.EventUserRankDtoList[rank].userValue.ToString() + string.Empty;
+                sorted[i].point.text = eventRankList.EventUserRankDtoList[rank].userValue.ToString();
                 sorted[i].country.text = eventRankList.EventUserRankDtoList[rank].countryCode;
                 sorted[i].countrySprite.spriteName = eventRankList.EventUserRankDtoList[rank].countryCode.ToUpper();
                 rank++;
