@@ -75,9 +75,7 @@ public class BuyDiamondWindow : MonoBehaviour
     public const int SwingMax = 5;
 
     /// <summary>
-    /// Data capacity for each category. GetItemDataNum returns the same figures, partly through
-    /// these constants and partly as literals, so changing a value here does not change every case
-    /// there.
+    /// Data capacity for each category, as GetItemDataNum returns it.
     /// </summary>
     public const int BuyCatDataMax = 8;
     public const int BedDataMax = 30;
@@ -636,8 +634,7 @@ public class BuyDiamondWindow : MonoBehaviour
     /// </summary>
     public static void SendUserItemsData(int itemCategory, int itemId, int stageNumber, int itemNum, int itemBefore, int itemAfter, int diamondValue, int diamondBefore, int diamondAfter)
 	{
-		JsonOperation jop = null;
-		jop = JsonManager.Create(	"http://203.0.113.10:8080/ForestLife_2Web/rest/history/insertUserItems",
+		JsonOperation jop = JsonManager.Create(	"http://203.0.113.10:8080/ForestLife_2Web/rest/history/insertUserItems",
 		                         new string[] { "device_id",	Global.deviceId,		//端末ユニークid
 			"item_category",	itemCategory.ToString(),
 			"item_id",	itemId.ToString(),
@@ -863,33 +860,33 @@ public class BuyDiamondWindow : MonoBehaviour
         switch (category)
         {
             case Category.Cat:
-                return 8;
+                return BuyCatDataMax;
             case Category.Bed:
-                return 30;
+                return BedDataMax;
             case Category.Bowl:
-                return 20;
+                return BowlDataMax;
             case Category.Pool:
-                return 20;
+                return PoolDataMax;
             case Category.Ground:
-                return 20;
+                return GroundDataMax;
             case Category.Food:
                 return FoodDataMax;
             case Category.BackGround:
-                return 20;
+                return BackGroundDataMax;
             case Category.Fence:
-                return 20;
+                return FenceDataMax;
             case Category.Hurdle:
-                return 20;
+                return HurdleDataMax;
             case Category.Toy:
-                return 20;
+                return ToyDataMax;
             case Category.Decoration:
                 return DecorationDataMax;
             case Category.Wheel:
-                return 30;
+                return WheelDataMax;
             case Category.Slide:
-                return 20;
+                return SlideDataMax;
             case Category.Swing:
-                return 30;
+                return SwingDataMax;
         }
         return 0;
     }
@@ -1264,59 +1261,59 @@ public class BuyDiamondWindow : MonoBehaviour
     /// </summary>
     public static int GetItem(Category category, int itemId, int itemNum, int scale = 0, bool reloadScene = true)
     {
-        int num = 0;
+        int newTotal = 0;
         switch (category)
         {
             case Category.ContinueTicket:
                 SaveData.instance.data.continuePoint += itemNum;
-                num = SaveData.instance.data.continuePoint;
+                newTotal = SaveData.instance.data.continuePoint;
                 break;
             case Category.EventContinueTicket:
                 SaveData.instance.data.eventContinueTicket += itemNum;
-                num = SaveData.instance.data.eventContinueTicket;
+                newTotal = SaveData.instance.data.eventContinueTicket;
                 break;
             case Category.LifeUp:
                 SaveData.instance.data.chancePoint += itemNum;
-                num = SaveData.instance.data.chancePoint;
+                newTotal = SaveData.instance.data.chancePoint;
                 break;
             case Category.Hammer:
                 SaveData.instance.data.hammerPoint += itemNum;
-                num = SaveData.instance.data.hammerPoint;
+                newTotal = SaveData.instance.data.hammerPoint;
                 break;
             case Category.Rainbow:
                 SaveData.instance.data.rainbowPoint += itemNum;
-                num = SaveData.instance.data.rainbowPoint;
+                newTotal = SaveData.instance.data.rainbowPoint;
                 break;
             // Raises the life limit and the current chancePoint by the same amount, and returns
             // the new limit rather than the life count.
             case Category.LifeLimitPlus:
                 SaveData.instance.data.addChance += itemNum;
                 SaveData.instance.data.chancePoint += itemNum;
-                num = SaveData.instance.data.addChance;
+                newTotal = SaveData.instance.data.addChance;
                 break;
             case Category.Bomb:
                 SaveData.instance.data.bombPoint += itemNum;
-                num = SaveData.instance.data.bombPoint;
+                newTotal = SaveData.instance.data.bombPoint;
                 break;
             case Category.Cross:
                 SaveData.instance.data.crossPoint += itemNum;
-                num = SaveData.instance.data.crossPoint;
+                newTotal = SaveData.instance.data.crossPoint;
                 break;
             case Category.MovePlus:
                 SaveData.instance.data.movePlus += itemNum;
-                num = SaveData.instance.data.movePlus;
+                newTotal = SaveData.instance.data.movePlus;
                 break;
             case Category.Shuffle:
                 SaveData.instance.data.shuffleNum += itemNum;
-                num = SaveData.instance.data.shuffleNum;
+                newTotal = SaveData.instance.data.shuffleNum;
                 break;
             case Category.Diamond:
                 SaveData.instance.data.diamondPoint += itemNum;
-                num = SaveData.instance.data.diamondPoint;
+                newTotal = SaveData.instance.data.diamondPoint;
                 break;
             case Category.Coin:
                 SaveData.instance.data.coinNum += itemNum;
-                num = SaveData.instance.data.coinNum;
+                newTotal = SaveData.instance.data.coinNum;
                 break;
             // itemId is used as a star count and itemNum as the number of stages from the first.
             // Existing stars are never lowered. With stageStars [3], itemId 1 and itemNum 3 the
@@ -1411,7 +1408,7 @@ public class BuyDiamondWindow : MonoBehaviour
                 // itemId is read as a DressUp.Type, and the returned count comes from GetDress.
                 // gachaFree is set to 1 on every grant.
                 SaveData.instance.GetDressItem((DressUp.Type)itemId, itemNum);
-                num = SaveData.instance.GetDress((DressUp.Type)itemId, itemNum);
+                newTotal = SaveData.instance.GetDress((DressUp.Type)itemId, itemNum);
                 SaveData.instance.data.gachaFree = 1;
                 break;
             case Category.StageFree:
@@ -1428,15 +1425,15 @@ public class BuyDiamondWindow : MonoBehaviour
                 break;
             case Category.WheelGameReStartOne:
                 SaveData.instance.data.wheelGameReStartOne += itemNum;
-                num = SaveData.instance.data.wheelGameReStartOne;
+                newTotal = SaveData.instance.data.wheelGameReStartOne;
                 break;
             case Category.WheelGameSlow:
                 SaveData.instance.data.wheelGameSlow += itemNum;
-                num = SaveData.instance.data.wheelGameSlow;
+                newTotal = SaveData.instance.data.wheelGameSlow;
                 break;
             case Category.DressCapacity:
                 SaveData.instance.data.dressCapacity += itemNum;
-                num = SaveData.instance.data.dressCapacity;
+                newTotal = SaveData.instance.data.dressCapacity;
                 break;
             // These two categories change nothing here, but they still reach the save below and
             // return 0.
@@ -1449,7 +1446,7 @@ public class BuyDiamondWindow : MonoBehaviour
         // Saves after every call, including categories that change nothing, so callers need not
         // save after granting.
         SaveData.instance.Save();
-        return num;
+        return newTotal;
     }
 
     void OnEnable()

@@ -199,7 +199,7 @@ public class CollectionRoulette : MonoBehaviour
     #region 全型
 
     public static int RoulettePrice = DefaultRoulettePrice;   // 01ルーレット価格
-    private CollectionRoulette.LoadRouletteList loadRouletteList; // ルーレット情報
+    private LoadRouletteList loadRouletteList; // ルーレット情報
     public static int PayItem = 1;            // コレクションで使用している通貨(1:ポイント)
 
     private static bool UnityAdsOK = false;          // 広告見たかどうか
@@ -208,7 +208,6 @@ public class CollectionRoulette : MonoBehaviour
     public UISprite payItemSprite;                   // 通貨画像 
 
     private bool LoadGachaPriceFlag = false;                 // 価格をロードしたか
-    private static Comparison<Category> rg;               // ラムダ
     #endregion
 
 
@@ -325,7 +324,7 @@ public class CollectionRoulette : MonoBehaviour
             }
             else
             {
-                endPercentage += categoryList[i].percentage / 100.0f; ;
+                endPercentage += categoryList[i].percentage / 100.0f;
             }
 
             if (i == iMax - 1)
@@ -477,7 +476,7 @@ public class CollectionRoulette : MonoBehaviour
             return;
         }
 
-        int saveFlag = BuyDiamondWindow.GetItem(categoryList[targetNo].category[pieceListNo], categoryList[targetNo].itemId[pieceListNo], categoryList[targetNo].itemNum[pieceListNo], 0, true);
+        int newTotal = BuyDiamondWindow.GetItem(categoryList[targetNo].category[pieceListNo], categoryList[targetNo].itemId[pieceListNo], categoryList[targetNo].itemNum[pieceListNo], 0, true);
 
         float totalCategory = 0;
         for (int i = 0, iMax = categoryList.Count; i < iMax; i++)
@@ -491,27 +490,27 @@ public class CollectionRoulette : MonoBehaviour
             total += categoryList[targetNo].p_weight[i];
         }
 
-        float p = 0;
+        float permille = 0;
         if (total <= 0)
         {
-            p = categoryList[targetNo].percentage / totalCategory * 1000f;
+            permille = categoryList[targetNo].percentage / totalCategory * 1000f;
         }
         else
         {
-            p = categoryList[targetNo].percentage / totalCategory * (categoryList[targetNo].p_weight[pieceListNo] / (float)total) * 1000f;
+            permille = categoryList[targetNo].percentage / totalCategory * (categoryList[targetNo].p_weight[pieceListNo] / total) * 1000f;
         }
 
         // 取得記録
-        BuyDiamondWindow.SendUserItemsData((int)categoryList[targetNo].category[pieceListNo], 5, categoryList[targetNo].itemId[pieceListNo], categoryList[targetNo].itemNum[pieceListNo], saveFlag, CollectionRoulette.PayItem, categoryList[targetNo].id + pieceListNo, (int)p, CollectionRoulette.RoulettePrice);
+        BuyDiamondWindow.SendUserItemsData((int)categoryList[targetNo].category[pieceListNo], (int)BuyDiamondWindow.ItemId.CollectionRoulette, categoryList[targetNo].itemId[pieceListNo], categoryList[targetNo].itemNum[pieceListNo], newTotal, CollectionRoulette.PayItem, categoryList[targetNo].id + pieceListNo, (int)permille, CollectionRoulette.RoulettePrice);
     }
 
     // 切り捨て
     public static double ToRoundDown(double dValue, int iDigits)
     {
-        double dCoef = System.Math.Pow(10, iDigits);
+        double dCoef = Math.Pow(10, iDigits);
 
-        return dValue > 0 ? System.Math.Floor(dValue * dCoef) / dCoef :
-                            System.Math.Ceiling(dValue * dCoef) / dCoef;
+        return dValue > 0 ? Math.Floor(dValue * dCoef) / dCoef :
+                            Math.Ceiling(dValue * dCoef) / dCoef;
     }
 
     // 背景ロードで閉じる
@@ -558,7 +557,7 @@ public class CollectionRoulette : MonoBehaviour
 
                 // カテゴリから作る
                 // リストに入っている回数参照
-                int newCategoryFlag = -1;
+                int existingIndex = -1;
 
                 bool useEquipFlag = SaveData.instance != null && SaveData.instance.collectionNumList != null;
 
@@ -594,19 +593,19 @@ public class CollectionRoulette : MonoBehaviour
                     // 持っている獣人なら外す
                     if (roulette_list[i].e_cat == (int)BuyDiamondWindow.Category.BEASTMAN)
                     {
-                        bool flag = false;
+                        bool owned = false;
                         for (int j = 0, jMax = SaveData.instance.tbl_user_catList.Count; j < jMax; j++)
                         {
                             if (SaveData.instance.tbl_user_catList[j] == null) continue;
 
                             if (SaveData.instance.tbl_user_catList[j].item_id == roulette_list[i].e_id)
                             {
-                                flag = true;
+                                owned = true;
                                 break;
                             }
                         }
 
-                        if (flag == true)
+                        if (owned == true)
                         {
                             continue;
                         }
@@ -615,7 +614,7 @@ public class CollectionRoulette : MonoBehaviour
 
                     // カテゴリはあるか
                     newCategory = new Category();
-                    newCategoryFlag = -1;
+                    existingIndex = -1;
 
                     for (int j = 0, jMax = categoryList.Count; j < jMax; j++)
                     {
@@ -623,14 +622,14 @@ public class CollectionRoulette : MonoBehaviour
 
                         if (roulette_list[i].piece_id == categoryList[j].p_id)
                         {
-                            newCategoryFlag = j;
+                            existingIndex = j;
                             break;
                         }
 
                     }
 
                     // カテゴリがなければ作る
-                    if (newCategoryFlag == -1)
+                    if (existingIndex == -1)
                     {
                         newCategory.id = roulette_list[i].id;
                         newCategory.r_id = roulette_list[i].gacca_id;
@@ -645,10 +644,10 @@ public class CollectionRoulette : MonoBehaviour
                     // すでにあればカテゴリを付け足す
                     else
                     {
-                        categoryList[newCategoryFlag].p_weight.Add(roulette_list[i].piece_weight);
-                        categoryList[newCategoryFlag].category.Add((BuyDiamondWindow.Category)roulette_list[i].e_cat);
-                        categoryList[newCategoryFlag].itemId.Add(roulette_list[i].e_id);
-                        categoryList[newCategoryFlag].itemNum.Add(roulette_list[i].e_vol);
+                        categoryList[existingIndex].p_weight.Add(roulette_list[i].piece_weight);
+                        categoryList[existingIndex].category.Add((BuyDiamondWindow.Category)roulette_list[i].e_cat);
+                        categoryList[existingIndex].itemId.Add(roulette_list[i].e_id);
+                        categoryList[existingIndex].itemNum.Add(roulette_list[i].e_vol);
                     }
                 }
             }
@@ -665,7 +664,7 @@ public class CollectionRoulette : MonoBehaviour
                 if (roulette_list[i].piece_id < 0)
                 {
                     // カテゴリはあるか
-                    bool flag = false;
+                    bool found = false;
 
                     for (int j = 0, jMax = categoryList.Count; j < jMax; j++)
                     {
@@ -673,12 +672,12 @@ public class CollectionRoulette : MonoBehaviour
 
                         if (-categoryList[j].p_id == roulette_list[i].piece_id)
                         {
-                            flag = true;
+                            found = true;
                         }
                     }
 
                     // カテゴリがなければ作る
-                    if (!flag)
+                    if (!found)
                     {
                         Category newCategory = new Category();
                         newCategory.id = roulette_list[i].id;
@@ -722,7 +721,7 @@ public class CollectionRoulette : MonoBehaviour
                 }
                 else
                 {
-                    percentage += categoryList[i].percentage / 100.0f; ;
+                    percentage += categoryList[i].percentage / 100.0f;
                 }
 
                 if (i == iMax - 1)
@@ -741,9 +740,9 @@ public class CollectionRoulette : MonoBehaviour
 
                 rouletteTarget.itemNum.text = categoryList[i].itemNum[0] <= 0 ? "" : "x" + categoryList[i].itemNum[0];
 
-                nowRad = System.Math.PI * (360f * (nowPercentage + ((percentage - nowPercentage) / 2f)) + 90) / 180.0f;
-                pos.x = (float)System.Math.Cos(nowRad) * distance;
-                pos.y = (float)System.Math.Sin(nowRad) * distance;
+                nowRad = Math.PI * (360f * (nowPercentage + ((percentage - nowPercentage) / 2f)) + 90) / 180.0f;
+                pos.x = (float)Math.Cos(nowRad) * distance;
+                pos.y = (float)Math.Sin(nowRad) * distance;
                 pos.z = 0;
                 rouletteTarget.itemObject.gameObject.transform.localPosition = pos;
                 rouletteTarget.gameObject.SetActive(true);
@@ -947,7 +946,7 @@ public class CollectionRoulette : MonoBehaviour
     }
     void LoadCollectionRouletteSuccess(JsonOperation jo)
     {
-        this.loadRouletteList = jo.GetJson<CollectionRoulette.LoadRouletteList>();
+        this.loadRouletteList = jo.GetJson<LoadRouletteList>();
         if (this.loadRouletteList == null || this.loadRouletteList.gacca_list == null)
         {
             LoadCollectionRouletteFailure(jo);

@@ -217,18 +217,18 @@ public class EventRankingManager : MonoBehaviour
             {
                 continue;
             }
-            GameObject obj = UnityEngine.Object.Instantiate(indexOriginal.gameObject) as GameObject;
-            obj.transform.parent = indexOriginal.transform.parent;
-            obj.transform.localPosition = indexOriginal.transform.localPosition;
-            obj.transform.localScale = indexOriginal.transform.localScale;
-            indexList.Add(obj.GetComponent<RankingIndex>());
+            GameObject row = UnityEngine.Object.Instantiate(indexOriginal.gameObject) as GameObject;
+            row.transform.parent = indexOriginal.transform.parent;
+            row.transform.localPosition = indexOriginal.transform.localPosition;
+            row.transform.localScale = indexOriginal.transform.localScale;
+            indexList.Add(row.GetComponent<RankingIndex>());
             if (eventRankList.EventUserRankDtoList[i] != null)
             {
                 indexList[i].name = "Index_" + i;
                 indexList[i].playerName.text = eventRankList.EventUserRankDtoList[i].userName;
                 indexList[i].rank.text = (i + 1).ToString() + "th";
                 indexList[i].date.text = eventRankList.EventUserRankDtoList[i].updateDatetime;
-                indexList[i].point.text = eventRankList.EventUserRankDtoList[i].userValue.ToString() + string.Empty;
+                indexList[i].point.text = eventRankList.EventUserRankDtoList[i].userValue.ToString();
                 indexList[i].country.text = eventRankList.EventUserRankDtoList[i].countryCode;
                 indexList[i].countrySprite.spriteName = eventRankList.EventUserRankDtoList[i].countryCode.ToUpper();
             }
@@ -241,7 +241,7 @@ public class EventRankingManager : MonoBehaviour
             indexSelf.playerName.text = eventRankList.SelfUserRankDto.userName;
             indexSelf.rank.text = eventRankList.SelfUserRankDto.userRank <= 0 ? string.Empty : eventRankList.SelfUserRankDto.userRank + "th";
             indexSelf.date.text = eventRankList.SelfUserRankDto.updateDatetime;
-            indexSelf.point.text = eventRankList.SelfUserRankDto.userValue.ToString() + string.Empty;
+            indexSelf.point.text = eventRankList.SelfUserRankDto.userValue.ToString();
             indexSelf.country.text = eventRankList.SelfUserRankDto.countryCode;
             indexSelf.countrySprite.spriteName = eventRankList.SelfUserRankDto.countryCode.ToUpper();
             indexSelf.gameObject.SetActive(false);
@@ -344,12 +344,12 @@ public class EventRankingManager : MonoBehaviour
             SetRankingData();
             return;
         }
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventUserRank", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataSuccess), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataFailure), null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString(), "type_id", "1" });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventUserRank", LoadWebDataSuccess, LoadWebDataFailure, null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString(), "type_id", "1" });
         job.Start();
         OpenMessageWindow("Loading...", true);
     }
 
-    private void LoadWebDataSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataSuccess(JsonOperation jo)
     {
         eventRankList = jo.GetJson<RankListEvent>();
         if (eventRankList == null)
@@ -365,8 +365,8 @@ public class EventRankingManager : MonoBehaviour
     {
         touchFlag = false;
         selfRank = eventRankList.SelfUserRankDto == null ? -1 : eventRankList.SelfUserRankDto.userRank;
-        int i = reloadTime / 60;
-        reloadLabel.text = MainManager.instance.GetLanguageIsJapanese() ? "※ランキングは" + i + "分毎に更新されます。" : "Updated every " + i + " minutes.";
+        int minutes = reloadTime / 60;
+        reloadLabel.text = MainManager.instance.GetLanguageIsJapanese() ? "※ランキングは" + minutes + "分毎に更新されます。" : "Updated every " + minutes + " minutes.";
         if (MainManager.instance.GetLanguageIsJapanese())
         {
             if (selfRank > 0)
@@ -397,7 +397,7 @@ public class EventRankingManager : MonoBehaviour
         CloseMessageWindow();
     }
 
-    private void LoadWebDataFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataFailure(JsonOperation jo)
     {
         touchFlag = false;
         CloseMessageWindow();
@@ -431,12 +431,12 @@ public class EventRankingManager : MonoBehaviour
 
     private void LoadWebDataInformation()
     {
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadCurrentEvent", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataInformationSuccess), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataInformationFailure), null, new string[] { "device_id", Global.deviceId });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadCurrentEvent", LoadWebDataInformationSuccess, LoadWebDataInformationFailure, null, new string[] { "device_id", Global.deviceId });
         job.Start();
         OpenMessageWindow("Loading...", true);
     }
 
-    private void LoadWebDataInformationSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataInformationSuccess(JsonOperation jo)
     {
         if (eventInfoCheck == null)
         {
@@ -478,7 +478,7 @@ public class EventRankingManager : MonoBehaviour
         }
     }
 
-    private void LoadWebDataInformationFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataInformationFailure(JsonOperation jo)
     {
         OpenMessageWindow("Network error", false);
         SwitchTab("HowTo");
@@ -505,12 +505,12 @@ public class EventRankingManager : MonoBehaviour
             UnityEngine.Object.Destroy(rewardIndexList[i].gameObject);
         }
         rewardIndexList.Clear();
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventRewards", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataRewardSuccess), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataRewardFailure), null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString() });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventRewards", LoadWebDataRewardSuccess, LoadWebDataRewardFailure, null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString() });
         job.Start();
         OpenMessageWindow("Loading...", true);
     }
 
-    private void LoadWebDataRewardSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataRewardSuccess(JsonOperation jo)
     {
         eventReward = jo.GetJson<EventReward>();
         if (eventReward == null)
@@ -531,7 +531,7 @@ public class EventRankingManager : MonoBehaviour
         }
     }
 
-    private void LoadWebDataRewardFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataRewardFailure(JsonOperation jo)
     {
         OpenMessageWindow("Network error", false);
         SwitchTab("Gift");
@@ -551,12 +551,12 @@ public class EventRankingManager : MonoBehaviour
             UnityEngine.Object.Destroy(rewardIndexList[i].gameObject);
         }
         rewardIndexList.Clear();
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventRewards", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataRewardSuccessOldMapEvent), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(LoadWebDataRewardFailureOldMapEvent), null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString() });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadEventRewards", LoadWebDataRewardSuccessOldMapEvent, LoadWebDataRewardFailureOldMapEvent, null, new string[] { "device_id", Global.deviceId, "event_id", EventId.ToString() });
         job.Start();
 
     }
 
-    private void LoadWebDataRewardSuccessOldMapEvent(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataRewardSuccessOldMapEvent(JsonOperation jo)
     {
         if (jo.GetJson<EventReward>() == null)
         {
@@ -577,7 +577,7 @@ public class EventRankingManager : MonoBehaviour
                 {
                     continue;
                 }
-                if ((reward.presentCatId == 41 && reward.presentId > 31) || reward.presentId <= 0)
+                if ((reward.presentCatId == (int)BuyDiamondWindow.Category.Cat && reward.presentId > 31) || reward.presentId <= 0)
                 {
                     supported = false;
                     break;
@@ -602,7 +602,7 @@ public class EventRankingManager : MonoBehaviour
         }
     }
 
-    private void LoadWebDataRewardFailureOldMapEvent(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void LoadWebDataRewardFailureOldMapEvent(JsonOperation jo)
     {
     }
 
@@ -711,7 +711,7 @@ public class EventRankingManager : MonoBehaviour
     private int topIndex;
     private Vector3 offset = new Vector3(0f, indexHeight, 0f);
     private Vector2 clipOffset;
-    private Vector3 oldPnaelPosition = new Vector3();
+    private Vector3 oldPanelPosition = new Vector3();
     private bool eventPlayLock = true;
 
     private void Switch()
@@ -720,8 +720,8 @@ public class EventRankingManager : MonoBehaviour
         {
             return;
         }
-        Vector3 move = panel.transform.localPosition - oldPnaelPosition;
-        oldPnaelPosition = panel.transform.localPosition;
+        Vector3 move = panel.transform.localPosition - oldPanelPosition;
+        oldPanelPosition = panel.transform.localPosition;
         if (move.y == 0f)
         {
             return;
@@ -804,7 +804,7 @@ public class EventRankingManager : MonoBehaviour
                 sorted[i].playerName.text = eventRankList.EventUserRankDtoList[rank].userName;
                 sorted[i].rank.text = (rank + 1).ToString() + "th";
                 sorted[i].date.text = eventRankList.EventUserRankDtoList[rank].updateDatetime;
-                sorted[i].point.text = eventRankList.EventUserRankDtoList[rank].userValue.ToString() + string.Empty;
+                sorted[i].point.text = eventRankList.EventUserRankDtoList[rank].userValue.ToString();
                 sorted[i].country.text = eventRankList.EventUserRankDtoList[rank].countryCode;
                 sorted[i].countrySprite.spriteName = eventRankList.EventUserRankDtoList[rank].countryCode.ToUpper();
                 rank++;
@@ -815,7 +815,7 @@ public class EventRankingManager : MonoBehaviour
     public void InitPanel()
     {
         topIndex = 0;
-        oldPnaelPosition = new Vector3();
+        oldPanelPosition = new Vector3();
         panel.transform.localPosition = Vector3.zero;
         panel.clipOffset = clipOffset;
     }
@@ -844,11 +844,11 @@ public class EventRankingManager : MonoBehaviour
     private int eventBlockColorTotal = 5;
     public void CheckEvent()
     {
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadCurrentEvent", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(CheckEventSuccess), new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(CheckEventFailure), null, new string[] { "device_id", Global.deviceId });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/LoadCurrentEvent", CheckEventSuccess, CheckEventFailure, null, new string[] { "device_id", Global.deviceId });
         job.Start();
     }
 
-    private void CheckEventSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void CheckEventSuccess(JsonOperation jo)
     {
         eventInfoCheck = jo.GetJson<EventInformation>();
         if (eventInfoCheck == null)
@@ -878,11 +878,11 @@ public class EventRankingManager : MonoBehaviour
                     EventIdTemp = eventInfoDto.eventId;
                 }
                 EventId = eventInfoDto.eventId;
-                int tatolFlag = eventInfoCheck.isTtlStart;
+                int ttlStart = eventInfoCheck.isTtlStart;
                 eventButtonLockSprite.gameObject.SetActive(false);
                 eventButtonCollider.enabled = true;
                 MarketURL = eventInfoCheck.marketURL;
-                eventPlayLock = tatolFlag == 0;
+                eventPlayLock = ttlStart == 0;
                 playEventButtonLock.SetActive(eventPlayLock);
                 playEventButtonBreathMove.enabled = !eventPlayLock;
                 playEventButtonCollider.enabled = !eventPlayLock;
@@ -985,7 +985,7 @@ public class EventRankingManager : MonoBehaviour
         }
     }
 
-    private void CheckEventFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private void CheckEventFailure(JsonOperation jo)
     {
         if (jo != null)
         {
@@ -1023,12 +1023,12 @@ public class EventRankingManager : MonoBehaviour
             return;
         }
         SaveSuccess = false;
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/insertEventUserScore", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(SaveUserEventDataSuccess), new string[] { "device_id", Global.deviceId, "user_value01", score.ToString(), "user_value02", "0", "user_value03", "0", "user_value04", "0", "user_value05", "0", "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/insertEventUserScore", SaveUserEventDataSuccess, new string[] { "device_id", Global.deviceId, "user_value01", score.ToString(), "user_value02", "0", "user_value03", "0", "user_value04", "0", "user_value05", "0", "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
         job.Start();
         eventRankList = null;
     }
 
-    private static void SaveUserEventDataSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private static void SaveUserEventDataSuccess(JsonOperation jo)
     {
         SaveSuccess = true;
     }
@@ -1036,10 +1036,10 @@ public class EventRankingManager : MonoBehaviour
     public static void SaveUserOldEventStarsNum()
     {
         SaveSuccessOldMap = false;
-        ObveZa.MonoBehaviour.WWW.Json.JsonOperation job = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/insertEventUserScore", new Action<ObveZa.MonoBehaviour.WWW.Json.JsonOperation>(SaveUserOldEventStarsNumSuccess), new string[] { "device_id", Global.deviceId, "user_value01", WorldManager.getStageStarsNum(WorldManager.Mode.Event1).ToString(), "user_value02", WorldManager.GetStageStarsCount(WorldManager.Mode.Event1).ToString(), "user_value03", "0", "user_value04", "0", "user_value05", "0", "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
+        JsonOperation job = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/battle/insertEventUserScore", SaveUserOldEventStarsNumSuccess, new string[] { "device_id", Global.deviceId, "user_value01", WorldManager.getStageStarsNum(WorldManager.Mode.Event1).ToString(), "user_value02", WorldManager.GetStageStarsCount(WorldManager.Mode.Event1).ToString(), "user_value03", "0", "user_value04", "0", "user_value05", "0", "login_datetime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") });
         job.Start();
     }
-    private static void SaveUserOldEventStarsNumSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo)
+    private static void SaveUserOldEventStarsNumSuccess(JsonOperation jo)
     {
         SaveSuccessOldMap = true;
     }
