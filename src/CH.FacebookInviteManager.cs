@@ -66,7 +66,7 @@ public class FacebookInviteManager : MonoBehaviour
 	List<string> trueFriendIdList = new List<string> ();
 
 	
-	Cross.FacebookResult fr;
+	FacebookResult fr;
 
 	SuccessType successType;
 	
@@ -157,7 +157,7 @@ public class FacebookInviteManager : MonoBehaviour
 		}, FacebookManager.Fields.first_name);
 	}
 	
-	void ReceiveFacebookID (Cross.FacebookResult facebookResult)
+	void ReceiveFacebookID (FacebookResult facebookResult)
 	{
 		fr = facebookResult;
 		if (fr == null) {
@@ -190,7 +190,7 @@ public class FacebookInviteManager : MonoBehaviour
 	{
 		// Friends missing from the server list are nulled in place in fr, and every later loop
 		// skips null entries.
-		Cross.FacebookRecceiver.FacebookInviteList fil = json.GetJson<Cross.FacebookRecceiver.FacebookInviteList> ();
+		FacebookRecceiver.FacebookInviteList fil = json.GetJson<FacebookRecceiver.FacebookInviteList> ();
 
 		if (fr == null || fil == null) {
 			LoadFacebookInviteListFailure (null);
@@ -203,7 +203,7 @@ public class FacebookInviteManager : MonoBehaviour
 			return;
 		}
 
-		bool isNull = false;
+		bool listed = false;
 		// A friend is kept only if its id appears in the server's list; the flag is reset for each
 		// friend.
 		for (int i = fr.friends.data.Length - 1; i >= 0; i--) {
@@ -211,7 +211,7 @@ public class FacebookInviteManager : MonoBehaviour
 			if (fr.friends.data [i] == null)
 				continue;
 
-			isNull = false;
+			listed = false;
 			for (int j = 0, max2 = fil.list.Count; j < max2; j++) {
 				
 				if (fil.list [j] == null)
@@ -219,11 +219,11 @@ public class FacebookInviteManager : MonoBehaviour
 				
 				if (fr.friends.data [i].id == fil.list [j].facebookId) {
 
-					isNull = true;
+					listed = true;
 				}
 			}
 			
-			if (!isNull) {
+			if (!listed) {
 				fr.friends.data[i] = null;
 			}
 		}
@@ -234,7 +234,7 @@ public class FacebookInviteManager : MonoBehaviour
 			if (facebookInviteButtonList [i] == null)
 				continue;
 			
-			UnityEngine.Object.Destroy (facebookInviteButtonList [i].gameObject);
+			Object.Destroy (facebookInviteButtonList [i].gameObject);
 		}
 
 		for (int i = 0, max = facebookInviteButtonDecisionList.Count; i < max; i++) {
@@ -242,7 +242,7 @@ public class FacebookInviteManager : MonoBehaviour
 			if (facebookInviteButtonDecisionList [i] == null)
 				continue;
 			
-			UnityEngine.Object.Destroy (facebookInviteButtonDecisionList [i].gameObject);
+			Object.Destroy (facebookInviteButtonDecisionList [i].gameObject);
 		}
 
 
@@ -382,7 +382,7 @@ public class FacebookInviteManager : MonoBehaviour
 			return;
 		}
 
-		Cross.FacebookResult fr = Cross.FBResultCustom.Deserialize(fbr);
+		FacebookResult fr = FBResultCustom.Deserialize(fbr);
 		// The invite counts only if Facebook reports as many recipients as were picked.
 		if (fr == null || fr.to == null || fr.to.Length <= 0 ||
             trueFriendIdList == null || trueFriendIdList.Count <= 0 ||
@@ -468,7 +468,7 @@ public class FacebookInviteManager : MonoBehaviour
 
 		} else {
 
-			int dis = -1;
+			int emptySlot = -1;
 			for (int i = 0, max = facebookInviteButtonDecisionList.Count; i < max; i++) {
 				
 				if (facebookInviteButtonDecisionList [i] == null ||
@@ -476,30 +476,30 @@ public class FacebookInviteManager : MonoBehaviour
 					continue;
 				}
 				
-				dis = i;
+				emptySlot = i;
 				break;
 			}
 
-			if (dis < 0 || dis >= facebookInviteButtonDecisionList.Count) {
+			if (emptySlot < 0 || emptySlot >= facebookInviteButtonDecisionList.Count) {
 				return false;
 			}
 
-			if (facebookInviteButtonDecisionList [dis] == null)
+			if (facebookInviteButtonDecisionList [emptySlot] == null)
 				return false;
 
-			facebookInviteButtonDecisionList [dis].userId = button.userId;
+			facebookInviteButtonDecisionList [emptySlot].userId = button.userId;
 
-			facebookInviteButtonDecisionList [dis].friendName.text = button.friendName.text;
-			facebookInviteButtonDecisionList[dis].friendIcon.GetComponent<Renderer>().material.mainTexture
+			facebookInviteButtonDecisionList [emptySlot].friendName.text = button.friendName.text;
+			facebookInviteButtonDecisionList[emptySlot].friendIcon.GetComponent<Renderer>().material.mainTexture
 			= button.friendIcon.GetComponent<Renderer>().material.mainTexture;
 			
 			// Copies the scale so the slot keeps the tile's aspect ratio.
-			facebookInviteButtonDecisionList[dis].friendIcon.transform.localScale
+			facebookInviteButtonDecisionList[emptySlot].friendIcon.transform.localScale
 			= button.friendIcon.transform.localScale;
 
-			facebookInviteButtonDecisionList[dis].friendName.gameObject.SetActive(true);
-			facebookInviteButtonDecisionList[dis].friendIcon.gameObject.SetActive(true);
-			facebookInviteButtonDecisionList[dis].dummySprite.gameObject.SetActive(false);
+			facebookInviteButtonDecisionList[emptySlot].friendName.gameObject.SetActive(true);
+			facebookInviteButtonDecisionList[emptySlot].friendIcon.gameObject.SetActive(true);
+			facebookInviteButtonDecisionList[emptySlot].dummySprite.gameObject.SetActive(false);
 
 			bool isOkButton = true;
 			// OK shows only when no slot is empty.
