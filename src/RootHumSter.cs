@@ -83,7 +83,7 @@ public class RootHumSter : MonoBehaviour {
 			dressList = new List<Dress>();
 			List<DressUp> dressUps = new List<DressUp>();
 			dressUps.AddRange(GetComponentsInChildren<DressUp>(true));
-			for (int i = 0, max = 3; i < max; i++) {
+			for (int i = 0, max = (int)DressUp.Type.Max; i < max; i++) {
 				DressUp.Type type = (DressUp.Type)i;
 				DressUpList dressUpList = new DressUpList();
 				dressUpList.name = type.ToString();
@@ -106,7 +106,7 @@ public class RootHumSter : MonoBehaviour {
 
 	public void SetDress() {
 		if (SaveData.instance != null) {
-			for (int i = 0, max = 3; i < max; i++) {
+			for (int i = 0, max = (int)DressUp.Type.Max; i < max; i++) {
 				DressUp.Type type = (DressUp.Type)i;
 				if (cpuFlag && rivalData != null) {
 					switch (type) {
@@ -172,8 +172,6 @@ public class RootHumSter : MonoBehaviour {
 			}
 			return;
 		}
-
-		float hurdleX = hurdleobj.transform.localPosition.x;
 
 		// The jump starts only inside the 50-unit window from the hurdle's x onward. jumpFlag must
 		// already be set, either by the CPU roll or by the player.
