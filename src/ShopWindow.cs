@@ -146,15 +146,15 @@ public class ShopWindow : MonoBehaviour
 
 		// カテゴリーからアイテムリストを生成
 		int j, max2;
-		BuyDiamondButton.ItemType tmpItemType = BuyDiamondWindow.GetItemType(baseCategory);
-		if( tmpItemType != BuyDiamondButton.ItemType.Max ){
+		BuyDiamondButton.ItemType firstItemType = BuyDiamondWindow.GetItemType(baseCategory);
+		if( firstItemType != BuyDiamondButton.ItemType.Max ){
 			int itemNum = BuyDiamondWindow.GetItemNum(baseCategory);
 			if( itemNum > 0 ){
 				itemTypeList.Clear();
 				for( j = 0; j < itemNum; j++ ){
 					// Relies on the item types of one category being consecutive enum values that
 					// start at the category's first type.
-					itemTypeList.Add( tmpItemType + j );
+					itemTypeList.Add( firstItemType + j );
 				}
 			}
 		}
@@ -273,7 +273,7 @@ public class ShopWindow : MonoBehaviour
 			// Maps the shop category onto the save-data category by a fixed offset: a category
 			// value of 41 becomes 1, 42 becomes 2. This depends on the two enums keeping their
 			// numbering in step.
-			dataList = SaveData.instance.oRMAccess.GetDataItemList((ORMAccess.CategoryType)((int)baseCategory-41+1));
+			dataList = SaveData.instance.oRMAccess.GetDataItemList((ORMAccess.CategoryType)((int)baseCategory-(int)BuyDiamondWindow.Category.Cat+1));
 		}
 		shopItemCopy.category = baseCategory;
 
