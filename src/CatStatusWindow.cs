@@ -144,7 +144,7 @@ public class CatStatusWindow : MonoBehaviour
 
 			// Affection fill comes from stroke and feed counts against the breed's needs; a value
 			// of 1 or more means full. With no breed record it stays empty.
-			float num = (catMst == null) ? 0f : CatManager.CheckLoveFillAmount( 
+			float loveFill = (catMst == null) ? 0f : CatManager.CheckLoveFillAmount( 
 	        	catData.state01,
 	        	catData.state02,
 	        	catData.item_id,
@@ -153,8 +153,8 @@ public class CatStatusWindow : MonoBehaviour
 	        	catMst.need_eat );
 			
 
-			loveMaxLabel.gameObject.SetActive((num >= 1));
-			loveBarSprite.fillAmount = num;
+			loveMaxLabel.gameObject.SetActive((loveFill >= 1));
+			loveBarSprite.fillAmount = loveFill;
 			// Breeding is offered only for a grown cat at full affection; kittens always get the
 			// off sprite.
 			if( babyFlag || loveBarSprite.fillAmount < 1 ) {
@@ -394,7 +394,7 @@ public class CatStatusWindow : MonoBehaviour
 		SaveData.instance.data.diamondPoint += SellDiamond;
         SaveData.instance.Save();
 
-        var wwwForm = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
+        var wwwForm = JsonManager.Create(
             "http://203.0.113.10:8080/ForestLife_2Web/rest/history/insertUserAction",
             new string[]{"device_id", Global.deviceId, 
                         "action_state01", SellDiamond.ToString(), 
