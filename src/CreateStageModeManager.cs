@@ -218,7 +218,7 @@ public class CreateStageModeManager : MonoBehaviour {
 		objBlock = 0;
 
 		// Total of placed goal items; export needs at least one.
-		var test = CreateBlock.clearBlockNum + CreateBlock.clearFlowerNum + CreateBlock.clearPanelNum;
+		var goalCount = CreateBlock.clearBlockNum + CreateBlock.clearFlowerNum + CreateBlock.clearPanelNum;
 
 		string field = string.Empty;
 
@@ -252,7 +252,7 @@ public class CreateStageModeManager : MonoBehaviour {
 			errorWindow.Open();
 			return;
 		}
-		if (test <= 0) {
+		if (goalCount <= 0) {
 			errorLabel.text = !MainManager.instance.GetLanguageIsJapanese(false) ? "Please arrage more than one clearblock." : "クリアブロックを１つ以上配置してください。";
 			errorWindow.Open();
 			return;
@@ -357,7 +357,7 @@ public class CreateStageModeManager : MonoBehaviour {
 			strno = deleteColor5.ToString();
 			break;
 		}
-		inputBlockNumLabel.value = strno.ToString();
+		inputBlockNumLabel.value = strno;
 		inputColorWindow.Open();
 	}
 	public void ColorNumWindowClose() {
