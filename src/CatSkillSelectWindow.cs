@@ -113,7 +113,7 @@ public class CatSkillSelectWindow : MonoBehaviour {
 					continue;
 				}
 				if ((cageCats[i] != null) &&
-				    (cageCats[i].use_flag == -5)) {
+				    (cageCats[i].use_flag == (int)ORMAccess.UseFlagType.Sell)) {
 					continue;
 				}
 				mstCat = SaveData.instance.SearchCat(cageCats[i].item_id);
@@ -198,11 +198,10 @@ public class CatSkillSelectWindow : MonoBehaviour {
 
 	void CheckAddCatIconList(CatIcon copy, Tbl_User_Item tbl_cat, int catNo, bool openFlag, float iconStartX, float iconStartY) {
 		bool find = true;
-		int stageNo = -1;
 		Mst_Cat mstCat = null;
 		if (
 			(tbl_cat != null) &&
-			(tbl_cat.use_flag == -5)
+			(tbl_cat.use_flag == (int)ORMAccess.UseFlagType.Sell)
 			) {
 			// Pets with use_flag -5 are skipped here as well as in CheckLoveMax, so the list and
 			// the automatic pick agree.
@@ -217,7 +216,6 @@ public class CatSkillSelectWindow : MonoBehaviour {
 				else {
 					find = true;
 				}
-				stageNo = SaveData.instance.mst_catList[i].stage_no;
 				mstCat = SaveData.instance.mst_catList[i];
 				break;
 			}
@@ -255,8 +253,8 @@ public class CatSkillSelectWindow : MonoBehaviour {
 			}
 			copy.useFlag = tbl_cat.use_flag;
 			// use_flag -2 is displayed as -1.
-			if (copy.useFlag == -2) {
-				copy.useFlag = -1;
+			if (copy.useFlag == (int)ORMAccess.UseFlagType.Waiting) {
+				copy.useFlag = (int)ORMAccess.UseFlagType.Get;
 			}
 			copy.nameLabel.text = tbl_cat.name;
 			if (tbl_cat.state04 != 0 &&
