@@ -64,7 +64,7 @@ public class Dog : MonoBehaviour
 			InitGame();
 			break;
 		default:
-			sceneUpdate = new System.Action( ActionDummy );
+			sceneUpdate = ActionDummy;
 			break;
 		}
 	}
@@ -79,20 +79,20 @@ public class Dog : MonoBehaviour
 	{
 		actionRunList = new List<System.Action>()
 			{
-				new System.Action( RunNone ),
-				new System.Action( RunNeutral ),
-				new System.Action( RunStageSelectNeutral ),
-				new System.Action( RunWalk ),
-				new System.Action( RunComboAction ),
+				RunNone,
+				RunNeutral,
+				RunStageSelectNeutral,
+				RunWalk,
+				RunComboAction,
 			};
 
 		actionUpdateList = new List<System.Action>()
 			{
-				new System.Action( ActionDummy ),
-				new System.Action( UpdateNeutral ),
-				new System.Action( UpdateStageSelectNeutral ),
-				new System.Action( UpdateWalk ),
-				new System.Action( UpdateComboAction ),
+				ActionDummy,
+				UpdateNeutral,
+				UpdateStageSelectNeutral,
+				UpdateWalk,
+				UpdateComboAction,
 			};
 	}
 
@@ -219,7 +219,7 @@ public class Dog : MonoBehaviour
 	/// <summary>ステージセレクトの時</summary>
 	private void InitStageSelect()
 	{
-		sceneUpdate = new System.Action( UpdateStageSelect );
+		sceneUpdate = UpdateStageSelect;
 		SetActionType( ActionType.StageSelectNeutral );
 		transform.position = stageIconCamera.transform.position;
 		transform.localPosition = new Vector3( transform.localPosition.x, transform.localPosition.y, 0f );
@@ -260,7 +260,7 @@ public class Dog : MonoBehaviour
 	/// <summary>ゲーム中の時</summary>
 	private void InitGame()
 	{
-		sceneUpdate = new System.Action( UpdateGame );
+		sceneUpdate = UpdateGame;
 		SetActionType( ActionType.None );
 	}
 
