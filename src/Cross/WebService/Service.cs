@@ -32,7 +32,7 @@ namespace Cross.WebService
                     result( user );
                 }
             };
-            return UserRegister( (Action<JsonOperation>)null, null, success );
+            return UserRegister( null, null, success );
         }
 
         public static JsonOperation UserRegister( Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
@@ -70,7 +70,7 @@ namespace Cross.WebService
                     result( user );
                 }
             };
-            return UserLogin( (Action<JsonOperation>)null, null, success );
+            return UserLogin( null, null, success );
         }
 
         public static JsonOperation UserLogin( Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
@@ -105,7 +105,7 @@ namespace Cross.WebService
                     result( user );
                 }
             };
-            return UpdateUserName( userName, (Action<JsonOperation>)null, null, success );
+            return UpdateUserName( userName, null, null, success );
         }
 
         public static JsonOperation UpdateUserName( string userName, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
