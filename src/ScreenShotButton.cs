@@ -91,7 +91,7 @@ public class ScreenShotButton : MonoBehaviour {
 		case RuntimePlatform.Android:
 			if(!Directory.Exists(AbsoluteFolderPath)){
 				try{
-					DirectoryInfo di = Directory.CreateDirectory(AbsoluteFolderPath);
+					Directory.CreateDirectory(AbsoluteFolderPath);
 				}
 				catch{
 					click = false;
@@ -189,7 +189,7 @@ public class ScreenShotButton : MonoBehaviour {
     }
 
     //画像を保存したらカメラロール画面に表示されるように
-    private void ScanMedia(string fileName)
+    private void ScanMedia(string filePath)
     {
         using (var classPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         using (var objActivity = classPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
@@ -198,7 +198,7 @@ public class ScreenShotButton : MonoBehaviour {
         using (var classEnvironment = new AndroidJavaClass("android.os.Environment"))
         using (var objJavaFile = classEnvironment.CallStatic<AndroidJavaObject>("getExternalStorageDirectory"))
         {
-            string searchPath = objJavaFile.Call<string>("toString") + fileName;
+            string searchPath = objJavaFile.Call<string>("toString") + filePath;
             Debug.Log("search path : " + searchPath);
             classConnect.CallStatic("scanFile", objContext, new string[] { searchPath }, new string[] { "image/png" }, null);
         }
