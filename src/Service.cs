@@ -32,60 +32,60 @@ public static class Service {
         , int bedId
         , int appUpdate
         ) {
-        List<string> array = new List<string>();
+        List<string> param = new List<string>();
 
-        array.Add("app_ver");
-        array.Add(appVer);
-        array.Add("device_id");
-        array.Add(deviceId);
-        array.Add("country_code");
-        array.Add(country);
+        param.Add("app_ver");
+        param.Add(appVer);
+        param.Add("device_id");
+        param.Add(deviceId);
+        param.Add("country_code");
+        param.Add(country);
         if (!string.IsNullOrEmpty(userName)) {
-            array.Add("user_name");
-            array.Add(userName);
+            param.Add("user_name");
+            param.Add(userName);
         }
-        array.Add("user_state01");
-        array.Add(stage.ToString());
-        array.Add("user_state02");
-        array.Add(((int)playTime).ToString());
-        array.Add("user_state03");
-        array.Add(eventStars.ToString());
-        array.Add("user_state04");
-        array.Add(star.ToString());
-        array.Add("user_state05");
-        array.Add(level.ToString());
-        array.Add("user_state06");
-        array.Add(appUpdate.ToString());
-        array.Add("user_state07");
-        array.Add(tapPoints.ToString());
+        param.Add("user_state01");
+        param.Add(stage.ToString());
+        param.Add("user_state02");
+        param.Add(((int)playTime).ToString());
+        param.Add("user_state03");
+        param.Add(eventStars.ToString());
+        param.Add("user_state04");
+        param.Add(star.ToString());
+        param.Add("user_state05");
+        param.Add(level.ToString());
+        param.Add("user_state06");
+        param.Add(appUpdate.ToString());
+        param.Add("user_state07");
+        param.Add(tapPoints.ToString());
         if (eventId > 0) {
 
-            array.Add("user_state08");
-            array.Add(eventId.ToString());
+            param.Add("user_state08");
+            param.Add(eventId.ToString());
         }
-        array.Add("user_state10");
-        array.Add(diamondNum.ToString());
-        array.Add("user_state11");
-        array.Add(coinNum.ToString());
-        array.Add("user_achieve");
-        array.Add(userAchieve);
-        array.Add("user_event");
-        array.Add(userEvent);
-        array.Add("user_difficult");
-        array.Add(userDifficult);
-        array.Add("user_items");
-        array.Add(userItems);
-        array.Add("push_flag");
-        array.Add((!notificationFlag)? "0" : "1");
-        array.Add("comment");
-        array.Add(comment);
+        param.Add("user_state10");
+        param.Add(diamondNum.ToString());
+        param.Add("user_state11");
+        param.Add(coinNum.ToString());
+        param.Add("user_achieve");
+        param.Add(userAchieve);
+        param.Add("user_event");
+        param.Add(userEvent);
+        param.Add("user_difficult");
+        param.Add(userDifficult);
+        param.Add("user_items");
+        param.Add(userItems);
+        param.Add("push_flag");
+        param.Add((!notificationFlag)? "0" : "1");
+        param.Add("comment");
+        param.Add(comment);
         if (catId > 0) {
-            array.Add("icon_id");
-            array.Add(catId.ToString());
+            param.Add("icon_id");
+            param.Add(catId.ToString());
         }
         if (bedId > 0) {
-            array.Add("user_level");
-            array.Add(bedId.ToString());
+            param.Add("user_level");
+            param.Add(bedId.ToString());
         }
 
 
@@ -94,7 +94,7 @@ public static class Service {
             , success
             , failure
             , @finally
-            , array.ToArray());
+            , param.ToArray());
         json.Start();
 
         return json;
