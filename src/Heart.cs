@@ -48,8 +48,7 @@ public class Heart : MonoBehaviour
         {
             if (value)
             {
-                bool status = (Application.loadedLevelName == "Cage" || Application.loadedLevelName == "StageSelect000");
-                if (status)
+                if (Application.loadedLevelName == "Cage" || Application.loadedLevelName == "StageSelect000")
                 {
                     buyHeartAnimeFlag = true;
                 }
