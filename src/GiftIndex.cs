@@ -38,7 +38,7 @@ public class GiftIndex : MonoBehaviour {
 	
 	void GetGift(){
 		// サーバーが受け取りを認めたらアイテムを渡す
-		jsonOperation = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/requestPresentItem",
+		jsonOperation = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/requestPresentItem",
 			jo => BuyDiamondWindow.GetItem((BuyDiamondWindow.Category)presentType, elementId, elementVolume, 0, true),
 			"device_id",Global.deviceId, 
 			"present_id",id.ToString());
@@ -46,7 +46,7 @@ public class GiftIndex : MonoBehaviour {
 	}
 	
 	
-	ObveZa.MonoBehaviour.WWW.Json.JsonOperation jsonOperation;
+	JsonOperation jsonOperation;
 	
 	
 	public void Hide(){

@@ -44,7 +44,7 @@ public class InviteShareButton : MonoBehaviour {
 		// The action log with category 200 and the pearl, coin and cleared-stage counts is sent
 		// after Share returns.
 		SocialConnector.Share(txt, "");
-		ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
+		JsonOperation jo = JsonManager.Create(
 			"http://203.0.113.10:8080/ForestLife_2Web/rest/history/insertUserAction",
 			"device_id", Global.deviceId,
 			"user_state01", SaveData.instance.data.diamondPoint.ToString(),          /*所持パール数*/
