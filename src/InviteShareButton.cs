@@ -20,7 +20,7 @@ public class InviteShareButton : MonoBehaviour {
 		if((SaveData.instance == null) || (SaveData.instance.data == null) || string.IsNullOrEmpty(SaveData.instance.data.resisteredId)) {
 			return;
 		}
-		string serialcord = SaveData.instance.data.resisteredId.ToString();
+		string serialCode = SaveData.instance.data.resisteredId;
 		string txt = "";
 		//Txt
 		txt = (MainManager.Japanese(true)) ? Line1Jp + "\n\n" + Line2Jp : Line1En + "\n\n" + Line2En;
@@ -29,7 +29,7 @@ public class InviteShareButton : MonoBehaviour {
 		txt += (MainManager.Japanese(true)) ? "\n\n" + Line3Jp : "\n\n" + Line3En;
 		//Txt(end)
 		//共通文字
-		txt += serialcord;
+		txt += serialCode;
 		
 		//リンク(Android)
 		txt += "\n\nAndroid\n" + AndroidURL;

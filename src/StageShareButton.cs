@@ -30,7 +30,7 @@ public class StageShareButton : MonoBehaviour {
             return;
         }
 
-        string serial = SaveData.instance.data.resisteredId.ToString();
+        string serial = SaveData.instance.data.resisteredId;
 
         string text = string.Empty;
         text = (!MainManager.Japanese(true)) ? bodyText + "\n\n" + Line2En : bodyText + "\n\n" + Line2Jp;
