@@ -32,9 +32,9 @@ public class FacebookInviteButton : MonoBehaviour
 
 	public void InitFriendIcon ()
 	{
-		FacebookManager.GetPicture (userId, FacebookManager.PictureType.large, delegate(string arg1, FBResult arg2) {
+		FacebookManager.GetPicture (userId, FacebookManager.PictureType.large, delegate(string id, FBResult fbr) {
 
-			SetFriendIcon(arg2.Texture);
+			SetFriendIcon(fbr.Texture);
 		});
 	}
 
