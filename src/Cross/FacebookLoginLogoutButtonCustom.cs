@@ -26,20 +26,20 @@ namespace Cross {
 				return;
 			}
 
-			bool b = FB.IsLoggedIn;
+			bool enable = FB.IsLoggedIn;
 			// When @switch is set the result is inverted, so the targets are enabled only while
 			// logged out.
 			if (this.@switch) {
-				b = !b;
+				enable = !enable;
 			}
 			
 			for (int i = 0, j = this.target.Count; i < j; i++) {
 				// Null entries are skipped, and enabled is only written when it differs from the
 				// wanted state.
-				if (this.target[i] == null || b == this.target[i].enabled) {
+				if (this.target[i] == null || enable == this.target[i].enabled) {
 					continue;
 				}
-				this.target[i].enabled = b;
+				this.target[i].enabled = enable;
 			}
 		}
 
