@@ -7,12 +7,12 @@ public class LineSendMessageButtonCustom : LineSendMessageButton {
 	[SerializeField]
 	int limit = 0;
 	[SerializeField]
-	int type = default(int);
+	int type = 0;
 	public UILabel buttonLabel;				//ボタンラベル
 	public MessageWindow errorWindow;
 	public UILabel errorLabel;
 	private void Start() {
-		if(! UnityEngine.Application.isPlaying) {
+		if(! Application.isPlaying) {
 			return;
 		}
 		
@@ -24,14 +24,14 @@ public class LineSendMessageButtonCustom : LineSendMessageButton {
 		}
 	}
 	private void Update() {
-		if(!UnityEngine.Application.isPlaying) {
+		if(!Application.isPlaying) {
 		   return;
 		}
 
 		buttonLabel.text = (!MainManager.instance.GetLanguageIsJapanese(false)) ? "Talk" : "トーク";
 	}
 	private void OnClick() {
-		if(! UnityEngine.Application.isPlaying) {
+		if(! Application.isPlaying) {
 			return;
 		}
 
@@ -58,7 +58,7 @@ public class LineSendMessageButtonCustom : LineSendMessageButton {
 			return;
 		}
 
-		var json = jo.GetJson<Cross.UtilityJsonObject>();
+		var json = jo.GetJson<UtilityJsonObject>();
 					
 		if (json == null) {
 			return;
@@ -76,10 +76,8 @@ public class LineSendMessageButtonCustom : LineSendMessageButton {
 	/// </summary>
 	private void PresentIncentive()
 	{
-		var item = type;
-		
 		// Only type 0 has a reward, and other types grant nothing.
-		switch (item) {
+		switch (type) {
 		case 0 :
 			//チャンスポイント追加
 			SaveData.instance.data.chancePoint++;
