@@ -49,6 +49,6 @@ public class TrainingLevelMeter : MonoBehaviour
         {
             empirical.text = "MAX";
         }
-        meterSprite.fillAmount = (next > 0) ? (float)now / (float)next : 1f;
+        meterSprite.fillAmount = (next > 0) ? (float)now / next : 1f;
     }
 }
