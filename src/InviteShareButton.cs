@@ -20,7 +20,7 @@ public class InviteShareButton : MonoBehaviour {
 		if((SaveData.instance == null) || (SaveData.instance.data == null) || string.IsNullOrEmpty(SaveData.instance.data.resisteredId)) {
 			return;
 		}
-		string serialcord = SaveData.instance.data.resisteredId.ToString();
+		string serialCode = SaveData.instance.data.resisteredId;
 		string txt = "";
 		//Txt
 		txt = (MainManager.Japanese(true)) ? Line1Jp + "\n\n" + Line2Jp : Line1En + "\n\n" + Line2En;
@@ -29,7 +29,7 @@ public class InviteShareButton : MonoBehaviour {
 		txt += (MainManager.Japanese(true)) ? "\n\n" + Line3Jp : "\n\n" + Line3En;
 		//Txt(end)
 		//共通文字
-		txt += serialcord;
+		txt += serialCode;
 		
 		//リンク(Android)
 		txt += "\n\nAndroid\n" + AndroidURL;
@@ -44,7 +44,7 @@ public class InviteShareButton : MonoBehaviour {
 		// The action log with category 200 and the pearl, coin and cleared-stage counts is sent
 		// after Share returns.
 		SocialConnector.Share(txt, "");
-		ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create(
+		JsonOperation jo = JsonManager.Create(
 			"http://203.0.113.10:8080/ForestLife_2Web/rest/history/insertUserAction",
 			"device_id", Global.deviceId,
 			"user_state01", SaveData.instance.data.diamondPoint.ToString(),          /*所持パール数*/
