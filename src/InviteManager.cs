@@ -71,11 +71,11 @@ public class InviteManager : MonoBehaviour {
 		List<string> paramater = new List<string>();
 		paramater.Add("device_id");
 		paramater.Add(Global.deviceId);
-		ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create( "http://203.0.113.10:8080/ForestLife_2Web/rest/user/loadInviteRewardList", LoadInviteRewardSuccess, LoadInviteRewardFailure, null, paramater.ToArray() );
+		JsonOperation jo = JsonManager.Create( "http://203.0.113.10:8080/ForestLife_2Web/rest/user/loadInviteRewardList", LoadInviteRewardSuccess, LoadInviteRewardFailure, null, paramater.ToArray() );
 		jo.Start();
 	}
 
-	void LoadInviteRewardSuccess( ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo )
+	void LoadInviteRewardSuccess( JsonOperation jo )
 	{
 		loadRewardList = jo.GetJson<LoadRewardList>();
 		if(loadRewardList == null || loadRewardList.reward_list == null)
@@ -86,7 +86,7 @@ public class InviteManager : MonoBehaviour {
 		InitRewardWindow();
 	}
 	
-	void LoadInviteRewardFailure( ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo )
+	void LoadInviteRewardFailure( JsonOperation jo )
 	{
 	}
 
@@ -97,11 +97,11 @@ public class InviteManager : MonoBehaviour {
 		paramater.Add(Global.deviceId);
 		paramater.Add("invite_code");
 		paramater.Add (inviteCode);
-		ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create( "http://203.0.113.10:8080/ForestLife_2Web/rest/user/submitInviteCode", SubmitInviteCodeSuccess, SubmitInviteCodeFailure, null, paramater.ToArray() );
+		JsonOperation jo = JsonManager.Create( "http://203.0.113.10:8080/ForestLife_2Web/rest/user/submitInviteCode", SubmitInviteCodeSuccess, SubmitInviteCodeFailure, null, paramater.ToArray() );
 		jo.Start();
 	}
 	
-	void SubmitInviteCodeSuccess( ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo )
+	void SubmitInviteCodeSuccess( JsonOperation jo )
 	{
 		ErrorCode ec = jo.GetJson<ErrorCode>();
 		if( ec == null )
@@ -136,7 +136,7 @@ public class InviteManager : MonoBehaviour {
 		}
 	}
 	
-	void SubmitInviteCodeFailure( ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo )
+	void SubmitInviteCodeFailure( JsonOperation jo )
 	{
 	}
 

@@ -71,7 +71,7 @@ public class UserStageManager : MonoBehaviour {
 		}
 		stageList.Clear();
 		
-		ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo = ObveZa.MonoBehaviour.WWW.Json.JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/losdPostingStageList",
+		JsonOperation jo = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/losdPostingStageList",
 			LoadWebDataSuccess,LoadWebDataFailure,
 			null,"device_id",Global.deviceId,"is_weekly",is_new ? "1":"0","list_id", listId.ToString());
 		jo.Start();
@@ -110,7 +110,7 @@ public class UserStageManager : MonoBehaviour {
 		public string stage_data;	// ブロックデータ
 	}
 	
-	private void LoadWebDataSuccess(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo){
+	private void LoadWebDataSuccess(JsonOperation jo){
 		var stageDataList = jo.GetJson<StageDataList>();
 		
 		if(stageDataList == null) return;
@@ -141,6 +141,6 @@ public class UserStageManager : MonoBehaviour {
 		stageBase.gameObject.SetActive(false);
 	}
 	
-	private void LoadWebDataFailure(ObveZa.MonoBehaviour.WWW.Json.JsonOperation jo){
+	private void LoadWebDataFailure(JsonOperation jo){
 	}
 }
