@@ -64,7 +64,7 @@ public class CoinShop : MonoBehaviour
             // empty and later rows keep their slots.
             if (coinInfoList[i] == null) continue;
 
-            diamondShopItem = Instantiate(CoinShopItemBase) as DiamondShopItem;
+            diamondShopItem = Instantiate(CoinShopItemBase);
             diamondShopItem.transform.parent              = CoinShopItemBase.transform.parent;
             diamondShopItem.transform.localScale          = CoinShopItemBase.transform.localScale;
             diamondShopItem.transform.localEulerAngles    = CoinShopItemBase.transform.localEulerAngles;

@@ -136,7 +136,7 @@ public class CreateBlockManager : MonoBehaviour {
 	private void BlocksInstantiate(int i, int j) {
 		// ブロック生成
 		if (blocks[i, j] == null) {
-			blocks[i, j] = (Instantiate(blockBase.gameObject) as GameObject).GetComponent<CreateBlock>();
+			blocks[i, j] = Instantiate(blockBase.gameObject).GetComponent<CreateBlock>();
 			blocks[i, j].transform.parent = blockBase.transform.parent;
 		}
 

@@ -141,7 +141,7 @@ public class FurnitureManager : MonoBehaviour {
 		if ( ! posUpdateFlag || VisitManager.VisitMode) {
 			return;
 		}
-		SaveData.instance.oRMAccess.UpdatePosition(itemType, itemNo, 0, (Vector2) transform.localPosition, ORMAccess.State05Type.Use);
+		SaveData.instance.oRMAccess.UpdatePosition(itemType, itemNo, 0, transform.localPosition, ORMAccess.State05Type.Use);
 	}
 
 	private void UpdateRotate() {

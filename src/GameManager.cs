@@ -99,7 +99,7 @@ public class GameManager : MonoBehaviour
 	private void BlockReleaseBonus()
 	{
 		// スコアボーナス
-		score.currentValue += (int)(blockManager.releaseScore*blockManager.comboCount);
+		score.currentValue += blockManager.releaseScore*blockManager.comboCount;
 		effect.TweenEffect(blockManager.comboCount);
 
 		// ロックされたドアを解放する

@@ -171,7 +171,7 @@ public class InviteManager : MonoBehaviour {
 		for( int i = 0, n = loadRewardList.reward_list.Count; i < n; ++i)
 		{
 			if(loadRewardList.reward_list[i] == null) continue;
-			InviteRewardIndex rewardIndex = Instantiate(rewardIndexBase) as InviteRewardIndex;
+			InviteRewardIndex rewardIndex = Instantiate(rewardIndexBase);
 			rewardIndex.transform.parent = draggablePanel.transform;
 			rewardIndex.transform.localScale = rewardIndexBase.transform.localScale;
 			rewardIndex.transform.localPosition = new Vector3(rewardIndexBase.transform.localPosition.x, rewardIndexBase.transform.localPosition.y + i * IndexOffsetY, rewardIndexBase.transform.localPosition.z);
@@ -202,7 +202,7 @@ public class InviteManager : MonoBehaviour {
 		}
 
 		if(inviteMeter != null)
-			inviteMeter.fillAmount = (float)loadRewardList.invite_num / (float)maxInviteNum;
+			inviteMeter.fillAmount = (float)loadRewardList.invite_num / maxInviteNum;
 
 		if(inviteNumLabel != null)
 			inviteNumLabel.text = loadRewardList.invite_num + " / " + maxInviteNum;

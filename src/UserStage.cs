@@ -180,7 +180,7 @@ public class UserStage : MonoBehaviour {
 	
 	/// <summary> 指定したブロックcreate </summary>
 	CreateBlock BlocksInstantiate(int i, int j){
-		CreateBlock clone = ((GameObject)GameObject.Instantiate(blockBase.gameObject)).GetComponent<CreateBlock>();
+		CreateBlock clone = GameObject.Instantiate(blockBase.gameObject).GetComponent<CreateBlock>();
 		clone.transform.parent = blockBase.transform.parent;
 		Vector3 localPos = clone.transform.localPosition;
 		localPos.x = blockBase.transform.localPosition.x + blockOffsetX * j;

@@ -73,7 +73,7 @@ public class UserStageManager : MonoBehaviour {
 		
 		JsonOperation jo = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/losdPostingStageList",
 			LoadWebDataSuccess,LoadWebDataFailure,
-			null,"device_id",Global.deviceId,"is_weekly",is_new ? "1":"0","list_id", listId.ToString());
+			null,"device_id",Global.deviceId,"is_weekly",is_new ? "1":"0","list_id", listId);
 		jo.Start();
 	}
 	void LoadUserStageisNew(string num)
@@ -120,7 +120,7 @@ public class UserStageManager : MonoBehaviour {
 		stageList.Clear();
 		stageBase.gameObject.SetActive(true);
 		for (int i = 0; i < stageDataList.stageList.Length; i++) {
-			UserStage clone = ((GameObject)GameObject.Instantiate(stageBase.gameObject)).GetComponent<UserStage>();
+			UserStage clone = GameObject.Instantiate(stageBase.gameObject).GetComponent<UserStage>();
 			clone.transform.parent = stageBase.transform.parent;
 			Vector3 localPos = clone.transform.localPosition;
 			
