@@ -110,9 +110,9 @@ public class UserStage : MonoBehaviour {
 		blockBase.gameObject.SetActive (false);
 	}
 	
-	private void SetOtherBlock(char data, CreateBlock clone)
+	private void SetOtherBlock(char code, CreateBlock clone)
 	{
-		switch (data) {
+		switch (code) {
 		// ターゲット色
 		case 'a':
 			clone.ChangeBubbleColor(23);
