@@ -99,8 +99,8 @@ public class RewardBox : MonoBehaviour
 
     public void GetReword()
     {
-        string a = Cross.Android.UserData.DeviceId;
-        operation = JsonManager.Create(GetRewordListURL, RewordSuccess, RewordFailed, null, "device_id",a, PostPackageName,package_name);
+        string deviceId = Cross.Android.UserData.DeviceId;
+        operation = JsonManager.Create(GetRewordListURL, RewordSuccess, RewordFailed, null, "device_id",deviceId, PostPackageName,package_name);
         operation.Start();
     }
 
