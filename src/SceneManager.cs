@@ -95,9 +95,9 @@ public class SceneManager : MonoBehaviour {
 
         for (int i = 0; i < sceneObject.Length; i++) {
             if (sceneObject[i] != null) {
-                GameObject temp = sceneObject[i].IsChange(scene);
-                if(temp != null) {
-                    ChangeSceneObject(temp);
+                GameObject next = sceneObject[i].IsChange(scene);
+                if(next != null) {
+                    ChangeSceneObject(next);
                     scene = sceneObject[i].scene;
                     return;
                 }
