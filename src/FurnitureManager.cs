@@ -63,24 +63,24 @@ public class FurnitureManager : MonoBehaviour {
 			// taken, and only if none has it, the first entry whose state05 is Use.
 			if (useItem == null) {
 				// 飾りは置き場の番号の物だけ
-				System.Collections.Generic.List<Tbl_User_Item> _data = (itemType == ORMAccess.CategoryType.Decoration) ? SaveData.instance.oRMAccess.GetDataItemList(itemType, itemNo) : SaveData.instance.oRMAccess.GetDataItemList(itemType);
-				for (int i = 0, length = _data.Count; i < length; i++) {
-					if (_data[i] == null) {
+				System.Collections.Generic.List<Tbl_User_Item> items = (itemType == ORMAccess.CategoryType.Decoration) ? SaveData.instance.oRMAccess.GetDataItemList(itemType, itemNo) : SaveData.instance.oRMAccess.GetDataItemList(itemType);
+				for (int i = 0, length = items.Count; i < length; i++) {
+					if (items[i] == null) {
 						continue;
 					}
-					if (_data[i].use_flag == 0) {
-						useItem = _data[i];
+					if (items[i].use_flag == 0) {
+						useItem = items[i];
 						break;
 					}
 				}
 
 				if (useItem == null) {
-					for (int i = 0, length = _data.Count; i < length; i++) {
-						if (_data[i] == null) {
+					for (int i = 0, length = items.Count; i < length; i++) {
+						if (items[i] == null) {
 							continue;
 						}
-						if (_data[i].state05 == (int)ORMAccess.State05Type.Use) {
-							useItem = _data[i];
+						if (items[i].state05 == (int)ORMAccess.State05Type.Use) {
+							useItem = items[i];
 							break;
 						}
 					}
