@@ -170,8 +170,8 @@ public class BuyDiamondButton : MonoBehaviour
 
 		// どうぶつ・家具（Cat(41)～Swing(54)）は持っている数
 		ItemInfo info = itemList[(int)type];
-		if (info.category >= 41 && info.category <= 54) {
-			return SaveData.instance.oRMAccess.GetDataItemList((ORMAccess.CategoryType)(info.category - 41 + 1), info.addNum).Count.ToString();
+		if (info.category >= (int)BuyDiamondWindow.Category.Cat && info.category <= (int)BuyDiamondWindow.Category.Swing) {
+			return SaveData.instance.oRMAccess.GetDataItemList((ORMAccess.CategoryType)(info.category - (int)BuyDiamondWindow.Category.Cat + 1), info.addNum).Count.ToString();
 		}
 		return "0";
 	}

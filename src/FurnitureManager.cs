@@ -120,7 +120,7 @@ public class FurnitureManager : MonoBehaviour {
 		}
 		this.itemNo = itemNo;
 		itemSprite.gameObject.SetActive(itemNo != -1);
-		itemSprite.spriteName = BuyDiamondWindow.GetItemSpriteName((BuyDiamondWindow.Category) ((int) itemType - 1 + 41), itemNo);
+		itemSprite.spriteName = BuyDiamondWindow.GetItemSpriteName((BuyDiamondWindow.Category) ((int) itemType - 1 + (int) BuyDiamondWindow.Category.Cat), itemNo);
 		if (panel != null) {
 			panel.gameObject.SetActive(itemSprite.gameObject.activeSelf);
 		}
