@@ -143,8 +143,7 @@ public class CreateBlockManager : MonoBehaviour {
 
 		// Blockを移動
 		var pos = blocks [i, j].transform.localPosition;
-		var bbPos = blockBase.transform.localPosition;
-		pos.x = bbPos.x + bubbleOffsetX * j;
+		pos.x = blockBase.transform.localPosition.x + bubbleOffsetX * j;
 		// Row 1 sits at blockBase's y, since row 0 is never built.
 		pos.y = blockBase.transform.localPosition.y - bubbleOffsetY *(i-1);
 		blocks [i, j].transform.localPosition = pos;
