@@ -54,7 +54,7 @@ public class GearSetting : MonoBehaviour
 		if( gearSprite != null )
 		{
 			gearSpriteRot = gearSprite.transform.localEulerAngles;
-			gearSprite.transform.localEulerAngles = Vector3.zero;;
+			gearSprite.transform.localEulerAngles = Vector3.zero;
 		}
 		SetInitSprite();
 	}
