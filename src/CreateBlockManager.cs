@@ -136,15 +136,14 @@ public class CreateBlockManager : MonoBehaviour {
 	private void BlocksInstantiate(int i, int j) {
 		// ブロック生成
 		if (blocks[i, j] == null) {
-			blocks[i, j] = (Instantiate(blockBase.gameObject) as GameObject).GetComponent<CreateBlock>();
+			blocks[i, j] = Instantiate(blockBase.gameObject).GetComponent<CreateBlock>();
 			blocks[i, j].transform.parent = blockBase.transform.parent;
 		}
 
 
 		// Blockを移動
 		var pos = blocks [i, j].transform.localPosition;
-		var bbPos = blockBase.transform.localPosition;
-		pos.x = bbPos.x + bubbleOffsetX * j;
+		pos.x = blockBase.transform.localPosition.x + bubbleOffsetX * j;
 		// Row 1 sits at blockBase's y, since row 0 is never built.
 		pos.y = blockBase.transform.localPosition.y - bubbleOffsetY *(i-1);
 		blocks [i, j].transform.localPosition = pos;
