@@ -274,7 +274,7 @@ namespace Cross.WebService
             return op;
         }
 
-        public static JsonOperation UpdateInt02( int int01, Action<User> result )
+        public static JsonOperation UpdateInt02( int int02, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -289,24 +289,24 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt02( int01, null, null, success );
+            return UpdateInt02( int02, null, null, success );
         }
 
-        public static JsonOperation UpdateInt02( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt02( int int02, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt02( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt02( Utility.DeviceId, int02, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt02( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt02( string deviceId, int int02, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt02", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int02", int01.ToString() );
+                                                   "int02", int02.ToString() );
             op.Start();
             return op;
         }
 
-        public static JsonOperation UpdateInt03( int int01, Action<User> result )
+        public static JsonOperation UpdateInt03( int int03, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -321,24 +321,24 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt03( int01, null, null, success );
+            return UpdateInt03( int03, null, null, success );
         }
 
-        public static JsonOperation UpdateInt03( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt03( int int03, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt03( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt03( Utility.DeviceId, int03, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt03( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt03( string deviceId, int int03, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt03", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int03", int01.ToString() );
+                                                   "int03", int03.ToString() );
             op.Start();
             return op;
         }
 
-        public static JsonOperation UpdateInt04( int int01, Action<User> result )
+        public static JsonOperation UpdateInt04( int int04, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -353,24 +353,24 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt04( int01, null, null, success );
+            return UpdateInt04( int04, null, null, success );
         }
 
-        public static JsonOperation UpdateInt04( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt04( int int04, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt04( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt04( Utility.DeviceId, int04, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt04( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt04( string deviceId, int int04, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt04", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int04", int01.ToString() );
+                                                   "int04", int04.ToString() );
             op.Start();
             return op;
         }
 
-        public static JsonOperation UpdateInt05( int int01, Action<User> result )
+        public static JsonOperation UpdateInt05( int int05, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -385,24 +385,24 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt05( int01, null, null, success );
+            return UpdateInt05( int05, null, null, success );
         }
 
-        public static JsonOperation UpdateInt05( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt05( int int05, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt05( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt05( Utility.DeviceId, int05, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt05( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt05( string deviceId, int int05, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt05", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int05", int01.ToString() );
+                                                   "int05", int05.ToString() );
             op.Start();
             return op;
         }
 
-        public static JsonOperation UpdateInt06( int int01, Action<User> result )
+        public static JsonOperation UpdateInt06( int int06, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -417,24 +417,24 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt06( int01, null, null, success );
+            return UpdateInt06( int06, null, null, success );
         }
 
-        public static JsonOperation UpdateInt06( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt06( int int06, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt06( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt06( Utility.DeviceId, int06, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt06( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt06( string deviceId, int int06, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt06", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int06", int01.ToString() );
+                                                   "int06", int06.ToString() );
             op.Start();
             return op;
         }
 
-        public static JsonOperation UpdateInt07( int int01, Action<User> result )
+        public static JsonOperation UpdateInt07( int int07, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -449,24 +449,24 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt07( int01, null, null, success );
+            return UpdateInt07( int07, null, null, success );
         }
 
-        public static JsonOperation UpdateInt07( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt07( int int07, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt07( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt07( Utility.DeviceId, int07, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt07( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt07( string deviceId, int int07, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt07", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int07", int01.ToString() );
+                                                   "int07", int07.ToString() );
             op.Start();
             return op;
         }
 
-        public static JsonOperation UpdateInt08( int int01, Action<User> result )
+        public static JsonOperation UpdateInt08( int int08, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -481,24 +481,24 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt08( int01, null, null, success );
+            return UpdateInt08( int08, null, null, success );
         }
 
-        public static JsonOperation UpdateInt08( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt08( int int08, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt08( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt08( Utility.DeviceId, int08, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt08( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt08( string deviceId, int int08, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt08", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int08", int01.ToString() );
+                                                   "int08", int08.ToString() );
             op.Start();
             return op;
         }
 
-        public static JsonOperation UpdateInt09( int int01, Action<User> result )
+        public static JsonOperation UpdateInt09( int int09, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -513,24 +513,24 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt09( int01, null, null, success );
+            return UpdateInt09( int09, null, null, success );
         }
 
-        public static JsonOperation UpdateInt09( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt09( int int09, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt09( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt09( Utility.DeviceId, int09, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt09( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt09( string deviceId, int int09, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt09", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int09", int01.ToString() );
+                                                   "int09", int09.ToString() );
             op.Start();
             return op;
         }
 
-        public static JsonOperation UpdateInt10( int int01, Action<User> result )
+        public static JsonOperation UpdateInt10( int int10, Action<User> result )
         {
             Action<JsonOperation> success = ( jo ) => {
                 User user = null;
@@ -545,19 +545,19 @@ namespace Cross.WebService
                 }
             };
 
-            return UpdateInt10( int01, null, null, success );
+            return UpdateInt10( int10, null, null, success );
         }
 
-        public static JsonOperation UpdateInt10( int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt10( int int10, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
-            return UpdateInt10( Utility.DeviceId, int01, success, failure, finally_ );
+            return UpdateInt10( Utility.DeviceId, int10, success, failure, finally_ );
         }
 
-        public static JsonOperation UpdateInt10( string deviceId, int int01, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
+        public static JsonOperation UpdateInt10( string deviceId, int int10, Action<JsonOperation> success, Action<JsonOperation> failure, Action<JsonOperation> finally_ )
         {
             JsonOperation op = JsonManager.Create( "http://203.0.113.10:8080/ForestLifeCustom2Web/rest/user/updateInt10", success, failure, finally_,
                                                    "deviceId", deviceId,
-                                                   "int10", int01.ToString() );
+                                                   "int10", int10.ToString() );
             op.Start();
             return op;
         }
