@@ -30,7 +30,7 @@ public class MainManager : MonoBehaviour {
 	public UILabel tapJoyMessageWindowTitle;
 
 	[SerializeField]
-	protected Cross.FacebookManager facebookManager;
+	protected FacebookManager facebookManager;
 
 	// 新規ユーザーか
 	public static bool FirstUserFlag;
@@ -171,7 +171,7 @@ public class MainManager : MonoBehaviour {
 		// FB
 		if (FB.IsLoggedIn && facebookInit) {
 			facebookInit = false;
-			Cross.FacebookManager.PostScore (SaveData.instance.data.stageStars.Count, null);
+			FacebookManager.PostScore (SaveData.instance.data.stageStars.Count, null);
 		}
 		// UnityAdds等
 		UpdateUnityAdsManager();
@@ -216,7 +216,7 @@ public class MainManager : MonoBehaviour {
 			SaveUserStatus(SaveUserStatusFinish, SaveUserStatusFailure);
 			SetNotification();		
 			if (!WorldManager.DebugUser) {
-				Cross.GooglePlayGamesInitialize.PostScore();	
+				GooglePlayGamesInitialize.PostScore();	
 			}
 		} else {
 			// 再開時
@@ -256,7 +256,7 @@ public class MainManager : MonoBehaviour {
 	private void InitBGM() {
 		SetBGMVolume(BGMVolume);
 		SetSEVolume(SEVolume);
-		SetBGM(MainManager.BgmType.BgmMap);
+		SetBGM(BgmType.BgmMap);
 	}
 	
 	// BGMを変更
@@ -2817,7 +2817,7 @@ public class MainManager : MonoBehaviour {
 		}
 	}
 
-	public void PlaySpecialAd(Cross.AdSetting adSetting)
+	public void PlaySpecialAd(AdSetting adSetting)
 	{
 		// 条件を満たしていない
 		if (SaveData.instance.data.stageStars.Count < DiamondShop.AdDispStage - 1) {
@@ -2842,7 +2842,7 @@ public class MainManager : MonoBehaviour {
 	
 	public void PlaySpecialAd(int index)
 	{
-		PlaySpecialAd((Cross.AdSetting)(15 + index));
+		PlaySpecialAd((AdSetting)(15 + index));
 	}
 
 	private void UpdateSpecialAd()
