@@ -436,7 +436,7 @@ public class MainManager : MonoBehaviour {
 	{
 		// 減っていく時間
 		initChancePoint = true;
-		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000L;
+		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond;
 		
 		if (timer > 0) {
 			SaveData.instance.data.addChanceTimer -= timer;
@@ -525,7 +525,7 @@ public class MainManager : MonoBehaviour {
 			return;
 		}
 
-		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000L;
+		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond;
 		int stamina = SaveData.instance.trainingList[index].stamina;
 
 		// トレーニング時間更新
@@ -568,7 +568,7 @@ public class MainManager : MonoBehaviour {
 	{
 		if (SaveData.instance == null || SaveData.instance.data == null) return;
 
-		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000L;
+		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond;
 
 		// ふん処理時間更新
 		SaveData.instance.data.dustTimer -= timer;
