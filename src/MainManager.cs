@@ -655,7 +655,7 @@ public class MainManager : MonoBehaviour {
 			// arrayの作成
 			List<int> identityNoList = new List<int>();
 			
-			for (int i = 0, l = 31; i < l; i++) {
+			for (int i = 0, l = CatManager.CatMax; i < l; i++) {
 				identityNoList.Add(0);
 			}
 
@@ -719,7 +719,7 @@ public class MainManager : MonoBehaviour {
 				catId = ChangeOldanimalsId(oldanimalsList[i].hamster_id);
 
 				// ネコIdがオーバー
-				if (catId <= 0 || catId > 31) continue;
+				if (catId <= 0 || catId > CatManager.CatMax) continue;
 
 				// サイズが大きい
 				scale = OldanimalsScale(oldanimalsList[i].hamster_id);
@@ -1499,7 +1499,7 @@ public class MainManager : MonoBehaviour {
 		// スキル解放
 		skillUnlock = skillUnlock <= 0 ? 0 : 1;
 		
-		if (catNo > 0 && catNo <= 31) {
+		if (catNo > 0 && catNo <= CatManager.CatMax) {
 
 			Tbl_User_Item item = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, catNo, identityNo);
 			
@@ -1553,7 +1553,7 @@ public class MainManager : MonoBehaviour {
 	// アイテムデータを追加
 	private void LoadItemAsServer(int itemNo, int useFlagType, ORMAccess.CategoryType categoryType, int x, int y, int f)
 	{
-		BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)(41 + (int)categoryType - 1);
+		BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
 		int itemNum = BuyDiamondWindow.GetItemNum(category);
 		// 配置を持たないもの判定(ケージ内の配置と1番目のベット以外は配置しない)
 		if (!(f == 1 && useFlagType - 1 == 0) && !(f == 2 && itemNo == 1)) {
@@ -1578,8 +1578,8 @@ public class MainManager : MonoBehaviour {
 	// 猫追加
 	public void GetCatGift(ORMAccess.CategoryType category, int itemNo, int scale)
 	{
-		int itemNum = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + 41 - 1));
-		if (category == ORMAccess.CategoryType.Cat) itemNum = 31;
+		int itemNum = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Cat - 1));
+		if (category == ORMAccess.CategoryType.Cat) itemNum = CatManager.CatMax;
 		
 		if (itemNo > 0 && itemNo <= itemNum) {
 			List<Tbl_User_Item> catList = SaveData.instance.oRMAccess.GetDataItemList(category, itemNo);
@@ -1605,9 +1605,9 @@ public class MainManager : MonoBehaviour {
 	// 個体数を取得
 	public int GetIdentityNo(ORMAccess.CategoryType category, int itemNo) {
 		int identityNo = 0;
-		int itemNum = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + 41 - 1));
+		int itemNum = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Cat - 1));
 
-		if (category == ORMAccess.CategoryType.Cat) itemNum = 31;
+		if (category == ORMAccess.CategoryType.Cat) itemNum = CatManager.CatMax;
 		if (itemNo > 0 && itemNo <= itemNum) {
 			List<Tbl_User_Item> catList = SaveData.instance.oRMAccess.GetDataItemList(category, itemNo);
 
@@ -1852,7 +1852,7 @@ public class MainManager : MonoBehaviour {
 		List<Tbl_User_Item> itemList = SaveData.instance.oRMAccess.GetDataItemList(categoryType);
 		
 		if (itemList != null && itemList.Count > 0) {
-			BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)(41 + (int)categoryType - 1);
+			BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
 			int itemDataNum = BuyDiamondWindow.GetItemDataNum(category);
 			string itemPost = BuyDiamondWindow.GetItemPost(category);
 			
@@ -1937,7 +1937,7 @@ public class MainManager : MonoBehaviour {
 		List<Tbl_User_Item> itemList = SaveData.instance.oRMAccess.GetDataItemList(categoryType);
 		
 		if (itemList != null && itemList.Count > 0) {
-			BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)(41 + (int)categoryType - 1);
+			BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
 			string itemPost = BuyDiamondWindow.GetItemPost(category);
 			
 			string data = string.Empty;
