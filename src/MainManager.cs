@@ -1767,7 +1767,7 @@ public class MainManager : MonoBehaviour {
 
 		// ユーザー猫の更新
 		List<Tbl_User_Item> catList = SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat);
-		string message = string.Empty;
+		string catName = string.Empty;
 		if (catList != null && catList.Count > 0) {
 			int length = 11;
 			string[] catState = new string[length];
@@ -1779,8 +1779,8 @@ public class MainManager : MonoBehaviour {
 				
 				if (i != 0) catStateString += "&";
 				
-				message = catList[i].name;
-				catState[0] = UIInputCheckIllegal.CheckIllegalReflect(ref message);
+				catName = catList[i].name;
+				catState[0] = UIInputCheckIllegal.CheckIllegalReflect(ref catName);
 				catState[1] = catList[i].state01.ToString();
 				catState[2] = catList[i].state02.ToString();
 				catState[3] = catList[i].state03.ToString();
@@ -1801,12 +1801,12 @@ public class MainManager : MonoBehaviour {
 				}
 			}
 			
-			JsonOperation joC = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateCatStatus3", SaveCatStatusFinish, SaveCatStatusFailure,
+			JsonOperation jo = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateCatStatus3", SaveCatStatusFinish, SaveCatStatusFailure,
 			                                       null,
 			                                       "device_id", Global.deviceId,
 			                                       "cat_state", catStateString);
 			
-			joC.Start();
+			jo.Start();
 		}
 		
 		UpdateItemStatus(ORMAccess.CategoryType.Bed,"http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateHouseStatus", true);
@@ -1835,12 +1835,12 @@ public class MainManager : MonoBehaviour {
 			}
 			collection = collection.TrimEnd (new char[]{'_'});
 
-			JsonOperation jo2 = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateUserCollection", SaveCatStatusFinish, SaveCatStatusFailure,
+			JsonOperation jo = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateUserCollection", SaveCatStatusFinish, SaveCatStatusFailure,
 			                                       null,
 			                                       "device_id", Global.deviceId,
 			                                       "coll_state", collection);
 			
-			jo2.Start();
+			jo.Start();
 		}
 		
 		// おめかし
