@@ -2937,41 +2937,41 @@ public class MainManager : MonoBehaviour {
 	// 使われている家具の取得
 	private string SetUseFurnitureData(ORMAccess.CategoryType category, bool posSave, int itemNum)
 	{
-		string message = string.Empty;
+		string data = string.Empty;
 
 		List<Tbl_User_Item> itemList = SaveData.instance.oRMAccess.GetDataItemList(category, ORMAccess.UseFlagType.Cage1);
 		for (int i = 0, l = itemList.Count; i < l; i++) {
 			if (itemList[i] == null) continue;
-			message = message + itemList[i].item_id;
+			data = data + itemList[i].item_id;
 			// 0ならばマイナス2ケタ座標
 			if (posSave) {
 				if (itemList[i].state05 == 0) {
-					message += "_-9999";
-					message += "_-9999";
+					data += "_-9999";
+					data += "_-9999";
 				} else {
-					message = message + "_" + itemList[i].state01;
-					message = message + "_" + itemList[i].state02;
+					data = data + "_" + itemList[i].state01;
+					data = data + "_" + itemList[i].state02;
 				}
 			}
-			message += "_";
+			data += "_";
 			itemNum--;
 			if (itemNum <= 0) break;
 		}
 		
 		for (int i = 0; i < itemNum; i++) {
-			message += "-1";
+			data += "-1";
 			if (posSave) {
-				message += "_-9999_-9999";
+				data += "_-9999_-9999";
 			}
-			message += "_";
+			data += "_";
 		}
 		
 		// 末尾のアンダースコアを削除
-		if (!string.IsNullOrEmpty(message)) {
-			message = message.TrimEnd(new char[] {'_'});
+		if (!string.IsNullOrEmpty(data)) {
+			data = data.TrimEnd(new char[] {'_'});
 		}
 		
-		return message;
+		return data;
 	}
 
 	#region Ads
