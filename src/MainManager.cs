@@ -2899,35 +2899,35 @@ public class MainManager : MonoBehaviour {
 		saveData.Add(cats);
 
 		saveData.Add("bowl");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Bowl, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Bowl, true, 1));
 		saveData.Add("curtain");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
 		saveData.Add("dangle");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Toy, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Toy, true, 1));
 		saveData.Add("floor");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Ground, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Ground, false, 1));
 		saveData.Add("food");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Food, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Food, false, 1));
 		saveData.Add("house");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Bed, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Bed, true, 1));
 		saveData.Add("mat");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Hurdle, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Hurdle, true, 1));
 		saveData.Add("toy");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
 		saveData.Add("trimmer");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Pool, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Pool, true, 1));
 		saveData.Add("wall");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
 		saveData.Add("window");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Fence, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Fence, false, 1));
 		saveData.Add("decoration");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Decoration, true, 6));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Decoration, true, 6));
 		saveData.Add("slider");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Slide, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Slide, true, 1));
 		saveData.Add("wheel");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Wheel, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Wheel, true, 1));
 		saveData.Add("swing");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Swing, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Swing, true, 1));
 		
 		JsonOperation jo = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/friend/updateUserOuchiInfo", null, null,
 		                                      null, saveData.ToArray ());
@@ -2935,7 +2935,7 @@ public class MainManager : MonoBehaviour {
 	}
 
 	// 使われている家具の取得
-	private string SetUseFurnitureData(ORMAccess.CategoryType category, bool posSave, int itemNum)
+	private string GetUseFurnitureData(ORMAccess.CategoryType category, bool posSave, int itemNum)
 	{
 		string data = string.Empty;
 
