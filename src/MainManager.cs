@@ -1020,7 +1020,7 @@ public class MainManager : MonoBehaviour {
 		}
 	}
 
-	// 子供anialsチェック
+	// 大人かチェック(大きさ0か100以上)
 	private bool CheckParentanimals(int scale)
 	{
 		return scale == 0 || scale >= 100;
@@ -2276,7 +2276,7 @@ public class MainManager : MonoBehaviour {
 						positiveMessage.onClickFlag = true;
 						positiveMessageVerCheck.onClickFlag = false;
 					}
-				} else {	// TY_STAGE_START_RATEかTY_STAGE_RESULT_RATE
+				} else {	// StageStartRateかStageResultRate
 					// intervalType(クリアしたステージ数以上の数値であれば表示しない)
 					if (attribute.intervalType >= SaveData.instance.data.stageStars.Count) {
 						if (CheckLatestVersion(verCheck, newsCheck) == true) {
