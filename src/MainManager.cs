@@ -30,7 +30,7 @@ public class MainManager : MonoBehaviour {
 	public UILabel tapJoyMessageWindowTitle;
 
 	[SerializeField]
-	protected Cross.FacebookManager facebookManager;
+	protected FacebookManager facebookManager;
 
 	// 新規ユーザーか
 	public static bool FirstUserFlag;
@@ -171,7 +171,7 @@ public class MainManager : MonoBehaviour {
 		// FB
 		if (FB.IsLoggedIn && facebookInit) {
 			facebookInit = false;
-			Cross.FacebookManager.PostScore (SaveData.instance.data.stageStars.Count, null);
+			FacebookManager.PostScore (SaveData.instance.data.stageStars.Count, null);
 		}
 		// UnityAdds等
 		UpdateUnityAdsManager();
@@ -216,7 +216,7 @@ public class MainManager : MonoBehaviour {
 			SaveUserStatus(SaveUserStatusFinish, SaveUserStatusFailure);
 			SetNotification();		
 			if (!WorldManager.DebugUser) {
-				Cross.GooglePlayGamesInitialize.PostScore();	
+				GooglePlayGamesInitialize.PostScore();	
 			}
 		} else {
 			// 再開時
@@ -256,7 +256,7 @@ public class MainManager : MonoBehaviour {
 	private void InitBGM() {
 		SetBGMVolume(BGMVolume);
 		SetSEVolume(SEVolume);
-		SetBGM(MainManager.BgmType.BgmMap);
+		SetBGM(BgmType.BgmMap);
 	}
 	
 	// BGMを変更
@@ -436,7 +436,7 @@ public class MainManager : MonoBehaviour {
 	{
 		// 減っていく時間
 		initChancePoint = true;
-		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000L;
+		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond;
 		
 		if (timer > 0) {
 			SaveData.instance.data.addChanceTimer -= timer;
@@ -525,7 +525,7 @@ public class MainManager : MonoBehaviour {
 			return;
 		}
 
-		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000L;
+		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond;
 		int stamina = SaveData.instance.trainingList[index].stamina;
 
 		// トレーニング時間更新
@@ -568,7 +568,7 @@ public class MainManager : MonoBehaviour {
 	{
 		if (SaveData.instance == null || SaveData.instance.data == null) return;
 
-		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / 10000000L;
+		float timer = (DateTime.Now.Ticks - SaveData.instance.data.logoutTime) / TimeSpan.TicksPerSecond;
 
 		// ふん処理時間更新
 		SaveData.instance.data.dustTimer -= timer;
@@ -655,7 +655,7 @@ public class MainManager : MonoBehaviour {
 			// arrayの作成
 			List<int> identityNoList = new List<int>();
 			
-			for (int i = 0, l = 31; i < l; i++) {
+			for (int i = 0, l = CatManager.CatMax; i < l; i++) {
 				identityNoList.Add(0);
 			}
 
@@ -719,7 +719,7 @@ public class MainManager : MonoBehaviour {
 				catId = ChangeOldanimalsId(oldanimalsList[i].hamster_id);
 
 				// ネコIdがオーバー
-				if (catId <= 0 || catId > 31) continue;
+				if (catId <= 0 || catId > CatManager.CatMax) continue;
 
 				// サイズが大きい
 				scale = OldanimalsScale(oldanimalsList[i].hamster_id);
@@ -1020,7 +1020,7 @@ public class MainManager : MonoBehaviour {
 		}
 	}
 
-	// 子供anialsチェック
+	// 大人かチェック(大きさ0か100以上)
 	private bool CheckParentanimals(int scale)
 	{
 		return scale == 0 || scale >= 100;
@@ -1499,7 +1499,7 @@ public class MainManager : MonoBehaviour {
 		// スキル解放
 		skillUnlock = skillUnlock <= 0 ? 0 : 1;
 		
-		if (catNo > 0 && catNo <= 31) {
+		if (catNo > 0 && catNo <= CatManager.CatMax) {
 
 			Tbl_User_Item item = SaveData.instance.oRMAccess.GetDataItemOne(ORMAccess.CategoryType.Cat, catNo, identityNo);
 			
@@ -1553,7 +1553,7 @@ public class MainManager : MonoBehaviour {
 	// アイテムデータを追加
 	private void LoadItemAsServer(int itemNo, int useFlagType, ORMAccess.CategoryType categoryType, int x, int y, int f)
 	{
-		BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)(41 + (int)categoryType - 1);
+		BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
 		int itemNum = BuyDiamondWindow.GetItemNum(category);
 		// 配置を持たないもの判定(ケージ内の配置と1番目のベット以外は配置しない)
 		if (!(f == 1 && useFlagType - 1 == 0) && !(f == 2 && itemNo == 1)) {
@@ -1578,8 +1578,8 @@ public class MainManager : MonoBehaviour {
 	// 猫追加
 	public void GetCatGift(ORMAccess.CategoryType category, int itemNo, int scale)
 	{
-		int itemNum = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + 41 - 1));
-		if (category == ORMAccess.CategoryType.Cat) itemNum = 31;
+		int itemNum = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Cat - 1));
+		if (category == ORMAccess.CategoryType.Cat) itemNum = CatManager.CatMax;
 		
 		if (itemNo > 0 && itemNo <= itemNum) {
 			List<Tbl_User_Item> catList = SaveData.instance.oRMAccess.GetDataItemList(category, itemNo);
@@ -1605,9 +1605,9 @@ public class MainManager : MonoBehaviour {
 	// 個体数を取得
 	public int GetIdentityNo(ORMAccess.CategoryType category, int itemNo) {
 		int identityNo = 0;
-		int itemNum = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + 41 - 1));
+		int itemNum = BuyDiamondWindow.GetItemNum((BuyDiamondWindow.Category)((int)category + (int)BuyDiamondWindow.Category.Cat - 1));
 
-		if (category == ORMAccess.CategoryType.Cat) itemNum = 31;
+		if (category == ORMAccess.CategoryType.Cat) itemNum = CatManager.CatMax;
 		if (itemNo > 0 && itemNo <= itemNum) {
 			List<Tbl_User_Item> catList = SaveData.instance.oRMAccess.GetDataItemList(category, itemNo);
 
@@ -1767,7 +1767,7 @@ public class MainManager : MonoBehaviour {
 
 		// ユーザー猫の更新
 		List<Tbl_User_Item> catList = SaveData.instance.oRMAccess.GetDataItemList(ORMAccess.CategoryType.Cat);
-		string message = string.Empty;
+		string catName = string.Empty;
 		if (catList != null && catList.Count > 0) {
 			int length = 11;
 			string[] catState = new string[length];
@@ -1779,8 +1779,8 @@ public class MainManager : MonoBehaviour {
 				
 				if (i != 0) catStateString += "&";
 				
-				message = catList[i].name;
-				catState[0] = UIInputCheckIllegal.CheckIllegalReflect(ref message);
+				catName = catList[i].name;
+				catState[0] = UIInputCheckIllegal.CheckIllegalReflect(ref catName);
 				catState[1] = catList[i].state01.ToString();
 				catState[2] = catList[i].state02.ToString();
 				catState[3] = catList[i].state03.ToString();
@@ -1801,12 +1801,12 @@ public class MainManager : MonoBehaviour {
 				}
 			}
 			
-			JsonOperation joC = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateCatStatus3", SaveCatStatusFinish, SaveCatStatusFailure,
+			JsonOperation jo = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateCatStatus3", SaveCatStatusFinish, SaveCatStatusFailure,
 			                                       null,
 			                                       "device_id", Global.deviceId,
 			                                       "cat_state", catStateString);
 			
-			joC.Start();
+			jo.Start();
 		}
 		
 		UpdateItemStatus(ORMAccess.CategoryType.Bed,"http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateHouseStatus", true);
@@ -1835,12 +1835,12 @@ public class MainManager : MonoBehaviour {
 			}
 			collection = collection.TrimEnd (new char[]{'_'});
 
-			JsonOperation jo2 = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateUserCollection", SaveCatStatusFinish, SaveCatStatusFailure,
+			JsonOperation jo = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/user/updateUserCollection", SaveCatStatusFinish, SaveCatStatusFailure,
 			                                       null,
 			                                       "device_id", Global.deviceId,
 			                                       "coll_state", collection);
 			
-			jo2.Start();
+			jo.Start();
 		}
 		
 		// おめかし
@@ -1852,7 +1852,7 @@ public class MainManager : MonoBehaviour {
 		List<Tbl_User_Item> itemList = SaveData.instance.oRMAccess.GetDataItemList(categoryType);
 		
 		if (itemList != null && itemList.Count > 0) {
-			BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)(41 + (int)categoryType - 1);
+			BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
 			int itemDataNum = BuyDiamondWindow.GetItemDataNum(category);
 			string itemPost = BuyDiamondWindow.GetItemPost(category);
 			
@@ -1937,7 +1937,7 @@ public class MainManager : MonoBehaviour {
 		List<Tbl_User_Item> itemList = SaveData.instance.oRMAccess.GetDataItemList(categoryType);
 		
 		if (itemList != null && itemList.Count > 0) {
-			BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)(41 + (int)categoryType - 1);
+			BuyDiamondWindow.Category category = (BuyDiamondWindow.Category)((int)BuyDiamondWindow.Category.Cat + (int)categoryType - 1);
 			string itemPost = BuyDiamondWindow.GetItemPost(category);
 			
 			string data = string.Empty;
@@ -2276,7 +2276,7 @@ public class MainManager : MonoBehaviour {
 						positiveMessage.onClickFlag = true;
 						positiveMessageVerCheck.onClickFlag = false;
 					}
-				} else {	// TY_STAGE_START_RATEかTY_STAGE_RESULT_RATE
+				} else {	// StageStartRateかStageResultRate
 					// intervalType(クリアしたステージ数以上の数値であれば表示しない)
 					if (attribute.intervalType >= SaveData.instance.data.stageStars.Count) {
 						if (CheckLatestVersion(verCheck, newsCheck) == true) {
@@ -2817,7 +2817,7 @@ public class MainManager : MonoBehaviour {
 		}
 	}
 
-	public void PlaySpecialAd(Cross.AdSetting adSetting)
+	public void PlaySpecialAd(AdSetting adSetting)
 	{
 		// 条件を満たしていない
 		if (SaveData.instance.data.stageStars.Count < DiamondShop.AdDispStage - 1) {
@@ -2842,7 +2842,7 @@ public class MainManager : MonoBehaviour {
 	
 	public void PlaySpecialAd(int index)
 	{
-		PlaySpecialAd((Cross.AdSetting)(15 + index));
+		PlaySpecialAd((AdSetting)(15 + index));
 	}
 
 	private void UpdateSpecialAd()
@@ -2899,35 +2899,35 @@ public class MainManager : MonoBehaviour {
 		saveData.Add(cats);
 
 		saveData.Add("bowl");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Bowl, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Bowl, true, 1));
 		saveData.Add("curtain");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
 		saveData.Add("dangle");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Toy, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Toy, true, 1));
 		saveData.Add("floor");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Ground, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Ground, false, 1));
 		saveData.Add("food");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Food, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Food, false, 1));
 		saveData.Add("house");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Bed, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Bed, true, 1));
 		saveData.Add("mat");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Hurdle, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Hurdle, true, 1));
 		saveData.Add("toy");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
 		saveData.Add("trimmer");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Pool, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Pool, true, 1));
 		saveData.Add("wall");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.BackGround, false, 1));
 		saveData.Add("window");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Fence, false, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Fence, false, 1));
 		saveData.Add("decoration");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Decoration, true, 6));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Decoration, true, 6));
 		saveData.Add("slider");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Slide, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Slide, true, 1));
 		saveData.Add("wheel");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Wheel, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Wheel, true, 1));
 		saveData.Add("swing");
-		saveData.Add(SetUseFurnitureData(ORMAccess.CategoryType.Swing, true, 1));
+		saveData.Add(GetUseFurnitureData(ORMAccess.CategoryType.Swing, true, 1));
 		
 		JsonOperation jo = JsonManager.Create("http://203.0.113.10:8080/ForestLife_2Web/rest/friend/updateUserOuchiInfo", null, null,
 		                                      null, saveData.ToArray ());
@@ -2935,43 +2935,43 @@ public class MainManager : MonoBehaviour {
 	}
 
 	// 使われている家具の取得
-	private string SetUseFurnitureData(ORMAccess.CategoryType category, bool posSave, int itemNum)
+	private string GetUseFurnitureData(ORMAccess.CategoryType category, bool posSave, int itemNum)
 	{
-		string message = string.Empty;
+		string data = string.Empty;
 
 		List<Tbl_User_Item> itemList = SaveData.instance.oRMAccess.GetDataItemList(category, ORMAccess.UseFlagType.Cage1);
 		for (int i = 0, l = itemList.Count; i < l; i++) {
 			if (itemList[i] == null) continue;
-			message = message + itemList[i].item_id;
+			data = data + itemList[i].item_id;
 			// 0ならばマイナス2ケタ座標
 			if (posSave) {
 				if (itemList[i].state05 == 0) {
-					message += "_-9999";
-					message += "_-9999";
+					data += "_-9999";
+					data += "_-9999";
 				} else {
-					message = message + "_" + itemList[i].state01;
-					message = message + "_" + itemList[i].state02;
+					data = data + "_" + itemList[i].state01;
+					data = data + "_" + itemList[i].state02;
 				}
 			}
-			message += "_";
+			data += "_";
 			itemNum--;
 			if (itemNum <= 0) break;
 		}
 		
 		for (int i = 0; i < itemNum; i++) {
-			message += "-1";
+			data += "-1";
 			if (posSave) {
-				message += "_-9999_-9999";
+				data += "_-9999_-9999";
 			}
-			message += "_";
+			data += "_";
 		}
 		
 		// 末尾のアンダースコアを削除
-		if (!string.IsNullOrEmpty(message)) {
-			message = message.TrimEnd(new char[] {'_'});
+		if (!string.IsNullOrEmpty(data)) {
+			data = data.TrimEnd(new char[] {'_'});
 		}
 		
-		return message;
+		return data;
 	}
 
 	#region Ads
