@@ -80,7 +80,7 @@ public class AchieveManager : MonoBehaviour
 	[SerializeField]
 	private GameObject limitBottom;
 	private int topIndex;
-	private Vector3 offset = new Vector3(0f, -95f, 0f);
+	private Vector3 offset = new Vector3(0f, AchieveManager.DistanceY, 0f);
 	private Vector3 oldPnaelPosition = default(Vector3);
 	private Vector4 clipRange;
 	static AchieveManager()
@@ -249,13 +249,13 @@ public class AchieveManager : MonoBehaviour
 	}
 	public static List<AchieveManager.Achieve> GetAchieveList(AchieveManager.AchieveType achieveType)
 	{
-		int num = (int)achieveType;
+		int index = (int)achieveType;
 		// Out-of-range types, including Max, give null rather than throwing.
-		if (AchieveManager.AchieveAll == null || AchieveManager.AchieveAll.Count <= 0 || AchieveManager.AchieveAll.Count <= num)
+		if (AchieveManager.AchieveAll == null || AchieveManager.AchieveAll.Count <= 0 || AchieveManager.AchieveAll.Count <= index)
 		{
 			return null;
 		}
-		return AchieveManager.AchieveAll[num];
+		return AchieveManager.AchieveAll[index];
 	}
 	public static int GetAchieveSaveId(AchieveManager.AchieveType achieveType)
 	{
@@ -449,17 +449,16 @@ public class AchieveManager : MonoBehaviour
 	{
 		this.clearNotGetNum = 0;
 		// Three passes fix the display order: claimable tiers first, then ones still in progress,
-		// then already claimed ones. The bound 12 matches the number of AchieveType values before
-		// Max.
-		for (int i = 0; i < 12; i++)
+		// then already claimed ones. Each pass walks every AchieveType value before Max.
+		for (int i = 0; i < (int)AchieveManager.AchieveType.Max; i++)
 		{
 			this.CreateAchieveFrameListType((AchieveManager.AchieveType)i, AchieveManager.AchieveState.Clear);
 		}
-		for (int j = 0; j < 12; j++)
+		for (int j = 0; j < (int)AchieveManager.AchieveType.Max; j++)
 		{
 			this.CreateAchieveFrameListType((AchieveManager.AchieveType)j, AchieveManager.AchieveState.Visible);
 		}
-		for (int k = 0; k < 12; k++)
+		for (int k = 0; k < (int)AchieveManager.AchieveType.Max; k++)
 		{
 			this.CreateAchieveFrameListType((AchieveManager.AchieveType)k, AchieveManager.AchieveState.Get);
 		}
@@ -467,39 +466,39 @@ public class AchieveManager : MonoBehaviour
 	private void CreateAchieveFrameListType(AchieveManager.AchieveType achieveType, AchieveManager.AchieveState achieveState)
 	{
 		List<AchieveManager.Achieve> achieveList = AchieveManager.GetAchieveList(achieveType);
-		AchieveBase achieveBase = null;
+		AchieveBase newRow = null;
 		for (int i = 0; i < achieveList.Count; i++)
 		{
 			// Only tiers up to the saved id are listed: earlier ones are claimed, the one at the
 			// saved id is the current target, and later tiers stay hidden until it is claimed.
 			if (achieveList[i].id <= AchieveManager.GetAchieveSaveId(achieveList[i].achieveType))
 			{
-				float achieveConditionNum = (float)AchieveManager.GetAchieveConditionNum(achieveList[i].achieveType);
-				bool flag = achieveConditionNum >= (float)achieveList[i].conditionNum;
+				int achieveConditionNum = AchieveManager.GetAchieveConditionNum(achieveList[i].achieveType);
+				bool cleared = achieveConditionNum >= achieveList[i].conditionNum;
 				// A tier counts as claimed when its id is below the saved id; the saved id is the
 				// next tier to claim.
-				bool flag2 = achieveList[i].id < AchieveManager.GetAchieveSaveId(achieveList[i].achieveType);
+				bool claimed = achieveList[i].id < AchieveManager.GetAchieveSaveId(achieveList[i].achieveType);
 				if (achieveState == AchieveManager.AchieveState.Visible)
 				{
-					if (flag)
+					if (cleared)
 					{
 						continue;
 					}
 				}
 				else if (achieveState == AchieveManager.AchieveState.Clear)
 				{
-					if (!flag || flag2)
+					if (!cleared || claimed)
 					{
 						continue;
 					}
 				}
-				else if (achieveState == AchieveManager.AchieveState.Get && (!flag || !flag2))
+				else if (achieveState == AchieveManager.AchieveState.Get && (!cleared || !claimed))
 				{
 					continue;
 				}
 				// Counts claimable tiers for the badge; it is reset only in
 				// CreateAchieveFrameListAll, so it accumulates across all types and states.
-				if (flag && !flag2)
+				if (cleared && !claimed)
 				{
 					this.clearNotGetNum++;
 				}
@@ -512,18 +511,18 @@ public class AchieveManager : MonoBehaviour
 				// At most 20 rows are ever created; limit is never reset, so repeated rebuilds
 				// never exceed that pool. Each new row is placed 95 units below the previous one,
 				// e.g. the third row sits 190 below the template.
-				if (this.limit < 20 && this.frameListCount < 0)
+				if (this.limit < AchieveManager.Limit && this.frameListCount < 0)
 				{
-					achieveBase = (UnityEngine.Object.Instantiate(this.achieveBase) as AchieveBase);
-					achieveBase.transform.name = "Achieve" + (this.achieveFrameList.Count + 1);
-					achieveBase.transform.parent = this.achieveBase.transform.parent;
-					achieveBase.transform.localScale = this.achieveBase.transform.localScale;
-					achieveBase.transform.localEulerAngles = this.achieveBase.transform.localEulerAngles;
+					newRow = (UnityEngine.Object.Instantiate(this.achieveBase) as AchieveBase);
+					newRow.transform.name = "Achieve" + (this.achieveFrameList.Count + 1);
+					newRow.transform.parent = this.achieveBase.transform.parent;
+					newRow.transform.localScale = this.achieveBase.transform.localScale;
+					newRow.transform.localEulerAngles = this.achieveBase.transform.localEulerAngles;
 					this.pos = this.achieveBase.transform.localPosition;
-					this.pos.y += -95f * (float)this.achieveFrameList.Count;
-					achieveBase.transform.localPosition = this.pos;
-					achieveBase.gameObject.SetActive(true);
-					this.achieveFrameList.Add(achieveBase);
+					this.pos.y += AchieveManager.DistanceY * this.achieveFrameList.Count;
+					newRow.transform.localPosition = this.pos;
+					newRow.gameObject.SetActive(true);
+					this.achieveFrameList.Add(newRow);
 					this.limit++;
 				}
 				// Every listed tier goes into the flat list even when no row is created for it;
@@ -560,29 +559,29 @@ public class AchieveManager : MonoBehaviour
 		{
 			copy.getItem = false;
 		}
-		bool flag = false;
-		bool flag2 = false;
+		bool cleared = false;
+		bool claimed = false;
 		int achieveConditionNum = AchieveManager.GetAchieveConditionNum(achieve.achieveType);
-		int num = 0;
+		int shownNum = 0;
 		copy.achieve = achieve;
 		BuyDiamondWindow.SetSpriteName(copy.itemSprite, achieve.itemCategory, achieve.itemId, false);
 		copy.itemLabel.text = "x" + achieve.itemNum;
 		AchieveManager.SetAchieveConditionText(achieve.achieveType, copy.conditionLabel);
-		flag = (achieveConditionNum >= achieve.conditionNum);
+		cleared = (achieveConditionNum >= achieve.conditionNum);
 		// Progress is capped at the threshold, e.g. 45 strokes against a 30 tier shows "30/30".
-		num = ((!flag) ? achieveConditionNum : achieve.conditionNum);
-		copy.conditionNumLabel.text = num + "/" + achieve.conditionNum;
-		flag2 = (achieve.id < AchieveManager.GetAchieveSaveId(achieve.achieveType));
-		copy.getButton.SetActive(flag && !flag2);
+		shownNum = ((!cleared) ? achieveConditionNum : achieve.conditionNum);
+		copy.conditionNumLabel.text = shownNum + "/" + achieve.conditionNum;
+		claimed = (achieve.id < AchieveManager.GetAchieveSaveId(achieve.achieveType));
+		copy.getButton.SetActive(cleared && !claimed);
 		copy.getButtonLabel.text = ((!MainManager.instance.GetLanguageIsJapanese(true)) ? "Get" : "受け取る");
-		copy.clearFlag = flag;
-		copy.getFlag = flag2;
-		copy.clearLabel.gameObject.SetActive(flag && flag2);
+		copy.clearFlag = cleared;
+		copy.getFlag = claimed;
+		copy.clearLabel.gameObject.SetActive(cleared && claimed);
 		// A pet reward is drawn black until the tier is reached, and is pulled 10 units toward the
 		// camera in z relative to the template.
 		if (achieve.itemCategory == BuyDiamondWindow.Category.Cat)
 		{
-			copy.itemSprite.color = ((!flag) ? Color.black : Color.white);
+			copy.itemSprite.color = ((!cleared) ? Color.black : Color.white);
 			this.pos = copy.itemSprite.transform.localPosition;
 			this.pos.z = this.achieveBase.transform.localPosition.z - 10f;
 			copy.itemSprite.transform.localPosition = this.pos;
@@ -611,13 +610,13 @@ public class AchieveManager : MonoBehaviour
 		// The panel's movement since the last call decides scroll direction; without a fresh
 		// offset the recycle loop below cannot tell up from down, so it returns early unless a
 		// forced refresh is requested.
-		Vector3 vector = this.panel.transform.localPosition - this.oldPnaelPosition;
+		Vector3 panelMove = this.panel.transform.localPosition - this.oldPnaelPosition;
 		this.oldPnaelPosition = this.panel.transform.localPosition;
-		if (vector.y == 0f && !immediate)
+		if (panelMove.y == 0f && !immediate)
 		{
 			return;
 		}
-		AchieveBase[] array = new AchieveBase[this.achieveFrameList.Count];
+		AchieveBase[] rows = new AchieveBase[this.achieveFrameList.Count];
 		for (int i = 0; i < this.achieveFrameList.Count; i++)
 		{
 			if (!(this.achieveFrameList[i] == null))
@@ -628,104 +627,101 @@ public class AchieveManager : MonoBehaviour
 				{
 					return;
 				}
-				array[i] = this.achieveFrameList[i];
+				rows[i] = this.achieveFrameList[i];
 			}
 		}
 		// Each pass moves at most one row, so the loop runs once per row to let a large scroll
 		// jump recycle several rows in one frame.
 		for (int j = 0; j < this.achieveFrameList.Count; j++)
 		{
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
+			GameObject topRow = null;
+			GameObject bottomRow = null;
 			for (int k = 0; k < this.achieveFrameList.Count; k++)
 			{
 				if (!(this.achieveFrameList[k] == null))
 				{
 					// The highest row is the one with the largest local y, since rows stack
 					// downward by the negative offset.
-					if (gameObject == null || gameObject.transform.localPosition.y < this.achieveFrameList[k].transform.localPosition.y)
+					if (topRow == null || topRow.transform.localPosition.y < this.achieveFrameList[k].transform.localPosition.y)
 					{
-						gameObject = this.achieveFrameList[k].gameObject;
+						topRow = this.achieveFrameList[k].gameObject;
 					}
-					if (gameObject2 == null || gameObject2.transform.localPosition.y > this.achieveFrameList[k].transform.localPosition.y)
+					if (bottomRow == null || bottomRow.transform.localPosition.y > this.achieveFrameList[k].transform.localPosition.y)
 					{
-						gameObject2 = this.achieveFrameList[k].gameObject;
+						bottomRow = this.achieveFrameList[k].gameObject;
 					}
 				}
 			}
-			if (gameObject == null || gameObject2 == null)
+			if (topRow == null || bottomRow == null)
 			{
 				return;
 			}
 			// Scrolling up: the top row is moved below the bottom row only while entries remain
 			// past the visible window, so topIndex never exceeds achieveAllDirect.Count minus the
 			// row count.
-			if (this.achieveAllDirect.Count > this.topIndex + this.achieveFrameList.Count && vector.y > 0f)
+			if (this.achieveAllDirect.Count > this.topIndex + this.achieveFrameList.Count && panelMove.y > 0f)
 			{
-				Vector3 position = gameObject.transform.position;
 				// World positions are compared because the limit markers and rows can sit under
 				// different parents.
-				if (position.y > this.limitTop.transform.position.y)
+				if (topRow.transform.position.y > this.limitTop.transform.position.y)
 				{
-					gameObject.transform.localPosition = gameObject2.transform.localPosition + this.offset;
+					topRow.transform.localPosition = bottomRow.transform.localPosition + this.offset;
 					this.topIndex++;
 					continue;
 				}
 			}
 			// Scrolling down: the bottom row is moved above the top row, and topIndex never drops
 			// below zero.
-			if (0 < this.topIndex && vector.y < 0f)
+			if (0 < this.topIndex && panelMove.y < 0f)
 			{
-				Vector3 position2 = gameObject2.transform.position;
-				if (position2.y < this.limitBottom.transform.position.y)
+				if (bottomRow.transform.position.y < this.limitBottom.transform.position.y)
 				{
-					gameObject2.transform.localPosition = gameObject.transform.localPosition - this.offset;
+					bottomRow.transform.localPosition = topRow.transform.localPosition - this.offset;
 					this.topIndex--;
 				}
 			}
 		}
-		if (array == null || array.Length <= 0)
+		if (rows == null || rows.Length <= 0)
 		{
 			return;
 		}
-		// Bubble sort by descending local y, so array[0] is the highest row on screen and maps to
+		// Bubble sort by descending local y, so rows[0] is the highest row on screen and maps to
 		// achieveAllDirect[topIndex].
 		for (int l = 0; l < this.achieveFrameList.Count; l++)
 		{
 			for (int m = 0; m < this.achieveFrameList.Count - 1; m++)
 			{
-				if (array[m] == null || array[m + 1] == null)
+				if (rows[m] == null || rows[m + 1] == null)
 				{
 					continue;
 				}
-				Vector3 localPosition3 = array[m].transform.localPosition;
-				if (localPosition3.y > array[m + 1].transform.localPosition.y)
+				if (rows[m].transform.localPosition.y > rows[m + 1].transform.localPosition.y)
 				{
 					continue;
 				}
-				AchieveBase achieveBase = array[m];
-				array[m] = array[m + 1];
-				array[m + 1] = achieveBase;
+				AchieveBase lower = rows[m];
+				rows[m] = rows[m + 1];
+				rows[m + 1] = lower;
 			}
 		}
 		// Rows are filled with consecutive entries starting at topIndex; when fewer entries than
 		// rows exist, the trailing rows keep their old contents.
-		int num = this.topIndex;
+		int entryIndex = this.topIndex;
 		int count = this.achieveAllDirect.Count;
-		for (int n = 0; n < array.Length; n++)
+		for (int n = 0; n < rows.Length; n++)
 		{
-			if (count <= num)
+			if (count <= entryIndex)
 			{
 				break;
 			}
-			if (!(array[n] == null))
+			if (!(rows[n] == null))
 			{
-				if (!array[n].gameObject.activeSelf)
+				if (!rows[n].gameObject.activeSelf)
 				{
 					continue;
 				}
-				this.SetAchieveFrameContents(array[n], this.achieveAllDirect[num]);
-				num++;
+				this.SetAchieveFrameContents(rows[n], this.achieveAllDirect[entryIndex]);
+				entryIndex++;
 			}
 		}
 	}
