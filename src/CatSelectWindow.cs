@@ -268,7 +268,7 @@ public class CatSelectWindow : MonoBehaviour
 		bool openFlag = false;
 		// Kinds 1 to 31 are walked in order, and each owned record of a kind adds its own icon, so
 		// owning a kind twice gives two icons. A kind with no record gets one locked icon.
-		for(int i=0, max=31; i<max; i++)
+		for(int i=0, max=CatManager.CatMax; i<max; i++)
 		{
 			openFlag = false;
 			tbl_cat = null;
@@ -398,8 +398,8 @@ public class CatSelectWindow : MonoBehaviour
 	public void SetCheckMark()
 	{
 		CatIcon catIcon = null;
-		// Only the first 12 cage slots are checked.
-		for(int i=0; i<12; i++)
+		// Every one of the CreateCatMax cage slots is checked.
+		for(int i=0; i<CageManager.CreateCatMax; i++)
 		{
 			if(cageManager.catList[i].gameObject.activeSelf)
 			{
@@ -575,7 +575,7 @@ public class CatSelectWindow : MonoBehaviour
 				tmpVec4.w -= specialDistance;
 				catDraggablePanel.baseClipRegion = tmpVec4;
 				catDraggablePanel.clipOffset = Vector3.zero;
-				catDraggablePanel.transform.localPosition = Vector3.down * 150.0f;
+				catDraggablePanel.transform.localPosition = Vector3.down * specialDistance;
 				pos = dragFillter.transform.localPosition;
 				pos.y -= (specialDistance / 2.0f);
 				dragFillter.transform.localPosition = pos;
@@ -622,7 +622,7 @@ public class CatSelectWindow : MonoBehaviour
 	//カップリング中からカップリング終了中の猫を検索しリストにいれる
 	public bool CheckCoupling()
 	{
-		bool flag = false;
+		bool inCoupling = false;
 
 		couplingEnd = false;
 		for(int i=0, max=catIconList.Count; i<max; i++)
@@ -633,12 +633,12 @@ public class CatSelectWindow : MonoBehaviour
 			}
 			if(catIconList[i].useFlag == UseFlag_Coupling)
 			{
-				flag = true;
+				inCoupling = true;
 				AddCouplingCatArray(catIconList[i]);
 			}
 			else if(catIconList[i].useFlag == UseFlag_CouplingFinish)
 			{
-				flag = true;
+				inCoupling = true;
 				couplingEnd = true;
 				AddCouplingCatArray(catIconList[i]);
 			}
@@ -646,7 +646,7 @@ public class CatSelectWindow : MonoBehaviour
 
 		// This is true only when both slots got filled. A single mixing animal still returns
 		// false.
-		return flag && couplingCatList != null && couplingCatList[0] != null && couplingCatList[1] != null;
+		return inCoupling && couplingCatList != null && couplingCatList[0] != null && couplingCatList[1] != null;
 	}
 
 	public void AddCouplingCatArray(CatIcon catIcon)
@@ -754,7 +754,7 @@ public class CatSelectWindow : MonoBehaviour
 		SaveData.instance.LoadCouplingCat();
 
 		CatIcon tmpCatIcon = null;
-		for(int i=0; i<12; i++)
+		for(int i=0; i<CageManager.CreateCatMax; i++)
 		{
 			if(cageManager.catList[i].gameObject.activeSelf)
 			{
@@ -907,7 +907,7 @@ public class CatSelectWindow : MonoBehaviour
 			
 			// Any result outside 1 to 31 falls back to kind 1, so the grant below always gets a
 			// kind the icon grid can show.
-			if(tmpNextCatNo <= 0 || tmpNextCatNo > 31)
+			if(tmpNextCatNo <= 0 || tmpNextCatNo > CatManager.CatMax)
 			{
 				tmpNextCatNo = 1;
 			}
@@ -955,9 +955,8 @@ public class CatSelectWindow : MonoBehaviour
 				continue;
 			}
 			SaveData.instance.oRMAccess.UpdateRestTime(ORMAccess.CategoryType.Cat, couplingCatList[i].catManager.catNo, couplingCatList[i].catManager.identityNo, 0, ORMAccess.UseFlagType.Get);
-			// -1 is UseFlag_DispNormal. Both parents leave the mixing state and their rest time is
-			// reset to 0 in storage.
-			couplingCatList[i].useFlag = -1;
+			// Both parents leave the mixing state and their rest time is reset to 0 in storage.
+			couplingCatList[i].useFlag = UseFlag_DispNormal;
 		}
 
 		SaveData.instance.LoadUserCat();
