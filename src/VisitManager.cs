@@ -193,20 +193,20 @@ public class VisitManager : MonoBehaviour
 			button.transform.localScale = (visitUserButton.transform.localScale * Scale);
 			button.transform.localEulerAngles = visitUserButton.transform.localEulerAngles;
 			pos = visitUserButton.transform.localPosition;
-			// Column comes from i % 2 and row from i / Row, so i = 3 lands at x = 105, y =
+			// Column comes from i % Row and row from i / Row, so i = 3 lands at x = 105, y =
 			// template y - 180. Skipped null entries still take their grid slot.
-			pos.x = x + DistanceX * (i % 2);
+			pos.x = x + DistanceX * (i % Row);
 			pos.y = y - DistanceY * (i / Row);
 			button.transform.localPosition = pos;
 			button.userName.text = visitUser.userList[i].userName;
 			button.userId = visitUser.userList[i].userId;
 			// catId and bedId are copied only inside 1..31 and 1..15; otherwise the button keeps
 			// its default of 1.
-			if (visitUser.userList[i].catId > 0 && visitUser.userList[i].catId <= 31)
+			if (visitUser.userList[i].catId > 0 && visitUser.userList[i].catId <= CatManager.CatMax)
 			{
 				button.catId = visitUser.userList[i].catId;
 			}
-			if (visitUser.userList[i].bedId > 0 && visitUser.userList[i].bedId <= 15)
+			if (visitUser.userList[i].bedId > 0 && visitUser.userList[i].bedId <= BuyDiamondWindow.BedMax)
 			{
 				button.bedId = visitUser.userList[i].bedId;
 			}
