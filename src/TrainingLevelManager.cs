@@ -16,10 +16,10 @@ public class TrainingLevelManager : MonoBehaviour
     public UILabel levelLabel;
     public UILabel staminaTimeLabel;
     [SerializeField]
-    private UnityEngine.GameObject staminaPlusButton;
+    private GameObject staminaPlusButton;
     public UISprite trainingLife;
     public UISprite levelUpTitle;
-    public UnityEngine.GameObject staminaMeterParent;
+    public GameObject staminaMeterParent;
     public UILabel staminaNumLabel;
     public UISprite staminaFreeSprite;
     private static bool StaminaWindowFlag;
@@ -38,7 +38,7 @@ public class TrainingLevelManager : MonoBehaviour
     private float coinNumStartClearDsipTimer;//どんぐりの明瞭化表示タイマー
     private float coinNumDispTimer;//どんぐりの、経験値の表示タイマー
     [SerializeField]
-    private UnityEngine.GameObject rouletteButton;
+    private GameObject rouletteButton;
     public CageManager cageManager;
     [SerializeField]
     private MessageWindow unlockWindow;
@@ -333,7 +333,7 @@ public class TrainingLevelManager : MonoBehaviour
 
         // The meter is the stamina timer over its cap, so it runs from 0 to 1 as long as
         // AddTrainingLife keeps the timer inside that cap.
-        trainingLife.fillAmount = (float)SaveData.instance.data.trainingStaminaTimer / ((float)trainingStamina * SaveData.StaminaTime);
+        trainingLife.fillAmount = SaveData.instance.data.trainingStaminaTimer / ((float)trainingStamina * SaveData.StaminaTime);
         staminaNumLabel.text = SaveData.instance.TrainingStamina.ToString();
         staminaNumLabel.gameObject.SetActive(!isStroke);
         if (staminaFreeSprite != null)
@@ -362,9 +362,9 @@ public class TrainingLevelManager : MonoBehaviour
     /// </summary>
     public void OpenRecoveryWindow()
     {
-        // 18 is the index of the stamina recovery item in BuyDiamondButton.itemList, and its price
-        // is set from DiamondShop right before the buy window opens.
-        int id = 18;
+        // The stamina recovery item's entry in BuyDiamondButton.itemList gets its price from
+        // DiamondShop right before the buy window opens.
+        int id = (int)BuyDiamondButton.ItemType.TrainingStamina;
         if(BuyDiamondButton.itemList[id] != null)
         {
             BuyDiamondButton.itemList[id].itemPrice = DiamondShop.RecoveryStaminaNum;
@@ -547,7 +547,7 @@ public class TrainingLevelManager : MonoBehaviour
     /// </summary>
     private void NoUnlockPlay()
     {
-        MainManager.instance.OpenInformationDialog(5);
+        MainManager.instance.OpenInformationDialog((int)MainManager.IncentiveParamsType.TrainingLevelUp);
     }
 
     public class Unlock
