@@ -547,18 +547,18 @@ namespace Cross
 
 					for (int i = 0, max = fields.Length; i < max; ++i)
 					{
-						bool overlap = true;
+						bool isNew = true;
 
 						for (int j = 0, maxj = list.Count; j < maxj; ++j)
 						{
 							if (list[j] == fields[i])
 							{
-								overlap = false;
+								isNew = false;
 								break;
 							}
 						}
 
-						if (overlap)
+						if (isNew)
 							list.Add(fields[i]);
 					}
 
