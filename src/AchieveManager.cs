@@ -534,14 +534,14 @@ public class AchieveManager : MonoBehaviour
 		// up showing the final total.
 		for (int j = 0; j < this.achieveNumObjectList.Count; j++)
 		{
-			if (!(this.achieveNumObjectList[j] == null))
+			if (this.achieveNumObjectList[j] != null)
 			{
 				this.achieveNumObjectList[j].SetActive(this.clearNotGetNum > 0);
 			}
 		}
 		for (int k = 0; k < this.achieveNumLabelList.Count; k++)
 		{
-			if (!(this.achieveNumLabelList[k] == null))
+			if (this.achieveNumLabelList[k] != null)
 			{
 				this.achieveNumLabelList[k].text = this.clearNotGetNum.ToString();
 			}
@@ -619,7 +619,7 @@ public class AchieveManager : MonoBehaviour
 		AchieveBase[] rows = new AchieveBase[this.achieveFrameList.Count];
 		for (int i = 0; i < this.achieveFrameList.Count; i++)
 		{
-			if (!(this.achieveFrameList[i] == null))
+			if (this.achieveFrameList[i] != null)
 			{
 				// Any inactive row aborts the whole pass, including the template row, so a refresh
 				// only happens once every pooled row is shown.
@@ -638,7 +638,7 @@ public class AchieveManager : MonoBehaviour
 			GameObject bottomRow = null;
 			for (int k = 0; k < this.achieveFrameList.Count; k++)
 			{
-				if (!(this.achieveFrameList[k] == null))
+				if (this.achieveFrameList[k] != null)
 				{
 					// The highest row is the one with the largest local y, since rows stack
 					// downward by the negative offset.
@@ -714,7 +714,7 @@ public class AchieveManager : MonoBehaviour
 			{
 				break;
 			}
-			if (!(rows[n] == null))
+			if (rows[n] != null)
 			{
 				if (!rows[n].gameObject.activeSelf)
 				{
