@@ -335,48 +335,48 @@ public class AchieveManager : MonoBehaviour
 	}
 	public static string SetAchieveConditionText(AchieveManager.AchieveType achieveType, UILabel label)
 	{
-		string text = string.Empty;
+		string conditionText = string.Empty;
 		switch (achieveType)
 		{
 		case AchieveManager.AchieveType.Stroke:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Please stroke the animals" : "どうぶつをなでよう！");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Please stroke the animals" : "どうぶつをなでよう！");
 			break;
 		case AchieveManager.AchieveType.Eat:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Please give food to the animals" : "どうぶつにえさをあげよう！");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Please give food to the animals" : "どうぶつにえさをあげよう！");
 			break;
 		case AchieveManager.AchieveType.Love:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Please love a lot of animalss" : "どうぶつ達の愛情度を上げてね！");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Please love a lot of animalss" : "どうぶつ達の愛情度を上げてね！");
 			break;
 		case AchieveManager.AchieveType.LoginDay:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Total login day" : "ログイン日数");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Total login day" : "ログイン日数");
 			break;
 		case AchieveManager.AchieveType.CatNum:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "animals num" : "どうぶつ飼育数");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "animals num" : "どうぶつ飼育数");
 			break;
 		case AchieveManager.AchieveType.StageNum:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Stage num" : "ステージ到達数");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Stage num" : "ステージ到達数");
 			break;
 		case AchieveManager.AchieveType.StageClear:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Stage clear" : "ステージクリア回数");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Stage clear" : "ステージクリア回数");
 			break;
 		case AchieveManager.AchieveType.StageGameOver:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Game Over" : "ゲームオーバー回数");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Game Over" : "ゲームオーバー回数");
 			break;
 		case AchieveManager.AchieveType.ItemUse:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Item use" : "アイテム使用数");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Item use" : "アイテム使用数");
 			break;
 		case AchieveManager.AchieveType.Level:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Level" : "レベル");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Level" : "レベル");
 			break;
 		case AchieveManager.AchieveType.PlayTime:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Play time" : "プレイ時間");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "Play time" : "プレイ時間");
 			break;
 		case AchieveManager.AchieveType.Badge:
-			text = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "animals badge num" : "どうぶつバッジ数");
+			conditionText = ((!MainManager.instance.GetLanguageIsJapanese(false)) ? "animals badge num" : "どうぶつバッジ数");
 			break;
 		}
-		label.text = text;
-		return text;
+		label.text = conditionText;
+		return conditionText;
 	}
 	public static int GetAchieveConditionNum(AchieveManager.AchieveType achieveType)
 	{
