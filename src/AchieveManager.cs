@@ -81,7 +81,7 @@ public class AchieveManager : MonoBehaviour
 	private GameObject limitBottom;
 	private int topIndex;
 	private Vector3 offset = new Vector3(0f, AchieveManager.DistanceY, 0f);
-	private Vector3 oldPnaelPosition = default(Vector3);
+	private Vector3 oldPanelPosition = default(Vector3);
 	private Vector4 clipRange;
 	static AchieveManager()
 	{
@@ -610,8 +610,8 @@ public class AchieveManager : MonoBehaviour
 		// The panel's movement since the last call decides scroll direction; without a fresh
 		// offset the recycle loop below cannot tell up from down, so it returns early unless a
 		// forced refresh is requested.
-		Vector3 panelMove = this.panel.transform.localPosition - this.oldPnaelPosition;
-		this.oldPnaelPosition = this.panel.transform.localPosition;
+		Vector3 panelMove = this.panel.transform.localPosition - this.oldPanelPosition;
+		this.oldPanelPosition = this.panel.transform.localPosition;
 		if (panelMove.y == 0f && !immediate)
 		{
 			return;
@@ -736,7 +736,7 @@ public class AchieveManager : MonoBehaviour
 	public void InitPanel()
 	{
 		this.topIndex = 0;
-		this.oldPnaelPosition = default(Vector3);
+		this.oldPanelPosition = default(Vector3);
 		this.panel.transform.localPosition = Vector3.back * 100f;
 		this.panel.clipRange = this.clipRange;
 	}

@@ -181,7 +181,7 @@ public class CatSkillSelectWindow : MonoBehaviour {
 		List<Tbl_User_Item> cageCats = CageManager.GetCageCats(cageNo);
 		// Scans catNo 1 to 31 so icons come out in item_id order. Every cage cat sharing an id
 		// gets its own icon, and ids outside that range never appear.
-		for (int i = 0, iMax = 31; i < iMax; i++) {
+		for (int i = 0, iMax = CatManager.CatMax; i < iMax; i++) {
 			Tbl_User_Item targetCat = null;
 			for (int j = 0, jMax = cageCats.Count; j < jMax; j++) {
 				if (cageCats[j] == null) {
