@@ -317,7 +317,7 @@ public class CageManager : MonoBehaviour
                 // Visited rooms accept ids 1 to 31 only. catCount advances only on an accepted
                 // entry, so the first rejected entry turns this slot and every later slot into a
                 // hidden filler.
-                if (VisitManager.userOuchiInfo != null && VisitManager.userOuchiInfo.cats != null && catCount < VisitManager.userOuchiInfo.cats.Length && VisitManager.userOuchiInfo.cats[catCount].id > 0 && VisitManager.userOuchiInfo.cats[catCount].id <= 31)
+                if (VisitManager.userOuchiInfo != null && VisitManager.userOuchiInfo.cats != null && catCount < VisitManager.userOuchiInfo.cats.Length && VisitManager.userOuchiInfo.cats[catCount].id > 0 && VisitManager.userOuchiInfo.cats[catCount].id <= CatManager.CatMax)
                 {
                     cat.catNo = VisitManager.userOuchiInfo.cats[catCount].id;
                     cat.identityNo = -1;
@@ -347,7 +347,7 @@ public class CageManager : MonoBehaviour
             else
             {
                 // Same 1 to 31 id range and filler rule as the visit branch.
-                if (catCount < tblList.Count && tblList[catCount].item_id > 0 && tblList[catCount].item_id <= 31)
+                if (catCount < tblList.Count && tblList[catCount].item_id > 0 && tblList[catCount].item_id <= CatManager.CatMax)
                 {
                     cat.catNo = tblList[catCount].item_id;
                     cat.identityNo = tblList[catCount].state03;

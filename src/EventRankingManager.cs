@@ -577,7 +577,7 @@ public class EventRankingManager : MonoBehaviour
                 {
                     continue;
                 }
-                if ((reward.presentCatId == (int)BuyDiamondWindow.Category.Cat && reward.presentId > 31) || reward.presentId <= 0)
+                if ((reward.presentCatId == (int)BuyDiamondWindow.Category.Cat && reward.presentId > CatManager.CatMax) || reward.presentId <= 0)
                 {
                     supported = false;
                     break;
